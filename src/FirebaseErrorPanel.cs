@@ -1,0 +1,24 @@
+using UnityEngine;
+using Firebase;
+
+// firebaseエラーの場合に見せるパネル
+public class FirebaseErrorPanel : MonoBehaviour
+{
+    // OK押したときの動作
+    public void OKButtonClicked()
+    {
+        ZenneNixSoundManager.Instance().PlaySoundClick();
+        // Only when dependencies report unavailable does this retry login and close the panel;
+        // otherwise it starts an async fix and stays open.
+        var dependencyStatus = FirebaseApp.CheckDependencies();
+        Debug.Log("dependency : " + dependencyStatus);
+        if (dependencyStatus != Firebase.DependencyStatus.Available) {
+            LoginManager.Instance().LoginInitialize();
+            this.gameObject.SetActive(false);
+        }
+        else {
+            FirebaseApp.FixDependenciesAsync().ContinueWith(task => {
+            });
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component; the slot panel only toggles its GameObject.
+/// </summary>
+public class TimeTreasureBoxNoTreasurePanel : MonoBehaviour {
+    
+    void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
