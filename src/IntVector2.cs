@@ -4,7 +4,7 @@
 public class IntVector2
 {
 	/// <summary>
-	/// Plain mutable value holder; two instances with equal x and y are not equal by reference.
+	/// Plain mutable value holder. == and != compare coordinates, not identity.
 	/// </summary>
 	public int x;
 	public int y;
@@ -25,4 +25,53 @@ public class IntVector2
 	{
 		return "(" + x + "," + y + ")";
 	}
+
+    public static bool operator ==(IntVector2 a, IntVector2 b)
+    {
+        // Null checks use ReferenceEquals, because a == null check here would recurse into this
+        // operator.
+        if (System.Object.ReferenceEquals(a, null) && System.Object.ReferenceEquals(b, null))
+        {
+            return true;
+        }
+
+        if (!System.Object.ReferenceEquals(a, null) && System.Object.ReferenceEquals(b, null))
+        {
+            return false;
+        }
+
+        if (System.Object.ReferenceEquals(a, null) && !System.Object.ReferenceEquals(b, null))
+        {
+            return false;
+        }
+
+
+        // Both are non-null here, so values are compared.
+        return (a.x == b.x) && (a.y == b.y);
+    }
+
+    public static bool operator !=(IntVector2 a, IntVector2 b)
+    {
+        if (System.Object.ReferenceEquals(a, null) && System.Object.ReferenceEquals(b, null))
+        {
+            return false;
+        }
+
+        if (!System.Object.ReferenceEquals(a, null) && System.Object.ReferenceEquals(b, null))
+        {
+            return true;
+        }
+
+        if (System.Object.ReferenceEquals(a, null) && !System.Object.ReferenceEquals(b, null))
+        {
+            return true;
+        }
+
+        if (a.x == b.x && a.y == b.y)
+        {
+            return false;
+        }
+
+        return true;
+    }
 }

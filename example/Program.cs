@@ -1,0 +1,8 @@
+
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+    }
+}
