@@ -122,7 +122,7 @@ public class CPULogicJob
   public void LoopCount(){
     Result = new CPUAnswer();
     // チュートリアル中の戦略
-    if(tutorialState != CPULogic.TutorialState.Off){
+    if(tutorialState != CPULogic.TutorialState.NoTutorial){
       Result.answerType = CPUAnswer.AnswerType.BLOCK;
       if(tutorialState == CPULogic.TutorialState.Enemy1st){
         // Tutorial moves are fixed cells, directions and box indexes that match the scripted
@@ -194,7 +194,7 @@ public class CPULogicJob
   private bool ShouldUseSkill(){
     if(levelType == CPULevel.Type.Player1Delegate)
       return false;
-    if(tutorialState != CPULogic.TutorialState.Off) return false;
+    if(tutorialState != CPULogic.TutorialState.NoTutorial) return false;
     if(skill.skillCount <= 0) return false;
     // No skill while eight blocks remain.
     if(leftBlockNumber == 8) return false;

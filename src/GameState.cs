@@ -165,7 +165,8 @@ public class GameStateCreator : MonoBehaviour
             conter.y = state.recordBlock.y;
             conter.isBan = false;
 
-            List<int> elements = BlockType.BlockElements(state.recordBlock.cardType,state.recordBlock.cardExp);
+            BlockShapeTypeInfo shape = new BlockCardTypeInfo(state.recordBlock.cardType, state.recordBlock.cardExp).ShapeType();
+            List<Block.BlockElement> elements = BlockType.BlockElements(shape.blockType, shape.banType);
 
             BoardInfo created = BoardUtility.CreateBoardInfo(conter, elements, state.recordBlock.direction, state.isOnBlack, CellInfo.Clone(preState.cellInfoes), true, false);
 

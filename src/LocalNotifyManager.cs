@@ -35,12 +35,10 @@ public class LocalNotifyManager : MonoBehaviour {
 	}
 	
 	void OnApplicationPause(bool isPause) {
-		// Both pause and resume schedule again, so the pending reminders always reflect the latest
-		// timers.
+		// Reminders are for the background only: pausing schedules them from the latest timers,
+		// resuming clears them.
 		ClearLocalPush();
 		if(isPause){
-			AddLocalPush();
-		}else{
 			AddLocalPush();
 		}
 	}
@@ -69,8 +67,8 @@ public class LocalNotifyManager : MonoBehaviour {
 		//1.定期的に来る宝箱
 		//次の宝箱まで
 		CrownTreasureBox box1 = CrownTreasureManager.Instance ().GetTreasureBox (true);
-		// Only a box in the Ready state gets a reminder, fired after NextGetTimeSpan from now.
-		if (box1.currentState == CrownTreasureBox.State.Ready) {
+		// Only a box in the Locked state gets a reminder, fired after NextGetTimeSpan from now.
+		if (box1.currentState == CrownTreasureState.Type.Locked) {
 			TimeSpan spaceTime = box1.NextGetTimeSpan ();
 			Debug.Log ("#notification : FlagTreasure");
 			NotificationManager.Send (spaceTime,
@@ -84,7 +82,7 @@ public class LocalNotifyManager : MonoBehaviour {
 
 		// The false argument selects the second crown box, reported with the score message.
 		CrownTreasureBox box2 = CrownTreasureManager.Instance ().GetTreasureBox (false);
-		if (box2.currentState == CrownTreasureBox.State.Ready) {
+		if (box2.currentState == CrownTreasureState.Type.Locked) {
 			TimeSpan spaceTime = box2.NextGetTimeSpan ();
 			Debug.Log ("#notification : ScoreTreasure");
 			NotificationManager.Send (spaceTime,

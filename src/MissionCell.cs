@@ -49,7 +49,7 @@ public class MissionCell : MonoBehaviour {
 		missionTargetPanel.SetMissionType(mission.missionType);
 		// Rating missions read the live rating from RatingManager and use the rate bar, which
 		// fills only over the last 100 points below the target.
-		if(mission.missionType == MissionType.Type.ScoreRate)
+		if(mission.missionType == MissionType.Type.Rating)
 		{
 			targetText.text = mission.missionTarget.ToString("N0");
 			
@@ -109,7 +109,7 @@ public class MissionCell : MonoBehaviour {
 		// daily rating mission uses the plain linear bar, not the rate bar.
 		var current = DailyMissionManager.Instance().GetCurrentValue();
 
-		if(mission.missionType == MissionType.Type.ScoreRate)
+		if(mission.missionType == MissionType.Type.Rating)
 		{
 			targetText.text = mission.missionTarget.ToString("N0");
 			missionProgressPanel.SetProgress(current, mission.missionTarget);

@@ -57,7 +57,7 @@ public class MissionManager : MonoBehaviour {
 		for (int i =0;i<currentMissions.Count ;i++ ){
 			Mission mission = currentMissions[i];
 			if (mission.missionType == MissionType.Type.TotalVictory){
-				if (resultType == RecordManager.ResultType.Win){
+				if (resultType == RecordManager.ResultType.Victory){
 					mission.missionCurrent += 1;
 				}
 			}else if (mission.missionType == MissionType.Type.TotalCell){

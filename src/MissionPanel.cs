@@ -15,7 +15,7 @@ public class MissionPanel : MonoBehaviour {
 
 	public void Complete(Mission mission, MissionCell missionCell)
 	{
-		if(mission.missionReward.rewardType == MissionRewardType.Type.Gold)
+		if(mission.missionReward.rewardType == MissionReward.RewardType.Gold)
 		{
 			ZenneNixSoundManager.Instance().PlayID4Gold();
 			// Only Gold rewards add coins; other reward types still complete the mission below.

@@ -18,7 +18,7 @@ public class MissionTargetPanel : MonoBehaviour {
 		friend.SetActive(false);
 		space.SetActive(false);
 
-		if(missionType == MissionType.Type.ScoreRate)
+		if(missionType == MissionType.Type.Rating)
 		{
 			torophy.SetActive(true);	
 		}

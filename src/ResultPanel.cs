@@ -611,6 +611,7 @@ public class ResultPanel : MonoBehaviour
         // With a non-friend win scoring 30 with 2 flags and a bonus B, the total is 32 + B; a loss
         // gives 32, and a friend battle gives 0.
         int totalCoin = selfScore_ + selfFlag_ + victoryBonus;
+        CoinManager.Instance().AddCoin(totalCoin);
         coin1Text.text = ScriptLocalization.VICTORY_COIN + " " + victoryBonus.ToString().PadRight(3);
         coin2Text.text = ScriptLocalization.CELL_COIN + " " + selfScore_.ToString().PadRight(3);
         coin3Text.text = ScriptLocalization.FLAG_COIN + " " + selfFlag_.ToString().PadRight(3);
@@ -708,7 +709,7 @@ public class ResultPanel : MonoBehaviour
     {
         ZenneNixSoundManager.Instance().StopMusic();
         ZenneNixSoundManager.Instance().PlaySoundClick();
-        CPULevelType level = CPULevelUtility.SelectCPULevelType();
+        CPULevel.Type level = CPULevelUtility.SelectCPULevelType();
         itemPanel.Show(level);
     }
 }

@@ -87,7 +87,7 @@ public class SkillBox : MonoBehaviour
 			dummyImage.SetColor(player.IsBlack);
 			if (isGameMode)
 			{
-				if (GameManager.Instance().gameState == GameManager.ManageState.PauseState)
+				if (GameManager.Instance().manageState == GameManager.ManageState.PauseState)
 				{
 					// With the game paused, a move time of zero makes MoveToImpl start the
 					// animation at once instead of tweening.

@@ -235,7 +235,7 @@ public class SkillManager : MonoBehaviour
 		bool isBlack = GameManager.Instance().IsBlackTurn();
 		// The skill box follows whose turn it is by game state, while the color follows
 		// IsBlackTurn.
-		if(GameManager.Instance().gameState == GameState.Player1Turn)
+		if(GameManager.Instance().gameState == GameManager.GameState.OnPlayer1)
 		{
 			skillbox = player1SkillBox;
 		}

@@ -12,8 +12,8 @@ public class SkillPlacableUtility
 	public static List<CellInfo> PlacableCells(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<CellInfo> result = new List<CellInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		SkillType.Group skillGroup = SkillType.SkillGroup(skillType);
 		
 		if(skillGroup == SkillType.Group.Fire){
@@ -73,8 +73,8 @@ public class SkillPlacableUtility
 	private static List<CellInfo> PlacableCellsOnFireSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<CellInfo> result = new List<CellInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		foreach(CellInfo cell in cells)
 		{
@@ -134,7 +134,7 @@ public class SkillPlacableUtility
 				return false;
 			}
 
-			if(element.state != Cell.State.NONE)
+			if(element.state != Cell.State.Empty)
 			{
 				return false;
 			}
@@ -145,8 +145,8 @@ public class SkillPlacableUtility
 	private static List<CellInfo> PlacableCellsOnFlagSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<CellInfo> result = new List<CellInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		foreach(CellInfo cell in cells)
 		{
@@ -219,8 +219,8 @@ public class SkillPlacableUtility
 	private static List<CellInfo> PlacableCellsOnPaintSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<CellInfo> result = new List<CellInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		//敵の石を1枚以上裏返す
 
@@ -259,7 +259,7 @@ public class SkillPlacableUtility
 				if(target.state == ownState)
 				{
 					containsOwnFlag =true;
-				}else if(target.state == Cell.State.NONE)
+				}else if(target.state == Cell.State.Empty)
 				{
 					// Empty targets count as mutable when ExistAroundWhiteOrBlackOrEmptyFlag
 					// holds, otherwise as immutable when a corner stone exists, otherwise not at
@@ -323,7 +323,7 @@ public class SkillPlacableUtility
 	{
 		foreach(CellInfo cell in cells)
 		{
-			if(cell.state == Cell.State.NONE)
+			if(cell.state == Cell.State.Empty)
 			{
 				continue;
 			}
@@ -339,7 +339,7 @@ public class SkillPlacableUtility
 			{
 				continue;
 			}
-			if(cell.state != Cell.State.NONE)
+			if(cell.state != Cell.State.Empty)
 			{
 				return false;
 			}
@@ -350,8 +350,8 @@ public class SkillPlacableUtility
 	private static List<CellInfo> PlacableCellsOnCleanSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<CellInfo> result = new List<CellInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		
 		//味方、または敵の石を1枚以上裏返す
@@ -384,7 +384,7 @@ public class SkillPlacableUtility
 				if(target.state == ownState)
 				{
 					containsEnemyFlag = true;
-				}else if(target.state == Cell.State.NONE)
+				}else if(target.state == Cell.State.Empty)
 				{
 					bool isExistOtherWhiteOrBlackOrEmptyFlag = BoardUtility.ExistAroundWhiteOrBlackOrEmptyFlag(target.x,target.y,cells);
 					if(isExistOtherWhiteOrBlackOrEmptyFlag)
@@ -393,7 +393,7 @@ public class SkillPlacableUtility
 					}
 				}else
 				{
-					// Any state other than own and NONE counts as enemy.
+					// Any state other than own and Empty counts as enemy.
 					enemyCellCount++;
 				}
 			}

@@ -23,8 +23,8 @@ public class SkillUtility
 	public static List<TargetInfo> TargetCells(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<TargetInfo> result = new List<TargetInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		
 		
@@ -46,8 +46,8 @@ public class SkillUtility
 	private static List<TargetInfo> TargetCellsOnFireSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<TargetInfo> result = new List<TargetInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		
 		foreach(CellInfo cell in cells)
@@ -108,8 +108,8 @@ public class SkillUtility
 	private static List<TargetInfo> TargetCellsOnFlagSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<TargetInfo> result = new List<TargetInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		foreach(CellInfo cell in cells)
 		{
@@ -183,8 +183,8 @@ public class SkillUtility
 	private static List<TargetInfo> TargetCellsOnPaintSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<TargetInfo> result = new List<TargetInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		
 
@@ -224,7 +224,7 @@ public class SkillUtility
 				}
 				if(target.state == ownState)
 				{
-				}else if(target.state == Cell.State.NONE)
+				}else if(target.state == Cell.State.Empty)
 				{
 					bool isExistOtherWhiteOrBlackOrEmptyFlag = BoardUtility.ExistAroundWhiteOrBlackOrEmptyFlag(target.x,target.y,cells);
 					if(isExistOtherWhiteOrBlackOrEmptyFlag)
@@ -309,8 +309,8 @@ public class SkillUtility
 	private static List<TargetInfo> TargetCellsOnCleanSkill(bool isBlack,SkillType.Type skillType,List<CellInfo> cells)
 	{
 		List<TargetInfo> result = new List<TargetInfo>();
-		Cell.State ownState = isBlack ? Cell.State.BLACK : Cell.State.WHITE;
-		Cell.State enemyState = isBlack ? Cell.State.WHITE : Cell.State.BLACK;
+		Cell.State ownState = isBlack ? Cell.State.Black : Cell.State.White;
+		Cell.State enemyState = isBlack ? Cell.State.White : Cell.State.Black;
 		
 		foreach(CellInfo cell in cells)
 		{
@@ -349,7 +349,7 @@ public class SkillUtility
 					{
 						selfFlagIncreaseNum--;
 					}
-				}else if(target.state == Cell.State.NONE)
+				}else if(target.state == Cell.State.Empty)
 				{
 					bool isExistOtherWhiteOrBlackOrEmptyFlag = BoardUtility.ExistAroundWhiteOrBlackOrEmptyFlag(target.x,target.y,cells);
 					if(isExistOtherWhiteOrBlackOrEmptyFlag)

@@ -167,13 +167,13 @@ public class TreasureBoxManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fills the first Locked box in list order; does nothing if none is Locked.
+	/// Fills the first empty box in list order; does nothing if none is empty.
 	/// </summary>
 	public void AddTreasure(TreasureType.Type treasureType)
 	{
 		foreach (TimeTreasureBox box in timeTreasureBoxes)
 		{
-			if (box.currentState == TimeTreasureState.Type.Locked) {
+			if (box.currentState == TimeTreasureState.Type.NoTreasure) {
 				box.AddTreasure(treasureType);
 				break;
 			}
@@ -181,7 +181,7 @@ public class TreasureBoxManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mirrors AddTreasure: true only if some box is Locked and no time cheating is flagged.
+	/// Mirrors AddTreasure: true only if some box is empty and no time cheating is flagged.
 	/// </summary>
 	public bool CanAddTreasure()
 	{
@@ -192,7 +192,7 @@ public class TreasureBoxManager : MonoBehaviour
 
         foreach (TimeTreasureBox box in timeTreasureBoxes)
 		{
-			if (box.currentState == TimeTreasureState.Type.Locked) {
+			if (box.currentState == TimeTreasureState.Type.NoTreasure) {
 				return true;
 			}
 		}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
+
+/// <summary>
+/// Runs a CPU's thinking (CPULogicJob) on a worker thread so frames go on, and hands the finished
+/// job back on the frame loop.
+/// </summary>
+public class ThreadManager : MonoBehaviour
+{
+    public void RequestWork(bool isBlack, List<BlockSet> sets, List<BlockSet> enemySets, SkillBattleInfo skill, SkillBattleInfo enemySkill,
+        List<CellInfo> cellInfoes, CPULevel.Type level, int leftBlockNumber, CPULogic.TutorialState tutorialState,
+        DateTime initThinkTime, float limitThinkTime, Action<CPULogicJob> callback)
+    {
+        CPULogicJob job = new CPULogicJob(isBlack, sets, enemySets, skill, enemySkill, cellInfoes, level, leftBlockNumber,
+            tutorialState, initThinkTime, limitThinkTime, callback);
+
+        // The job logs through ClipboardManager; its lookup must be made on the frame loop.
+        ClipboardManager.Instance();
+
+        Task.Run(() =>
+        {
+            try
+            {
+                job.LoopCount();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("CPULogicJob : " + e);
+                job.Result = new CPUAnswer();
+                job.Result.answerType = CPUAnswer.AnswerType.GIVEUP;
+            }
+            job.IsEnd = true;
+            PlayerLoop.Post(() => job.CallBack(job));
+        });
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// The top (battle) screen. Its battle button opens the item panel for a CPU level picked as a
+/// retry does; while the menu tutorial runs, only its battle step lets the button through.
+/// </summary>
+public class TopPanel : MonoBehaviour
+{
+    [SerializeField]
+    private ItemPanel itemPanel;
+
+    /// <summary>
+    /// A signed-in player who has not finished the tutorial gets its first step here.
+    /// </summary>
+    public void Show()
+    {
+        gameObject.SetActive(true);
+        if (!TutorialManager.Instance().IsTutorialFinish()
+            && TutorialManager.Instance().tutorialState == TutorialManager.TutorialState.Initial1State
+            && FirebaseLogin.IsLogined())
+        {
+            TutorialManager.Instance().StartTutorial();
+        }
+    }
+
+    public void BattleButtonClicked()
+    {
+        if (!TutorialManager.Instance().IsTutorialFinish() && !TutorialManager.Instance().IsBattleButtonOnTopPanelTutorial())
+        {
+            return;
+        }
+        if (!TouchableManager.Instance().IsTouchable())
+        {
+            return;
+        }
+        ZenneNixSoundManager.Instance().PlaySoundClick();
+        CPULevel.Type level = CPULevelUtility.SelectCPULevelType();
+        itemPanel.Show(level);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.Screen (Unity engine display): a fixed portrait phone screen.
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width => 1080;
+        public static int height => 1920;
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// Sign-in, friends, ranking, pictures and the server data behind them, through the game's Firebase code
+// over the stand-ins; a second player is a second GAME_DATA_DIR sharing the same FIREBASE_DB.
+public class FirebaseTests : GameTest
+{
+    private static string ServerPath
+    {
+        get { return Environment.GetEnvironmentVariable("FIREBASE_DB"); }
+    }
+
+    private JObject Server()
+    {
+        return JObject.Parse(File.ReadAllText(ServerPath));
+    }
+
+    private void SwitchToOtherDevice()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(FirebaseDir, "other-device"));
+    }
+
+    private string SignInWithFacebook()
+    {
+        Run("tap Login2Panel.StartFacebookButtonClicked");
+        Assert.True(WaitUntil(() => Find<TopPanel>().gameObject.activeSelf && FirebaseLogin.IsLogined(), 5f));
+        return FirebaseLogin.CurrentUserId();
+    }
+
+    [Fact]
+    public void GuestSignInWritesTheNameAndRatingAnotherPlayerReads()
+    {
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Alice");
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 5f));
+        string userId = FirebaseLogin.CurrentUserId();
+        Assert.True(FirebaseLogin.IsAnonymouslyUser());
+        int rating = RatingManager.Instance().GetRating();
+
+        SwitchToOtherDevice();
+        string name = null;
+        int rate = -1;
+        OnLoop(() => FirebaseFriend.GetFriendInfo(userId, (n, fbId, r) => { name = n; rate = r; }, () => { }));
+        Assert.True(WaitUntil(() => name != null, 5f));
+        Assert.Equal("Alice", name);
+        Assert.Equal(rating, rate);
+    }
+
+    [Fact]
+    public void FacebookSignInTiesTheFacebookIdToTheUserAndShowsTheTopScreen()
+    {
+        string userId = SignInWithFacebook();
+
+        Assert.False(FirebaseLogin.IsAnonymouslyUser());
+        Assert.False(Find<Login2Panel>().gameObject.activeSelf);
+        string facebookId = (string)Server()["users"][userId]["facebook"];
+        Assert.False(string.IsNullOrEmpty(facebookId));
+        Assert.Equal(userId, (string)Server()["facebooks"][facebookId]);
+    }
+
+    [Fact]
+    public void GuestWhoLinksFacebookLaterKeepsFriendsAndTheOldProfileDropsOutOfTheRanking()
+    {
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Alice");
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 5f));
+        string guestId = FirebaseLogin.CurrentUserId();
+        OnLoop(() => FirebaseIO.SetUserFriend(guestId, "friendX"));
+
+        bool linked = false;
+        OnLoop(() => FBSDKLogin.Instance().Login(() => linked = true, failure => { }));
+        Assert.True(WaitUntil(() => linked, 5f));
+        string facebookUserId = FirebaseLogin.CurrentUserId();
+        Assert.NotEqual(guestId, facebookUserId);
+        Assert.True(WaitUntil(() => Server()["fb_transit"] == null, 5f));
+
+        JObject users = (JObject)Server()["users"];
+        Assert.Equal("f", (string)users[facebookUserId]["friends"]["friendX"]);
+        Assert.Equal("f", (string)users["friendX"]["friends"][facebookUserId]);
+        Assert.Null(users["friendX"]["friends"][guestId]);
+        Assert.Equal(-1, (int)users[guestId]["rate"]);
+    }
+
+    [Fact]
+    public void FriendCodeLinksBothPlayersAndAnUnknownCodeIsRefused()
+    {
+        int registered = 0, added = 0, refused = 0, failed = 0;
+        OnLoop(() => FirebaseIO.SetFriendUserId("userA", "CODEAAAA", () => registered++, () => failed++));
+        Assert.True(WaitUntil(() => registered == 1, 5f));
+
+        OnLoop(() => FirebaseIO.SetUserFriend("userB", "CODEAAAA", () => added++, () => failed++));
+        OnLoop(() => FirebaseIO.SetUserFriend("userB", "NOSUCHID", () => added++, () => refused++));
+        Assert.True(WaitUntil(() => added == 1 && refused == 1, 5f));
+
+        List<string> friendsOfA = null, friendsOfB = null;
+        OnLoop(() => FirebaseFriend.GetFriendsId("userA", ids => friendsOfA = ids, () => failed++));
+        OnLoop(() => FirebaseFriend.GetFriendsId("userB", ids => friendsOfB = ids, () => failed++));
+        Assert.True(WaitUntil(() => friendsOfA != null && friendsOfB != null, 5f));
+        Assert.Equal(new[] { "userB" }, friendsOfA);
+        Assert.Equal(new[] { "userA" }, friendsOfB);
+        Assert.Equal(0, failed);
+    }
+
+    [Fact]
+    public void RankingListsAtMost25UsersHighestRatingFirst()
+    {
+        // Players rated above every CPU opponent the server holds.
+        for (int i = 1; i <= 30; i++)
+        {
+            int n = i;
+            OnLoop(() => FirebaseIO.SetUserData("user" + n, "P" + n, 1000000 + n * 10));
+        }
+        bool signedIn = false;
+        OnLoop(() => FirebaseLogin.AnonymouslyLogin(ok => signedIn = ok));
+        Assert.True(WaitUntil(() => signedIn, 5f));
+
+        List<string> ranking = null;
+        OnLoop(() => FirebaseRanking.GetRankingIds(ids => ranking = ids, () => { }));
+        Assert.True(WaitUntil(() => ranking != null, 5f));
+        Assert.Equal(25, ranking.Count);
+        Assert.Equal("user30", ranking[0]);
+        Assert.Equal("user6", ranking[24]);
+    }
+
+    [Fact]
+    public void ProfilePictureIsSavedUploadedAndDownloadedByAnotherPlayer()
+    {
+        string userId = SignInWithFacebook();
+        var picture = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+        picture.LoadRawTextureData(Enumerable.Range(0, 64).Select(i => (byte)i).ToArray());
+        OnLoop(() => UserInfoManager.Instance().SetProfileImage(picture, false));
+        OnLoop(() => FirebaseStorageIO.ProfileUpload());
+        Wait(0.2f);
+
+        SwitchToOtherDevice();
+        Texture2D downloaded = null;
+        OnLoop(() => FirebaseStorageIO.ProfileDownload(userId, t => downloaded = t));
+        Assert.True(WaitUntil(() => downloaded != null, 5f));
+        Assert.Equal(4, downloaded.width);
+        Assert.Equal(picture.GetRawTextureData(), downloaded.GetRawTextureData());
+    }
+
+    [Fact]
+    public void LatestVersionIsReadFromTheServer()
+    {
+        File.WriteAllText(ServerPath, "{\"versions\":{\"android\":\"2.1.0\"}}");
+        Version latest = null;
+        OnLoop(() => VersionUtility.GetLatestAppVersion(v => latest = v, () => { }));
+        Assert.True(WaitUntil(() => latest != null, 5f));
+        Assert.Equal(new Version(2, 1, 0), latest);
+    }
+
+    [Fact]
+    public void FirebaseErrorPanelShowsWhenDependenciesAreUnavailable()
+    {
+        PlayerLoop.Reset();
+        Firebase.FirebaseApp.StandInDependencyStatus = Firebase.DependencyStatus.UnavailableOther;
+        SceneBuilder.Build();
+        PlayerLoop.Step();
+        Assert.True(Find<FirebaseErrorPanel>().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnsweredRequestDoesNotAlsoTimeOut()
+    {
+        int succeeded = 0, failed = 0;
+        OnLoop(() => FirebaseIO.SetFbTransit("userA", "fb1", () => succeeded++, () => failed++));
+        Wait(10.5f);
+        Assert.Equal(1, succeeded);
+        Assert.Equal(0, failed);
+        Assert.Equal("userA", (string)Server()["fb_transit"]["fb1"]);
+    }
+}

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+// A battle against the CPU through the scene the start builds: the top screen's battle button, the
+// item panel's battle button, blocks dragged with the console, the give-up button, the clock.
+public class MatchTests : GameTest
+{
+    // A player past the tutorial (a saved flag), rebuilt as the start loads it, who signs in as a
+    // guest.
+    private void SignedInPastTutorial(int wins = 0)
+    {
+        ObscuredPrefs.SetBool("TutorialFinishKey", true);
+        if (wins > 0)
+        {
+            ObscuredPrefs.SetInt("BlackVictoryKey", wins);
+            ObscuredPrefs.SetInt("NoLimitTimeBattleKey", 1);
+        }
+        PlayerPrefs.Save();
+        PlayerLoop.Reset();
+        SceneBuilder.Build();
+        PlayerLoop.Step();
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Tester");
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 5), "the guest sign-in failed");
+    }
+
+    private GameManager Game
+    {
+        get { return Find<GameManager>(); }
+    }
+
+    private void StartCpuBattle()
+    {
+        Run("tap TopPanel.BattleButtonClicked");
+        Run("tap ItemPanel.BattleButtonClicked");
+        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Game
+            && Game.gameState != GameManager.GameState.NoGame, 15), "the CPU battle did not start");
+    }
+
+    private bool WaitForPlayer1Turn()
+    {
+        // The block's drag item is switched on by the block's next frame.
+        return WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer1 && Game.Player1.CanDrag()
+            && Game.Player1.BlockBoxes()[0].currentBlock != null
+            && Game.Player1.BlockBoxes()[0].currentBlock.GetComponentInChildren<DragAndDropItem>().enabled, 20);
+    }
+
+    private static string Board()
+    {
+        return SceneBuilder.BoardText();
+    }
+
+    private static int Count(string board, char c)
+    {
+        return board.Count(ch => ch == c);
+    }
+
+    private static char At(string board, int x, int y)
+    {
+        string[] rows = board.Split('\n');
+        return rows[16 - y][x - 1];
+    }
+
+    // A cell where the block of box 0 may go, and one where it may not.
+    private (int x, int y) Placable(bool placable)
+    {
+        CellInfo cell = BoardManager.Instance().PlacableCellList(0).First(c => c.isPlacable == placable);
+        return (cell.x, cell.y);
+    }
+
+    [Fact]
+    public void CpuBattleDealsBoxesAndShowsTheTwoStartCells()
+    {
+        SignedInPastTutorial();
+        StartCpuBattle();
+
+        foreach (Player player in new[] { Game.Player1, Game.Player2 })
+        {
+            Assert.Equal(3, player.BlockBoxes().Count);
+            Assert.All(player.BlockBoxes(), box => Assert.NotNull(box.currentBlock));
+            Assert.NotNull(player.NextBlockBox().currentBlock);
+            Assert.Equal(Player.BlockNumber, player.leftBlockNumber);
+        }
+        Assert.NotEqual(Game.Player1.IsBlack, Game.Player2.IsBlack);
+        string board = Board();
+        Assert.Equal('W', At(board, 8, 9));
+        Assert.Equal('W', At(board, 9, 8));
+        Assert.Equal(2, Count(board, 'W'));
+        Assert.Equal(0, Count(board, 'B'));
+    }
+
+    [Fact]
+    public void LegalDragPlacesAndPassesTheTurnIllegalDragIsRefused()
+    {
+        SignedInPastTutorial();
+        StartCpuBattle();
+        Assert.True(WaitForPlayer1Turn(), "player 1 never got the turn");
+        char own = Game.Player1.IsBlack ? 'B' : 'W';
+        string before = Board();
+
+        var refused = Placable(false);
+        Run("drag BlockBox " + refused.x + " " + refused.y);
+        Assert.Equal(before, Board());
+        Assert.Equal(GameManager.GameState.OnPlayer1, Game.gameState);
+        Assert.Equal(Player.BlockNumber, Game.Player1.leftBlockNumber);
+
+        var legal = Placable(true);
+        Run("drag BlockBox " + legal.x + " " + legal.y);
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5), "the turn did not pass");
+        Assert.True(Count(Board(), own) > Count(before, own));
+        Assert.Equal(Player.BlockNumber - 1, Game.Player1.leftBlockNumber);
+    }
+
+    [Fact]
+    public void SkillDraggedOntoATargetIsUsedAndPassesTheTurn()
+    {
+        SignedInPastTutorial();
+        StartCpuBattle();
+        Assert.True(WaitForPlayer1Turn(), "player 1 never got the turn");
+        if (!BoardManager.Instance().cellListForSkill.Any(c => c.isPlacable))
+        {
+            // The skill has nothing to act on yet: play a block first and wait for the next turn.
+            var legal = Placable(true);
+            Run("drag BlockBox " + legal.x + " " + legal.y);
+            Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5));
+            Assert.True(WaitForPlayer1Turn(), "player 1 never got the turn back");
+        }
+        bool isBlack = Game.Player1.IsBlack;
+        int count = SkillManager.Instance().SkillCount(isBlack);
+        int left = Game.Player1.leftBlockNumber;
+
+        CellInfo target = BoardManager.Instance().cellListForSkill.First(c => c.isPlacable);
+        Run("drag SkillBox " + target.x + " " + target.y);
+
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5), "the turn did not pass");
+        Assert.Equal(count - 1, SkillManager.Instance().SkillCount(isBlack));
+        Assert.Equal(left, Game.Player1.leftBlockNumber);
+    }
+
+    [Fact]
+    public void GiveUpEndsTheMatchWithALossSavedAndNoCoins()
+    {
+        SignedInPastTutorial();
+        StartCpuBattle();
+        int coins = CoinManager.Instance().GetCoin();
+        int rating = RatingManager.Instance().GetRating();
+
+        Run("tap GamePanel.GiveUpButtonClicked");
+
+        Assert.Equal(ModeManager.Mode.Result, ModeManager.Instance().GetMode());
+        Assert.True(Find<ResultPanel>().gameObject.activeInHierarchy);
+        Assert.Equal(GameManager.GameState.NoGame, Game.gameState);
+        Assert.True(RatingManager.Instance().GetRating() < rating);
+        Assert.Equal(1, RecordManager.Instance().GetTotalResult(Game.Player1.IsBlack, RecordManager.ResultType.Defeat));
+        // A give-up counts the loser's score and flags as 0, so it earns no coins.
+        Assert.Equal(coins, CoinManager.Instance().GetCoin());
+    }
+
+    [Fact]
+    public void CpuTimeUpIsAWinThatAddsTheMatchCoins()
+    {
+        SignedInPastTutorial(4);
+        StartCpuBattle();
+        int coins = CoinManager.Instance().GetCoin();
+        bool cpuIsBlack = Game.Player2.IsBlack;
+        if (Game.Player1.IsBlack)
+        {
+            Assert.True(WaitForPlayer1Turn());
+            var legal = Placable(true);
+            Run("drag BlockBox " + legal.x + " " + legal.y);
+        }
+        // The clocks are set at the start of the first turn, so the CPU's is shortened on its turn.
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 10), "the CPU never got the turn: " + Game.gameState + " p1black=" + Game.Player1.IsBlack + " mode=" + ModeManager.Instance().GetMode());
+        BattleTimeManager.Instance().SetLeftTimeByColor(cpuIsBlack, 0.5f);
+
+        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
+        int score = (int)ScoreUtility.FormalScore(true);
+        Assert.Equal(coins + score + ScoreUtility.Flag(true) + VictoryBonusUtility.VictoryBonus(), CoinManager.Instance().GetCoin());
+        Assert.Equal(5, RecordManager.Instance().TotalVictoryNumber());
+    }
+}

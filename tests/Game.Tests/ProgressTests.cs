@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Assets.SimpleAndroidNotifications;
+using CodeStage.AntiCheat.Detectors;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What a player builds up between matches: deck, missions, chests and crown boxes, reminders.
+/// Each test starts as a player past the tutorial, whose screens these jobs wait for.
+/// </summary>
+public class ProgressTests : GameTest
+{
+    public ProgressTests()
+    {
+        ObscuredPrefs.SetBool("TutorialFinishKey", true);
+        Restart();
+    }
+
+    private void Restart()
+    {
+        PlayerLoop.Reset();
+        SceneBuilder.Build();
+        PlayerLoop.Step();
+    }
+
+    private int Coins()
+    {
+        return CoinManager.Instance().GetCoin();
+    }
+
+    private MissionCell ActiveMissionCell(int index)
+    {
+        return Find<MissionPanel>().GetComponentsInChildren<MissionCell>()
+            .First(w => w.index == index && w.gameObject.activeInHierarchy);
+    }
+
+    private TimeTreasureBox Chest(int index)
+    {
+        return SceneBuilder.Canvas.GetComponentsInChildren<TimeTreasureBox>(true).First(w => w.boxIndex == index);
+    }
+
+    [Fact]
+    public void DeckSwapWithACollectionCardIsDealtFromAndKeptAfterRestart()
+    {
+        OnLoop(() => BlockTreasureManager.Instance().Get(BlockType.CardType.Plus));
+        Run("tap FooterPanel.DeckButtonClicked");
+        BlockType.CardType first = DeckManager.Instance().GetCurrentDeck().blocks[0].cardType;
+
+        Run("tap CardExchange.DeckCardClicked 0");
+        Run("tap CardExchange.CollectionCardClicked 0");
+
+        Assert.Equal(BlockType.CardType.Plus, DeckManager.Instance().GetCurrentDeck().blocks[0].cardType);
+        Restart();
+        Deck deck = DeckManager.Instance().GetCurrentDeck();
+        Assert.Equal(BlockType.CardType.Plus, deck.blocks[0].cardType);
+        Assert.Equal(1, deck.blocks[0].cardExp);
+        List<BlockCardTypeInfo> rest = BlockCollectionManager.Instance().GetCollectionWithoutDeck();
+        Assert.Equal(new[] { first }, rest.Select(w => w.cardType));
+    }
+
+    [Fact]
+    public void MissionRewardIsPaidOnceAndTheSlotGetsTheNextMission()
+    {
+        OnLoop(() => RecordManager.Instance().SetResult(true, RecordManager.ResultType.Victory, 300, 1000f));
+        Run("tap FooterPanel.MissionButtonClicked");
+        Mission done = MissionManager.Instance().GetCurrentMission()[1];
+        Assert.True(MissionUtility.IsGettableReward(done));
+        Assert.Contains("missionNewIcon", Run("show FooterPanel"));
+        int before = Coins();
+
+        OnLoop(() => ActiveMissionCell(1).GetButtonClicked());
+        Wait(2f);
+
+        Assert.Equal(before + done.missionReward.rewardGold, Coins());
+        Mission next = MissionManager.Instance().GetCurrentMission()[1];
+        Assert.NotSame(done, next);
+        Assert.False(MissionUtility.IsGettableReward(next));
+        Assert.Equal(MissionManager.Instance().GetCurrentMission().Any(MissionUtility.IsGettableReward),
+            Run("show FooterPanel").Contains("missionNewIcon"));
+    }
+
+    [Fact]
+    public void DailyMissionCountsUpPaysOnceAndIsReplacedWhenItsTimeRunsOut()
+    {
+        Mission daily = MissionManager.Instance().GetCurrentMission().Find(w => w.isDailyMission);
+        Assert.Equal(0, daily.dailyMisionInfo.dailyMissionIndex);
+        Assert.Equal(DateTime.Today.AddDays(1), daily.dailyMisionInfo.timeLimit);
+        Assert.False(MissionUtility.IsGettableReward(daily));
+
+        OnLoop(() => RecordManager.Instance().SetResult(true, RecordManager.ResultType.Victory, 50, 500f));
+        Assert.True(MissionUtility.IsGettableReward(daily));
+        Run("tap FooterPanel.MissionButtonClicked");
+        int before = Coins();
+        OnLoop(() => ActiveMissionCell(4).GetButtonClicked());
+        Wait(2f);
+
+        Assert.Equal(before + daily.missionReward.rewardGold, Coins());
+        Mission second = MissionManager.Instance().GetCurrentMission().Find(w => w.isDailyMission);
+        Assert.Equal(1, second.dailyMisionInfo.dailyMissionIndex);
+        Assert.False(MissionUtility.IsGettableReward(second));
+
+        ObscuredPrefs.SetString("DailyMissionTimeLimitKey", DateTime.Now.AddSeconds(-1).ToBinary().ToString());
+        Restart();
+        Mission renewed = MissionManager.Instance().GetCurrentMission().Find(w => w.isDailyMission);
+        Assert.Equal(0, renewed.dailyMisionInfo.dailyMissionIndex);
+        Assert.True(renewed.dailyMisionInfo.timeLimit > DateTime.Now);
+    }
+
+    [Fact]
+    public void OpeningAnUnlockingChestEarlyIsRefusedWhenCoinsAreShort()
+    {
+        OnLoop(() => TreasureBoxManager.Instance().AddTreasure(TreasureType.Type.Blonze));
+        TimeTreasureBox chest = Chest(0);
+        Assert.Equal(TimeTreasureState.Type.Locked, chest.currentState);
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        Run("tap TimeTreasureLockedPanel.ButtonClicked");
+        Wait(0.5f);
+        Assert.Equal(TimeTreasureState.Type.Unlocking, chest.currentState);
+        int cost = PlayerLoop.RunScript(() => TreasureBoxManager.Instance().UnlockCoin(0));
+        Assert.Equal(18, cost);
+
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        Run("tap TimeTreasureSelfUnlockingPanel.ButtonClicked");
+        Assert.Equal(TimeTreasureState.Type.Unlocking, chest.currentState);
+        Assert.Equal(0, Coins());
+
+        OnLoop(() => CoinManager.Instance().AddCoin(cost + 2));
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        string output = Run("tap TimeTreasureSelfUnlockingPanel.ButtonClicked");
+        Assert.True(TimeTreasureState.Type.NoTreasure == chest.currentState, output);
+        Assert.InRange(Coins(), 2, 3);
+        Assert.True(Find<BlockTreasurePanel>().gameObject.activeInHierarchy || Find<SkillTreasurePanel>().gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AFullCrownBoxPaysItsCoinsOnce()
+    {
+        OnLoop(() => CrownTreasureManager.Instance().Reserve(CrownTreasureManager.Instance().GetTargetNumber(false),
+            CrownTreasureManager.Instance().GetTargetNumber(true)));
+        Wait(0.1f);
+        CrownTreasureBox box = CrownTreasureManager.Instance().GetTreasureBox(true);
+        Assert.Equal(CrownTreasureState.Type.Unlocked, box.currentState);
+        int before = Coins();
+
+        Run("tap CrownTreasurePanel.ButtonClicked");
+        Wait(1f);
+        int paid = Coins() - before;
+        Run("tap CrownTreasurePanel.ButtonClicked");
+        Wait(1f);
+
+        Assert.Equal(RatingManager.Instance().GetRating() / (int)CrownTreasureManager.DevideNum, paid);
+        Assert.Equal(before + paid, Coins());
+    }
+
+    [Fact]
+    public void RemindersAreScheduledOnPauseAndClearedOnResume()
+    {
+        OnLoop(() =>
+        {
+            TreasureBoxManager.Instance().AddTreasure(TreasureType.Type.Blonze);
+            TreasureBoxManager.Instance().StartUnlock(0);
+        });
+
+        Run("pause");
+        Assert.Contains(NotificationManager.Scheduled, w => w.Message == I2.Loc.ScriptLocalization.TRANS3_LOCAL_NOTIFY_BLONZE);
+        Run("resume");
+        Assert.Empty(NotificationManager.Scheduled);
+    }
+
+    [Fact]
+    public void WhileTheClockIsJudgedCheatingAChestDoesNotStartUnlocking()
+    {
+        OnLoop(() => TreasureBoxManager.Instance().AddTreasure(TreasureType.Type.Blonze));
+        CheatingManager cheating = CheatingManager.Instance();
+        typeof(CheatingManager).GetField("detectState", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(cheating, TimeCheatingDetector.DetectState.TimeCheatingDetect);
+        PlayerLoop.Step();
+        Assert.True(cheating.IsTimeCheating());
+
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        OnLoop(() => TreasureBoxManager.Instance().StartUnlock(0));
+
+        Assert.Equal(TimeTreasureState.Type.Locked, Chest(0).currentState);
+        Assert.False(TreasureBoxManager.Instance().IsUnlocking());
+        Assert.False(TreasureBoxManager.Instance().CanAddTreasure());
+    }
+
+    private void SignIn(string name)
+    {
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel " + name);
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 5f));
+    }
+
+    private string[] FriendNames()
+    {
+        Run("tap FooterPanel.FriendButtonClicked");
+        Wait(0.5f);
+        return Find<FriendPanel>().GetComponentsInChildren<FriendCell>()
+            .Where(w => w.gotFriendInfo).Select(w => w.friendInfo.name).ToArray();
+    }
+
+    [Fact]
+    public void AFriendCodeLinksTwoPlayersAndAnUnknownCodeIsRefused()
+    {
+        SignIn("Alice");
+        string aliceDir = DataDir;
+        string aliceCode = UserInfoManager.Instance().GetFriendUserId();
+
+        string bobDir = DataDir + "-bob";
+        System.IO.Directory.CreateDirectory(bobDir);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", bobDir);
+        ObscuredPrefs.SetBool("TutorialFinishKey", true);
+        Restart();
+        SignIn("Bob");
+        Run("tap FooterPanel.FriendButtonClicked");
+        Run("tap FriendPanel.InvitationButtonClicked");
+        Run("type FriendInvitationPanel NOSUCHID");
+        Assert.Contains(I2.Loc.ScriptLocalization.TRANS7_INCORRECT_USERCODE, Run("tap FriendInvitationPanel.AddFriendButtonClicked"));
+        Run("type FriendInvitationPanel " + aliceCode.ToLower());
+        Assert.Contains(I2.Loc.ScriptLocalization.TRANS7_ADDED_FRIEND, Run("tap FriendInvitationPanel.AddFriendButtonClicked"));
+        Assert.Equal(new[] { "Alice" }, FriendNames());
+
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", aliceDir);
+        Restart();
+        Assert.Equal(new[] { "Bob" }, FriendNames());
+    }
+}
