@@ -1,9 +1,10 @@
 // The match part of the scene, as the Unity editor would have saved it: the two players with their
-// block boxes, next box, skill box and score display (under the game screen); and the assets the
+// block boxes, next box, skill box, score display and clock (under the game screen); and the assets the
 // scene points at, which are not scene objects: the block prefab with one placeholder BlockGroup per
 // shape type and the board's cell template. SceneBuilder's Setups table calls SetUpGameManager before
 // the scene load; the assets are made by MatchAssets.Awake just after it, so the scene load never
-// hands them to another script's empty field.
+// hands them to another script's empty field. MatchAssets sits on the Manager root, whose Awake runs
+// first, so every script finds the assets (and the blocks of the screens their groups) in its Awake.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -26,6 +27,9 @@ public static class MatchScene
         Set(gameManager, "player2", player2);
         Set(gameManager, "player1UI", ui1);
         Set(gameManager, "player2UI", ui2);
+        BattleTimeManager clocks = SceneBuilder.Manager.GetComponentInChildren<BattleTimeManager>(true);
+        Set(clocks, "player1TimeText", Child(ui1.gameObject, "TimeText").AddComponent<Text>());
+        Set(clocks, "player2TimeText", Child(ui2.gameObject, "TimeText").AddComponent<Text>());
 
         BlockManager blockManager = SceneBuilder.Manager.GetComponentInChildren<BlockManager>(true);
         if (blockManager != null)
@@ -39,7 +43,7 @@ public static class MatchScene
             Set(skillManager, "player1SkillBox", Get<SkillBox>(player1, "skillBox"));
             Set(skillManager, "player2SkillBox", Get<SkillBox>(player2, "skillBox"));
         }
-        Child(SceneBuilder.Board, "MatchAssets").AddComponent<MatchAssets>();
+        SceneBuilder.Manager.AddComponent<MatchAssets>();
     }
 
     // After the scene load: the assets, the players' score texts and the server's CPU opponents.
@@ -48,6 +52,18 @@ public static class MatchScene
         GameObject prefabs = Child(SceneBuilder.Board, "Prefabs");
         prefabs.SetActive(false);
         Block blockPrefab = BuildBlockPrefab(prefabs);
+        // The blocks on the screens (shop offers, deck cards, ...) are instances of the block prefab.
+        foreach (GameObject root in new[] { SceneBuilder.Manager, SceneBuilder.Canvas })
+        {
+            foreach (Block block in root.GetComponentsInChildren<Block>(true))
+            {
+                if (Get<List<BlockGroup>>(block, "groups").Count == 0)
+                {
+                    Set(block, "groups", Get<List<BlockGroup>>(blockPrefab, "groups"));
+                    Set(block, "banPrefab", Get<GameObject>(blockPrefab, "banPrefab"));
+                }
+            }
+        }
         GameManager gameManager = SceneBuilder.Manager.GetComponentInChildren<GameManager>(true);
         foreach (Player player in new[] { gameManager.Player1, gameManager.Player2 })
         {
@@ -66,6 +82,7 @@ public static class MatchScene
             SetUpCellCreator(creator, prefabs);
         }
         SetUpProfilePictures();
+        SetUpResultButtons();
         FillTextures();
         SeedCpuOpponents();
     }
@@ -115,6 +132,15 @@ public static class MatchScene
                 FirebasePath.GetUserIdRef("ID" + id).SetValueAsync(user);
             }
         }, PlayerLoop.Scheduler);
+    }
+
+    // The result screen's buttons, as the editor binds them: the one shown after every match
+    // (tutorialNextButton) closes the screen, retry opens the item panel.
+    private static void SetUpResultButtons()
+    {
+        ResultPanel result = SceneBuilder.Canvas.GetComponentInChildren<ResultPanel>(true);
+        Get<Button>(result, "tutorialNextButton").onClick.AddListener(result.CloseButtonClicked);
+        Get<Button>(result, "retryButton").onClick.AddListener(result.RetryButtonClicked);
     }
 
     // The default profile pictures the inspector gives a player, and a CPU opponent, without one.

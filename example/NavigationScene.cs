@@ -1,5 +1,6 @@
 // The parts of the navigation and tutorial screens that the scene load cannot fill by itself: the
-// footer's five buttons, and the give-up button that the game screen and the back key share.
+// footer's five buttons, the give-up button that the game screen and the back key share, and the
+// history list's row template.
 // Called from SceneBuilder's Setups table.
 using System.Collections.Generic;
 using System.Reflection;
@@ -51,6 +52,15 @@ public static class NavigationScene
         {
             Set(segue, "giveupButton", giveUp);
         }
+    }
+
+    // The history list copies a hidden row template, one row per saved match.
+    public static void SetUpMyPagePanel(MyPagePanel myPage)
+    {
+        GameObject row = new GameObject("RecordCellTemplate");
+        row.transform.SetParent(myPage.transform, false);
+        Set(myPage, "recordCellTemplate", row.AddComponent<RecordCell>());
+        row.SetActive(false);
     }
 
     // The tutorial arrows copy a dotted-arrow template whose pieces lie a step apart, as the art does.

@@ -96,7 +96,13 @@ public static class ProgressScene
         for (int i = 0; i < 5; i++)
         {
             GameObject row = Child(panel.transform, "MissionCell" + i);
-            templates.Add(row.AddComponent<MissionCell>());
+            MissionCell cell = row.AddComponent<MissionCell>();
+            templates.Add(cell);
+            if (i == 4)
+            {
+                // The daily row carries the daily mission's title and countdown.
+                Set(Child(row.transform, "DailyMissionPanel").AddComponent<DailyMissionPanel>(), "missionCell", cell);
+            }
             row.SetActive(false);
         }
         Set(panel, "cellTemplates", templates);

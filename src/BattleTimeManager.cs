@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The two clocks of a match, kept by colour. The clock of the side on turn runs while the timer
 /// is started and no skill animation plays; at zero that side loses by time-up. Tutorial and
-/// no-limit-time battles have no time-up.
+/// no-limit-time battles have no time-up. Each player's clock is shown on the game screen.
 /// </summary>
 public class BattleTimeManager : MonoBehaviour
 {
@@ -18,6 +19,11 @@ public class BattleTimeManager : MonoBehaviour
     private float whiteLeftTime = LimitTime;
     private bool isTimerRunning;
     private bool isUsingSkill;
+
+    [SerializeField]
+    private Text player1TimeText;
+    [SerializeField]
+    private Text player2TimeText;
 
     public static BattleTimeManager Instance()
     {
@@ -87,6 +93,8 @@ public class BattleTimeManager : MonoBehaviour
     void Update()
     {
         GameManager game = GameManager.Instance();
+        ShowTime(player1TimeText, GetLeftTimeByColor(game.Player1.IsBlack));
+        ShowTime(player2TimeText, GetLeftTimeByColor(game.Player2.IsBlack));
         if (!isTimerRunning || isUsingSkill || ModeManager.Instance().GetMode() != ModeManager.Mode.Game)
         {
             return;
@@ -113,5 +121,12 @@ public class BattleTimeManager : MonoBehaviour
             }
             game.gameSetting.TimeUp(isBlack);
         }
+    }
+
+    private void ShowTime(Text text, float seconds)
+    {
+        int whole = (int)System.Math.Ceiling(seconds);
+        bool noLimit = ModeManager.Instance().GetMode() == ModeManager.Mode.Game && !HasTimeLimit();
+        text.text = noLimit ? "-:--" : (whole / 60) + ":" + (whole % 60).ToString("D2");
     }
 }

@@ -1,7 +1,7 @@
 public class BlockCardToShape
 {
 	/// <summary>
-	/// Picks the piece shape and rotation for a card from its family and its current level. Levels
+	/// Picks the piece shape and flag pattern for a card from its family and its current level. Levels
 	/// 0 and 1 always share the same entry, because a card with any experience is already level 1.
 	/// In most families, levels above the last listed case fall into the default, so the top entry
 	/// covers every level from there up.
@@ -11,8 +11,8 @@ public class BlockCardToShape
 		// The level is computed once here and reused by every family's switch. Level() walks the
 		// experience table, so it is not cheap to call repeatedly.
 		int level = cardInfo.Level();
-		// The second constructor argument is the rotation of the shape, so the same shape at a new
-		// level can come back turned a different way.
+		// The second constructor argument is the ban type: which of the shape's cells carry a flag
+		// (BlockType.BanIndexes), so the same shape at a new level can come back flagged differently.
 		if (cardInfo.cardType == BlockType.CardType.Straight)
 		{
 			switch (level)
@@ -21,8 +21,8 @@ public class BlockCardToShape
 				case 1:
 					return new BlockShapeTypeInfo(BlockType.ShapeType.Straight3, 3);
 				case 2:
-					// Level 2 and level 3 both give Straight4, with rotation 5 and then 4. Only
-					// the rotation changes between these two levels.
+					// Level 2 and level 3 both give Straight4, with ban type 5 and then 4. Only
+					// the flagged cells change between these two levels.
 					return new BlockShapeTypeInfo(BlockType.ShapeType.Straight4, 5);
 				case 3:
 					return new BlockShapeTypeInfo(BlockType.ShapeType.Straight4, 4);
@@ -443,7 +443,7 @@ public class BlockCardToShape
 			{
 				case 0:
 				case 1:
-					// LargeL shares L7 and L8 with the L family, but at different rotations and
+					// LargeL shares L7 and L8 with the L family, but with different ban types and
 					// levels. Changing an entry in one family does not change the other.
 					return new BlockShapeTypeInfo(BlockType.ShapeType.L7, 1);
 				case 2:
@@ -475,7 +475,7 @@ public class BlockCardToShape
 		}
 
 		// Any card type not matched above is cast to a shape type by its numeric value, with
-		// rotation 0. This relies on the two enums lining up for those values.
+		// ban type 0 (no flags). This relies on the two enums lining up for those values.
 		return new BlockShapeTypeInfo((BlockType.ShapeType) cardInfo.cardType, 0);
 	}
 }

@@ -8,11 +8,11 @@ public class FirebaseErrorPanel : MonoBehaviour
     public void OKButtonClicked()
     {
         ZenneNixSoundManager.Instance().PlaySoundClick();
-        // Only when dependencies report unavailable does this retry login and close the panel;
-        // otherwise it starts an async fix and stays open.
+        // Once dependencies are available this runs login and closes the panel; otherwise it
+        // starts an async fix and stays open.
         var dependencyStatus = FirebaseApp.CheckDependencies();
         Debug.Log("dependency : " + dependencyStatus);
-        if (dependencyStatus != Firebase.DependencyStatus.Available) {
+        if (dependencyStatus == Firebase.DependencyStatus.Available) {
             LoginManager.Instance().LoginInitialize();
             this.gameObject.SetActive(false);
         }

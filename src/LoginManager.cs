@@ -23,12 +23,18 @@ public class LoginManager : MonoBehaviour
 	[SerializeField] NetworkConnectingPanel networkConnectingPanel;
     [SerializeField] TopPanel topPanel;
     [SerializeField] FirebaseErrorPanel firebaseErrorPanel;
+    [SerializeField] ForceUpdatePanel forceUpdatePanel;
 
     public void LoginInitialize()
     {
         FirebaseAnalyticsLogger.StartApp();
 
         FacebookInitialize.Initialize();
+
+        VersionUtility.GetLatestAppVersion(latest =>
+        {
+            forceUpdatePanel.gameObject.SetActive(latest > new System.Version(Application.version));
+        }, () => { });
 
         // A player already signed in to Firebase skips the sign-in choice panel.
         if (FirebaseLogin.IsLogined())

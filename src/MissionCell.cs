@@ -104,6 +104,7 @@ public class MissionCell : MonoBehaviour {
 	void SetDailyMissionImpl(Mission mission)
 	{
 		missionTargetPanel.SetMissionType(mission.missionType);
+		GetComponentInChildren<DailyMissionPanel>(true).SetDailyMission(mission.dailyMisionInfo);
 
 		// Every daily mission type takes its progress from one DailyMissionManager value, so a
 		// daily rating mission uses the plain linear bar, not the rate bar.

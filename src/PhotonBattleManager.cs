@@ -222,7 +222,7 @@ public class PhotonBattleManager : Photon.PunBehaviour, IPunTurnManagerCallbacks
             {
                 // Spectators receive both players' moves, so the side comes from the sender's id
                 // instead of from the local player.
-                bool isBlack = photonPlayer.userId == GameManager.Instance().playerSetting.GetPlayer(true).PlayerId;
+                bool isBlack = photonPlayer.userId == GameManager.Instance().playerSetting.GetPlayer(GameManager.Instance().playerSetting.Player1IsBlack()).PlayerId;
                 OnlineDataUtility.ParseAndProccessMessageTurn((string)move, isBlack);
                 return;
             }

@@ -8,13 +8,22 @@ public class TopPanel : MonoBehaviour
 {
     [SerializeField]
     private ItemPanel itemPanel;
+    [SerializeField]
+    private TimeTreasureBoxesPanel timeTreasureBoxesPanel;
 
     /// <summary>
-    /// A signed-in player who has not finished the tutorial gets its first step here.
+    /// The chest won in the last match takes its slot here. A signed-in player who has not
+    /// finished the tutorial gets its first step here.
     /// </summary>
     public void Show()
     {
         gameObject.SetActive(true);
+        if (TreasureBoxReservationManager.Instance().GetReservationBox() != TreasureType.Type.None)
+        {
+            TreasureBoxManager.Instance().AddTreasure(TreasureBoxReservationManager.Instance().GetReservationBox());
+            TreasureBoxReservationManager.Instance().Clean();
+        }
+        timeTreasureBoxesPanel.Show();
         if (!TutorialManager.Instance().IsTutorialFinish()
             && TutorialManager.Instance().tutorialState == TutorialManager.TutorialState.Initial1State
             && FirebaseLogin.IsLogined())

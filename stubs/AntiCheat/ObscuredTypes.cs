@@ -5,7 +5,7 @@ using System;
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
     [Serializable]
-    public struct ObscuredInt : IEquatable<ObscuredInt>, IFormattable
+    public struct ObscuredInt : IEquatable<ObscuredInt>
     {
         private int value;
 
@@ -18,14 +18,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator int(ObscuredInt value) => value.value;
 
         public static ObscuredInt operator ++(ObscuredInt input) => new ObscuredInt(input.value + 1);
-        public static ObscuredInt operator --(ObscuredInt input) => new ObscuredInt(input.value - 1);
 
         public bool Equals(ObscuredInt other) => value == other.value;
         public override bool Equals(object obj) => obj is ObscuredInt other && Equals(other);
         public override int GetHashCode() => value.GetHashCode();
         public override string ToString() => value.ToString();
         public string ToString(string format) => value.ToString(format);
-        public string ToString(string format, IFormatProvider provider) => value.ToString(format, provider);
     }
 
     [Serializable]

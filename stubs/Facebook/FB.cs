@@ -152,7 +152,7 @@ namespace Facebook.Unity
             /// <summary>The invite dialog is closed by the player: answers cancelled.</summary>
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl = null, FacebookDelegate<IAppInviteResult> callback = null)
             {
-                Debug.Log("Facebook: app invite dialog for " + appLinkUrl);
+                Debug.HostLog("Facebook: app invite dialog for " + appLinkUrl);
                 Deliver(callback, new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
             }
         }

@@ -1,5 +1,6 @@
 // Stand-in for Firebase Analytics (namespace Firebase.Analytics): every event is written to
-// Debug.Log instead of being sent.
+// the console log (as the device would show it, whatever the scripts do with their own logging)
+// instead of being sent.
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -42,12 +43,12 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name)
         {
-            Debug.Log("Analytics event: " + name);
+            Debug.HostLog("Analytics event: " + name);
         }
 
         public static void LogEvent(string name, params Parameter[] parameters)
         {
-            Debug.Log("Analytics event: " + name + " (" + string.Join(", ", parameters.Select(p => p.name + "=" + p.value)) + ")");
+            Debug.HostLog("Analytics event: " + name + " (" + string.Join(", ", parameters.Select(p => p.name + "=" + p.value)) + ")");
         }
     }
 }

@@ -6,8 +6,6 @@ namespace I2.Loc
     {
         public static bool IsRight2Left => false;
 
-        public static string GetTermTranslation(string Term) => Term;
-
         public static string GetTermTranslation(string Term, bool FixForRTL, int maxLineLengthForRTL, bool ignoreNumbers) => Term;
     }
 }

@@ -17,9 +17,6 @@ namespace Assets.SimpleAndroidNotifications
         public DateTime FireTime;
         public string Title;
         public string Message;
-        public Color SmallIconColor;
-        public NotificationIcon SmallIcon;
-        public bool Sound;
     }
 
     public static class NotificationManager
@@ -36,10 +33,7 @@ namespace Assets.SimpleAndroidNotifications
                 Id = ++lastId,
                 FireTime = DateTime.Now + delay,
                 Title = title,
-                Message = message,
-                SmallIconColor = smallIconColor,
-                SmallIcon = smallIcon,
-                Sound = sound
+                Message = message
             };
             Scheduled.Add(notification);
             Debug.Log("Notification " + notification.Id + " at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm:ss")

@@ -1,8 +1,9 @@
 // Stands in for PUN classic's PhotonNetwork together with the Photon cloud: a game server inside the
 // process with this one client. Connecting succeeds a frame later; rooms are created and joined by
-// this client alone and nobody else ever joins, so a random join always fails and the room list is
-// empty. Callbacks go out on the frame loop, by method name, to every MonoBehaviour in the scene, as
-// PUN sends them as messages.
+// this client alone and nobody else ever joins (only an opponent a test plays through
+// PhotonServerStandIn), so a random join always fails and the room list is empty. Callbacks go out
+// on the frame loop, by method name, to every MonoBehaviour in the scene, as PUN sends them as
+// messages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -25,6 +26,7 @@ public static class PhotonNetwork
     private static ServerState state = ServerState.Disconnected;
     private static PhotonPlayer localPlayer = new PhotonPlayer(true, 1, string.Empty);
     private static Room currentRoom;
+    private static readonly List<PhotonPlayer> others = new List<PhotonPlayer>();
     private static string playerNameField = string.Empty;
     private static readonly Dictionary<string, MethodInfo> callbackMethods = new Dictionary<string, MethodInfo>();
 
@@ -63,7 +65,7 @@ public static class PhotonNetwork
 
     public static PhotonPlayer[] otherPlayers
     {
-        get { return new PhotonPlayer[0]; }
+        get { return room != null ? others.ToArray() : new PhotonPlayer[0]; }
     }
 
     public static bool connecting
@@ -155,6 +157,7 @@ public static class PhotonNetwork
         {
             bool wasInRoom = currentRoom != null;
             currentRoom = null;
+            others.Clear();
             state = ServerState.Disconnected;
             if (wasInRoom)
             {
@@ -226,6 +229,7 @@ public static class PhotonNetwork
                 return;
             }
             currentRoom = null;
+            others.Clear();
             state = ServerState.Joining;
             SendCallback("OnLeftRoom");
             // Back from the game server to the master server, one frame later.
@@ -304,6 +308,7 @@ public static class PhotonNetwork
         }
         bool wasInRoom = currentRoom != null;
         currentRoom = null;
+        others.Clear();
         state = ServerState.Disconnected;
         SendCallback("OnConnectionFail", new object[] { cause });
         if (wasInRoom)
@@ -317,12 +322,27 @@ public static class PhotonNetwork
     {
         state = ServerState.Disconnected;
         currentRoom = null;
+        others.Clear();
         localPlayer = new PhotonPlayer(true, 1, string.Empty);
         AuthValues = null;
         playerNameField = string.Empty;
         offlineMode = false;
         autoJoinLobby = true;
         EnableLobbyStatistics = false;
+    }
+
+    internal static void AddOtherPlayer(PhotonPlayer other)
+    {
+        others.Add(other);
+        currentRoom.playerCount = 1 + others.Count;
+        SendCallback("OnPhotonPlayerConnected", new object[] { other });
+    }
+
+    internal static void RemoveOtherPlayer(PhotonPlayer other)
+    {
+        others.Remove(other);
+        currentRoom.playerCount = 1 + others.Count;
+        SendCallback("OnPhotonPlayerDisconnected", new object[] { other });
     }
 
     internal static void SendCallbackNextFrame(string methodName, object[] args)
@@ -397,13 +417,55 @@ public static class PhotonNetwork
 }
 
 /// <summary>
-/// What only a test may change on the stand-in server: a full server, a dropped connection, a
+/// What only a test may change on the stand-in server: a full server, a dropped connection, an
+/// opponent that a test plays by hand (joins this client's room, sends its moves, leaves), a
 /// clean start.
 /// </summary>
 public static class PhotonServerStandIn
 {
     /// <summary>While true, entering a room answers that the server is full and disconnects.</summary>
     public static bool Full;
+
+    /// <summary>The moves this client sent through PunTurnManager, oldest first.</summary>
+    public static readonly List<object> SentMoves = new List<object>();
+
+    /// <summary>
+    /// Another client as the server knows it: the user id it brought and the rating it published
+    /// on connecting.
+    /// </summary>
+    public static PhotonPlayer OtherClient(string name, string userId, int rating)
+    {
+        PhotonPlayer other = new PhotonPlayer(false, 2, name);
+        other.userId = userId;
+        other.customProperties["rating"] = rating;
+        return other;
+    }
+
+    /// <summary>The other client joins the room this client is in.</summary>
+    public static void OpponentJoins(PhotonPlayer opponent)
+    {
+        PhotonNetwork.AddOtherPlayer(opponent);
+    }
+
+    public static void OpponentLeaves(PhotonPlayer opponent)
+    {
+        PhotonNetwork.RemoveOtherPlayer(opponent);
+    }
+
+    /// <summary>
+    /// The opponent's PunTurnManager sends a move and begins the next turn, as PhotonBattleManager's
+    /// MakeTurn* do on that side; it arrives on the next frame, after what this client sent before.
+    /// </summary>
+    public static void OpponentMoves(PhotonPlayer opponent, object move, bool finished)
+    {
+        PlayerLoop.Post(() =>
+        {
+            foreach (PunTurnManager turnManager in UnityEngine.Object.FindObjectsOfType<PunTurnManager>())
+            {
+                turnManager.ReceiveMove(opponent, move, finished);
+            }
+        });
+    }
 
     public static void DropConnection()
     {
@@ -413,6 +475,7 @@ public static class PhotonServerStandIn
     public static void Reset()
     {
         Full = false;
+        SentMoves.Clear();
         PhotonNetwork.ResetState();
     }
 }

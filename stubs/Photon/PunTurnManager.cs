@@ -71,7 +71,8 @@ public class PunTurnManager : Photon.PunBehaviour
             return;
         }
 
-        // Nobody else is in the room; the move comes back to this client's own listener.
+        // The move goes to the others and comes back to this client's own listener.
+        PhotonServerStandIn.SentMoves.Add(move);
         int turn = Turn;
         PhotonPlayer sender = PhotonNetwork.player;
         if (finished)
@@ -90,6 +91,36 @@ public class PunTurnManager : Photon.PunBehaviour
         {
             TurnManagerListener.OnPlayerMove(sender, turn, move);
         }
+    }
+
+    /// <summary>
+    /// A move of another player in the room arrives; that player then begins the next turn.
+    /// </summary>
+    internal void ReceiveMove(PhotonPlayer sender, object move, bool finished)
+    {
+        Room room = PhotonNetwork.room;
+        if (room == null)
+        {
+            return;
+        }
+        int turn = Turn;
+        if (finished)
+        {
+            finishedPlayers.Add(sender);
+            if (TurnManagerListener != null)
+            {
+                TurnManagerListener.OnPlayerFinished(sender, turn, move);
+            }
+            if (finishedPlayers.Count >= room.playerCount && TurnManagerListener != null)
+            {
+                TurnManagerListener.OnTurnCompleted(turn);
+            }
+        }
+        else if (TurnManagerListener != null)
+        {
+            TurnManagerListener.OnPlayerMove(sender, turn, move);
+        }
+        BeginTurn();
     }
 
     public override void OnPhotonCustomRoomPropertiesChanged(Hashtable propertiesThatChanged)

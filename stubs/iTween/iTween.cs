@@ -11,18 +11,14 @@ public class iTween : MonoBehaviour
     {
         linear,
         easeInQuad,
-        easeOutQuad,
         easeInOutQuad,
-        easeOutExpo,
-        easeInOutExpo,
-        easeOutBack
+        easeOutExpo
     }
 
     public enum LoopType
     {
         none,
-        loop,
-        pingPong
+        loop
     }
 
     private string kind;
@@ -34,7 +30,6 @@ public class iTween : MonoBehaviour
     private bool begun;
     private bool finished;
     private float elapsed;
-    private bool reversed;
 
     private object fromValue;
     private object toValue;
@@ -143,10 +138,6 @@ public class iTween : MonoBehaviour
         else
         {
             elapsed = 0f;
-            if (loopType == LoopType.pingPong)
-            {
-                reversed = !reversed;
-            }
         }
         Send("oncomplete", "oncompletetarget", args["oncompleteparams"]);
     }
@@ -218,9 +209,8 @@ public class iTween : MonoBehaviour
         }
     }
 
-    private void Apply(float eased, float t)
+    private void Apply(float k, float t)
     {
-        float k = reversed ? 1f - eased : eased;
         Transform tr = transform;
         switch (kind)
         {
@@ -377,20 +367,8 @@ public class iTween : MonoBehaviour
                 return t;
             case EaseType.easeInQuad:
                 return t * t;
-            case EaseType.easeOutQuad:
-                return 1f - (1f - t) * (1f - t);
             case EaseType.easeInOutQuad:
                 return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
-            case EaseType.easeInOutExpo:
-                if (t <= 0f)
-                {
-                    return 0f;
-                }
-                return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : (2f - Mathf.Pow(2f, 10f - 20f * t)) / 2f;
-            case EaseType.easeOutBack:
-                const float overshoot = 1.70158f;
-                float u = t - 1f;
-                return 1f + (overshoot + 1f) * u * u * u + overshoot * u * u;
             default:
                 return 1f - Mathf.Pow(2f, -10f * t);
         }

@@ -25,6 +25,22 @@ public class FirebaseTests : GameTest
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(FirebaseDir, "other-device"));
     }
 
+    private void Restart()
+    {
+        PlayerLoop.Reset();
+        SceneBuilder.Build();
+        PlayerLoop.Step();
+    }
+
+    private string SignInAsGuest(string name)
+    {
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel " + name);
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 5f));
+        return FirebaseLogin.CurrentUserId();
+    }
+
     private string SignInWithFacebook()
     {
         Run("tap Login2Panel.StartFacebookButtonClicked");
@@ -148,13 +164,12 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
-    public void LatestVersionIsReadFromTheServer()
+    public void ANewerVersionInTheServerOpensTheForcedUpdatePanelWhichLeadsToTheStore()
     {
         File.WriteAllText(ServerPath, "{\"versions\":{\"android\":\"2.1.0\"}}");
-        Version latest = null;
-        OnLoop(() => VersionUtility.GetLatestAppVersion(v => latest = v, () => { }));
-        Assert.True(WaitUntil(() => latest != null, 5f));
-        Assert.Equal(new Version(2, 1, 0), latest);
+        Restart();
+        Assert.True(WaitUntil(() => Find<ForceUpdatePanel>().gameObject.activeSelf, 5f));
+        Assert.Contains("OpenURL: https://", Run("tap ForceUpdatePanel.UpdateButtonClicked"));
     }
 
     [Fact]
@@ -165,6 +180,12 @@ public class FirebaseTests : GameTest
         SceneBuilder.Build();
         PlayerLoop.Step();
         Assert.True(Find<FirebaseErrorPanel>().gameObject.activeSelf);
+        Assert.False(Find<Login2Panel>().gameObject.activeSelf);
+
+        Firebase.FirebaseApp.StandInDependencyStatus = Firebase.DependencyStatus.Available;
+        Run("tap FirebaseErrorPanel.OKButtonClicked");
+        Assert.False(Find<FirebaseErrorPanel>().gameObject.activeSelf);
+        Assert.True(Find<Login2Panel>().gameObject.activeSelf);
     }
 
     [Fact]
@@ -176,5 +197,76 @@ public class FirebaseTests : GameTest
         Assert.Equal(1, succeeded);
         Assert.Equal(0, failed);
         Assert.Equal("userA", (string)Server()["fb_transit"]["fb1"]);
+    }
+
+    [Fact]
+    public void SettingsWriteTheNameToTheServerKeepTheSoundSwitchesAndOpenTheMail()
+    {
+        // Past the tutorial, so that the saved settings are kept at the next start.
+        CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("TutorialFinishKey", true);
+        string userId = SignInAsGuest("Alice");
+        Run("press SettingButton");
+        Run("type SettingPanel Bob");
+        Assert.True(WaitUntil(() => (string)Server()["users"][userId]["name"] == "Bob", 5f));
+        Assert.Equal("Bob", UserInfoManager.Instance().GetUserName());
+        Run("tap SettingPanel.SoundOn false");
+        Run("tap SettingPanel.EffectOn false");
+        Assert.Contains("OpenURL: mailto:", Run("tap SettingPanel.MailButtonClicked"));
+
+        Restart();
+        Assert.False(SoundSettingManager.Instance().IsSoundOn());
+        Assert.False(SoundSettingManager.Instance().IsEffectOn());
+        Run("press SettingButton");
+        Run("tap SettingPanel.SoundOn true");
+        Restart();
+        Assert.True(SoundSettingManager.Instance().IsSoundOn());
+        Assert.False(SoundSettingManager.Instance().IsEffectOn());
+        Assert.Equal("Bob", UserInfoManager.Instance().GetUserName());
+    }
+
+    [Fact]
+    public void TextsSetFromTheLocalisationShowTheirTerms()
+    {
+        Run("press SettingButton");
+        Assert.Contains("fbLoginText text=\"LOGIN\"", Run("show SettingPanel"));
+        Run("tap SettingPanel.CloseButtonClicked");
+        Assert.Contains("totalText text=\"TOTAL 0WIN\"", Run("show ProfilePanel"));
+    }
+
+    [Fact]
+    public void SharingReachesTheShareUrlAndClipboardHostsAndALineSharePaysFiveCoins()
+    {
+        string userId = SignInAsGuest("Alice");
+        // The result screen's buttons, as after a match.
+        TakeLog();
+        OnLoop(() => Find<SubResultPanel>().ShareButtonClicked());
+        OnLoop(() => Find<ResultPanel>().LineButtonClicked());
+        string log = TakeLog();
+        Assert.Contains("ShareImage.Share", log);
+        Assert.Contains("Analytics event: Share_Line_ResultPanel", log);
+        Assert.Contains("OpenURL: line://msg/text/", log);
+
+        int coins = CoinManager.Instance().GetCoin();
+        OnLoop(() => Find<SocialSharePanel>().Show());
+        string shared = Run("tap SocialSharePanel.LineButtonClicked");
+        Assert.Contains("Analytics event: Share_Line_ResultSharePopup_Click", shared);
+        Assert.Contains("OpenURL: line://msg/text/", shared);
+        Run("pause");
+        Run("resume");
+        Assert.Equal(coins + 5, CoinManager.Instance().GetCoin());
+        Assert.False(Find<SocialSharePanel>().gameObject.activeSelf);
+
+        OnLoop(() => Find<FriendInvitationPanel>().Show());
+        Run("tap FriendInvitationPanel.CopyButtonClicked");
+        Assert.Equal(UserInfoManager.Instance().GetFriendUserId(), UniClipboard.GetText());
+        Assert.Contains(UserInfoManager.Instance().GetFriendUserId(), Run("tap FriendInvitationPanel.LineButtonClicked"));
+    }
+
+    [Fact]
+    public void AtStartTheGameCenterUserIsAuthenticatedAndTheLeaderboardLoaded()
+    {
+        Assert.True(WaitUntil(() => Social.localUser.authenticated, 5f));
+        Wait(0.1f);
+        Assert.Contains("スコアを 0 受信しました。", TakeLog());
     }
 }

@@ -11,13 +11,16 @@ public class MatchTests : GameTest
 {
     // A player past the tutorial (a saved flag), rebuilt as the start loads it, who signs in as a
     // guest.
-    private void SignedInPastTutorial(int wins = 0)
+    private void SignedInPastTutorial(int wins = 0, bool noticed = true)
     {
         ObscuredPrefs.SetBool("TutorialFinishKey", true);
         if (wins > 0)
         {
             ObscuredPrefs.SetInt("BlackVictoryKey", wins);
-            ObscuredPrefs.SetInt("NoLimitTimeBattleKey", 1);
+            if (noticed)
+            {
+                ObscuredPrefs.SetInt("NoLimitTimeBattleKey", 1);
+            }
         }
         PlayerPrefs.Save();
         PlayerLoop.Reset();
@@ -159,6 +162,12 @@ public class MatchTests : GameTest
         Assert.Equal(1, RecordManager.Instance().GetTotalResult(Game.Player1.IsBlack, RecordManager.ResultType.Defeat));
         // A give-up counts the loser's score and flags as 0, so it earns no coins.
         Assert.Equal(coins, CoinManager.Instance().GetCoin());
+
+        // Retry opens the item panel for the next battle.
+        Run("tap ResultPanel.RetryButtonClicked");
+        Assert.True(Find<ItemPanel>().gameObject.activeSelf);
+        Run("tap ItemPanel.BattleButtonClicked");
+        Assert.Equal(ModeManager.Mode.Connect, ModeManager.Instance().GetMode());
     }
 
     [Fact]
@@ -180,7 +189,79 @@ public class MatchTests : GameTest
 
         Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
         int score = (int)ScoreUtility.FormalScore(true);
-        Assert.Equal(coins + score + ScoreUtility.Flag(true) + VictoryBonusUtility.VictoryBonus(), CoinManager.Instance().GetCoin());
+        int flags = ScoreUtility.Flag(true);
+        Assert.Equal(coins + score + flags + VictoryBonusUtility.VictoryBonus(), CoinManager.Instance().GetCoin());
         Assert.Equal(5, RecordManager.Instance().TotalVictoryNumber());
+        // The button the result screen shows goes back to the top screen with header and footer.
+        Run("press tutorialNextButton");
+        Assert.Equal(ModeManager.Mode.TopBattle, ModeManager.Instance().GetMode());
+        Assert.True(Find<HeaderPanel>().gameObject.activeSelf && Find<FooterPanel>().gameObject.activeSelf);
+        Assert.True(Find<TopPanel>().gameObject.activeSelf);
+        Assert.False(Find<ResultPanel>().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void BeginnerBattleAfterTheTutorialHasNoClock()
+    {
+        SignedInPastTutorial(NoLimitTimeBattleManager.Threshold - 1);
+        StartCpuBattle();
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer1 || Game.gameState == GameManager.GameState.OnPlayer2, 5));
+        Wait(3f);
+        Assert.Equal(BattleTimeManager.LimitTime, BattleTimeManager.Instance().GetLeftTimeByColor(true));
+        Assert.Equal(BattleTimeManager.LimitTime, BattleTimeManager.Instance().GetLeftTimeByColor(false));
+    }
+
+    [Fact]
+    public void TheEndOfBeginnerBattlesIsNoticedOnce()
+    {
+        SignedInPastTutorial(NoLimitTimeBattleManager.Threshold, noticed: false);
+        FinishNoLimitTimeBattlePanel notice = Find<FinishNoLimitTimeBattlePanel>();
+        Run("tap TopPanel.BattleButtonClicked");
+        Run("tap ItemPanel.BattleButtonClicked");
+        Assert.True(notice.gameObject.activeSelf);
+        Assert.Equal(ModeManager.Mode.TopBattle, ModeManager.Instance().GetMode());
+        Run("tap FinishNoLimitTimeBattlePanel.OKButtonClicked");
+        Assert.False(notice.gameObject.activeSelf);
+
+        Run("tap ItemPanel.BattleButtonClicked");
+        Assert.False(notice.gameObject.activeSelf);
+        Assert.Equal(ModeManager.Mode.Connect, ModeManager.Instance().GetMode());
+    }
+
+    [Fact]
+    public void HistoryListsTheSavedMatchAndItsReplayStepsRebuildTheBoard()
+    {
+        SignedInPastTutorial();
+        StartCpuBattle();
+        string initial = Board();
+        Assert.True(WaitForPlayer1Turn(), "player 1 never got the turn");
+        var legal = Placable(true);
+        Run("drag BlockBox " + legal.x + " " + legal.y);
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5), "the turn did not pass");
+        string final = Board();
+        Run("tap GamePanel.GiveUpButtonClicked");
+        Run("tap ResultPanel.CloseButtonClicked");
+
+        Run("tap ProfilePanel.HistoryButtonClicked");
+        Assert.Single(Find<MyPagePanel>().GetComponentsInChildren<RecordCell>());
+        Run("tap RecordCell.ViewButtonClicked");
+        Assert.Equal(ModeManager.Mode.Replay, ModeManager.Instance().GetMode());
+        Assert.True(Find<ReplayPanel>().gameObject.activeInHierarchy);
+        ReplayManager replay = ReplayManager.Instance();
+        int last = replay.gameStates.Count - 1;
+        Assert.True(last >= 1);
+        Assert.Equal(initial, Board());
+
+        Run("tap ReplayPanel.NextButtonClicked");
+        Assert.True(WaitUntil(() => Board() != initial, 5), "the next step was not played");
+        string step1 = Board();
+        Run("tap ReplayPanel.Next2ButtonClicked");
+        Assert.Equal(final, Board());
+        Run("tap ReplayPanel.PrevButtonClicked");
+        Assert.Equal(last - 1, replay.currentStateIndex);
+        Run("tap ReplayPanel.Prev2ButtonClicked");
+        Assert.Equal(initial, Board());
+        Run("tap ReplayPanel.NextButtonClicked");
+        Assert.True(WaitUntil(() => Board() == step1, 5), "the same step did not rebuild the same board");
     }
 }

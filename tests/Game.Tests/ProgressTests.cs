@@ -93,7 +93,9 @@ public class ProgressTests : GameTest
 
         OnLoop(() => RecordManager.Instance().SetResult(true, RecordManager.ResultType.Victory, 50, 500f));
         Assert.True(MissionUtility.IsGettableReward(daily));
-        Run("tap FooterPanel.MissionButtonClicked");
+        string screen = Run("tap FooterPanel.MissionButtonClicked") + Run("show MissionPanel");
+        Assert.Contains(I2.Loc.ScriptLocalization.DAILY_MISSION + "1", screen);
+        Assert.Matches(@"leftTime.*\d\d:\d\d:\d\d", screen);
         int before = Coins();
         OnLoop(() => ActiveMissionCell(4).GetButtonClicked());
         Wait(2f);
@@ -189,12 +191,148 @@ public class ProgressTests : GameTest
         Assert.False(TreasureBoxManager.Instance().CanAddTreasure());
     }
 
+    private static int CardsHeld()
+    {
+        int blocks = Enum.GetValues(typeof(BlockType.RarityType)).Cast<BlockType.RarityType>()
+            .Sum(r => BlockCollectionManager.Instance().GetCollection(r).Sum(w => (int)w.cardExp));
+        return blocks + SkillCollectionManager.Instance().GetCollection().Sum(w => (int)w.exp);
+    }
+
+    private static Dictionary<string, int> CardKinds()
+    {
+        Dictionary<string, int> kinds = new Dictionary<string, int>();
+        foreach (BlockType.RarityType rarity in Enum.GetValues(typeof(BlockType.RarityType)))
+        {
+            BlockCollectionManager.Instance().GetCollection(rarity).ForEach(w => kinds["b" + w.cardType] = w.cardExp);
+        }
+        SkillCollectionManager.Instance().GetCollection().ForEach(w => kinds["s" + w.type] = w.exp);
+        return kinds;
+    }
+
+    [Fact]
+    public void OneChestUnlocksAtATimeAndAMultiChestWhoseTimeIsUpOpensFreeWithEachCardShown()
+    {
+        OnLoop(() =>
+        {
+            TreasureBoxManager.Instance().AddTreasure(TreasureType.Type.Big);
+            TreasureBoxManager.Instance().AddTreasure(TreasureType.Type.Blonze);
+        });
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        Run("tap TimeTreasureLockedPanel.ButtonClicked");
+        Wait(0.5f);
+        TimeSpan left = PlayerLoop.RunScript(() => TreasureBoxManager.Instance().UnlockSpan(0));
+        Assert.InRange(left, TimeSpan.FromHours(12) - TimeSpan.FromSeconds(30), TimeSpan.FromHours(12) - TimeSpan.FromMilliseconds(1));
+
+        // While chest 0 unlocks, the locked chest 1 offers only an open for coins.
+        Run("tap TimeTreasureBoxPanel#2.ButtonClicked");
+        Assert.True(Find<TimeTreasureOtherUnlockingPanel>().gameObject.activeInHierarchy);
+        Assert.False(Find<TimeTreasureLockedPanel>().gameObject.activeInHierarchy);
+        Run("tap TimeTreasurePopupPanel.CloseButtonClicked");
+        Wait(0.5f);
+        Assert.Equal(TimeTreasureState.Type.Locked, Chest(1).currentState);
+
+        // Twelve hours later (the saved start moved back), chest 0 is open and costs nothing.
+        ObscuredPrefs.SetString("unlockStartTimeKey", DateTime.Now.AddHours(-12).AddSeconds(-1).ToBinary().ToString());
+        Restart();
+        Assert.True(WaitUntil(() => Chest(0).currentState == TimeTreasureState.Type.Unlocked, 1f));
+        Assert.False(TreasureBoxManager.Instance().IsUnlocking());
+        int cards = CardsHeld();
+        Dictionary<string, int> kinds = CardKinds();
+
+        // Each kind drawn is shown on its own card, one after the other as each is closed.
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        HashSet<string> shown = new HashSet<string>();
+        for (int i = 0, idle = 0; i < 150 && idle < 5; i++)
+        {
+            MonoBehaviour panel = Find<BlockTreasurePanel>().gameObject.activeInHierarchy ? Find<BlockTreasurePanel>()
+                : Find<SkillTreasurePanel>().gameObject.activeInHierarchy ? Find<SkillTreasurePanel>() : null;
+            idle = panel == null ? idle + 1 : 0;
+            if (panel != null)
+            {
+                MonoBehaviour header = panel is BlockTreasurePanel ? Find<BlockTreasureHeaderPanel>() : Find<SkillTreasureHeaderPanel>();
+                shown.Add(((UnityEngine.UI.Text)header.GetType().GetField("titleText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(header)).text);
+                Run("tap " + panel.GetType().Name + ".CancelButtonClicked");
+            }
+            Wait(0.2f);
+        }
+
+        Assert.Equal(0, Coins());
+        Assert.Equal(TimeTreasureState.Type.NoTreasure, Chest(0).currentState);
+        Assert.Equal(cards + 8, CardsHeld());
+        Dictionary<string, int> after = CardKinds();
+        Assert.NotEmpty(shown);
+        Assert.Equal(after.Count(w => !kinds.TryGetValue(w.Key, out int exp) || exp != w.Value), shown.Count);
+    }
+
+    [Fact]
+    public void WhileTheClockIsJudgedCheatingTheShopDoesNotRenew()
+    {
+        CheatingManager cheating = CheatingManager.Instance();
+        typeof(CheatingManager).GetField("detectState", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(cheating, TimeCheatingDetector.DetectState.TimeCheatingDetect);
+        PlayerLoop.Step();
+        ShopBlockSkill offer = ShopSkillBlockManager.Instance().GetItem(0);
+        ObscuredPrefs.SetString("ShopSkillBlockManager.ExpiredDateKey", DateTime.Now.AddDays(-1).ToBinary().ToString());
+
+        Run("tap FooterPanel.ShopButtonClicked");
+
+        Assert.True(ShopSkillBlockManager.Instance().GetLeftTime() < TimeSpan.Zero);
+        Assert.Equal((offer.isBlock, offer.blockType, offer.skillType),
+            (ShopSkillBlockManager.Instance().GetItem(0).isBlock, ShopSkillBlockManager.Instance().GetItem(0).blockType, ShopSkillBlockManager.Instance().GetItem(0).skillType));
+    }
+
     private void SignIn(string name)
     {
         Run("tap Login2Panel.StartNormalButtonClicked");
         Run("type Login3Panel " + name);
         Run("tap Login3Panel.OKButtonClicked");
         Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 5f));
+    }
+
+    [Fact]
+    public void AWonCpuMatchMovesTheMissionsOnAndFillsTheCrownBoxes()
+    {
+        // Past the four battles without a clock, so the CPU's clock can run out.
+        ObscuredPrefs.SetInt("BlackVictoryKey", 4);
+        ObscuredPrefs.SetInt("NoLimitTimeBattleKey", 1);
+        Restart();
+        SignIn("Tester");
+        int cells = (int)RecordManager.Instance().GetTotalCell();
+        int flags = RecordManager.Instance().GetTotalFlag();
+        int scoreBox = CrownTreasureManager.Instance().GetTreasureBox(false).CurrentNumber;
+        int flagBox = CrownTreasureManager.Instance().GetTreasureBox(true).CurrentNumber;
+        Mission slot1 = MissionManager.Instance().GetCurrentMission()[1];
+        int slot1Before = slot1.missionCurrent;
+
+        Run("tap TopPanel.BattleButtonClicked");
+        Run("tap ItemPanel.BattleButtonClicked");
+        GameManager game = Find<GameManager>();
+        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Game
+            && game.gameState != GameManager.GameState.NoGame, 15), "the CPU battle did not start");
+        if (game.Player1.IsBlack)
+        {
+            Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()
+                && game.Player1.BlockBoxes()[0].currentBlock != null
+                && game.Player1.BlockBoxes()[0].currentBlock.GetComponentInChildren<DragAndDropItem>().enabled, 20));
+            CellInfo cell = BoardManager.Instance().PlacableCellList(0).First(c => c.isPlacable);
+            Run("drag BlockBox " + cell.x + " " + cell.y);
+        }
+        Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer2, 10), "the CPU never got the turn");
+        OnLoop(() => BattleTimeManager.Instance().SetLeftTimeByColor(game.Player2.IsBlack, 0.5f));
+        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
+        Run("tap ResultPanel.CloseButtonClicked");
+        Assert.True(WaitUntil(() => Find<TopPanel>().gameObject.activeInHierarchy, 5), "the top screen did not come back");
+        Wait(0.2f);
+
+        int cellsWon = (int)RecordManager.Instance().GetTotalCell() - cells;
+        int flagsWon = RecordManager.Instance().GetTotalFlag() - flags;
+        Assert.True(cellsWon > 0);
+        Assert.Equal(1, MissionStraightVictoryManager.Instance().MaxStraightVictory);
+        Assert.Equal(slot1Before + (slot1.missionType == MissionType.Type.TotalCell ? cellsWon : flagsWon), (int)slot1.missionCurrent);
+        Assert.Equal(scoreBox + cellsWon, (int)CrownTreasureManager.Instance().GetTreasureBox(false).CurrentNumber);
+        Assert.Equal(flagBox + flagsWon, (int)CrownTreasureManager.Instance().GetTreasureBox(true).CurrentNumber);
+        // The won chest takes the first free slot.
+        Assert.Equal(TimeTreasureState.Type.Locked, Chest(0).currentState);
     }
 
     private string[] FriendNames()

@@ -64,8 +64,8 @@ public class RuleTests
         Assert.True(Placable(straight, 9, 8, Block.Direction.Agree90, cells));     // turned upright beside it
         Assert.False(Placable(straight, 3, 3, Block.Direction.Agree0, cells));     // touches nothing
         Assert.False(Placable(straight, 10, 9, Block.Direction.Agree0, cells));    // only a corner, encloses nothing
-        Assert.False(Placable(straight, 1, 8, Block.Direction.Agree0, cells));     // x 0 is off the board
-        Assert.False(Placable(straight, 8, 1, Block.Direction.Agree90, cells));    // turned, y 0 is off the board
+        Set(cells, Cell.State.Black, (10, 1));
+        Assert.False(Placable(straight, 9, 1, Block.Direction.Agree90, cells));    // turned, touches (10,1) but y 0 is off the board
 
         BoardUtility.GetCell(8, 9, cells).isBan = true;
         Assert.False(Placable(straight, 8, 9, Block.Direction.Agree0, cells));     // covers a flag

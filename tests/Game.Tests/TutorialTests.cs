@@ -178,6 +178,15 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
+    public void ANewPlayerSeesTheSignInPanelAndNoScriptFailsAtLaunch()
+    {
+        Wait(0.2f);
+        Assert.True(Named("Login2Panel").gameObject.activeInHierarchy);
+        string log = TakeLog();
+        Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
     public void BackKeyOnTheTopScreenAsksWhetherToQuit()
     {
         Wait(0.2f);

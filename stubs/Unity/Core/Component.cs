@@ -91,11 +91,6 @@ namespace UnityEngine
         {
             return gameObjectValue.GetComponentsInParent<T>();
         }
-
-        public void SendMessage(string methodName)
-        {
-            gameObjectValue.SendMessage(methodName);
-        }
     }
 
     public class Behaviour : Component
@@ -127,8 +122,6 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken;
         [NonSerialized] internal bool started;
         [NonSerialized] internal bool onEnableCalled;
-
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -191,21 +184,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             PlayerLoop.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return PlayerLoop.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return PlayerLoop.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            DevConsole.AppendLog(message == null ? "Null" : message.ToString());
         }
     }
 }

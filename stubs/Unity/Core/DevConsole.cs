@@ -349,7 +349,8 @@ namespace UnityEngine
             {
                 try
                 {
-                    field.Type(text);
+                    field.text = text;
+                    field.onEndEdit.Invoke(text);
                 }
                 catch (Exception e)
                 {

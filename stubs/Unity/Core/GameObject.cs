@@ -82,8 +82,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public void SetActive(bool value)
         {
             if (activeSelfValue == value || destroyed)
@@ -251,17 +249,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public void SendMessage(string methodName)
-        {
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour mb)
-                {
-                    PlayerLoop.CallMessage(mb, methodName);
-                }
-            }
-        }
-
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -308,24 +295,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in PlayerLoop.AllObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy)
-                {
-                    found.Add(go);
-                }
-            }
-            return found.ToArray();
         }
     }
 }

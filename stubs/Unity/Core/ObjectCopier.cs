@@ -81,9 +81,6 @@ namespace UnityEngine
             if (st is RectTransform sr && dt is RectTransform dr)
             {
                 dr.sizeDelta = sr.sizeDelta;
-                dr.anchorMin = sr.anchorMin;
-                dr.anchorMax = sr.anchorMax;
-                dr.pivot = sr.pivot;
             }
             foreach (Component c in src.components)
             {

@@ -1,5 +1,5 @@
 // Stands in for what a Unity scene load does to the scripts' serialized fields: every null component or
-// GameObject reference is filled (a component the start put into the scene, else a blank child object
+// GameObject reference is filled (a script component the start put into the scene, else a blank child object
 // carrying that component); null serialized lists, arrays and strings come out empty.
 using System;
 using System.Collections;
@@ -99,7 +99,11 @@ namespace UnityEngine
             }
             if (!typeof(Component).IsAssignableFrom(ft))
             {
-                // An asset (sprite, clip, ...): a blank placeholder named after the field.
+                // An asset (sprite, clip, texture, ...): a blank placeholder named after the field.
+                if (ft == typeof(Texture2D))
+                {
+                    return new Texture2D(2, 2) { name = f.Name };
+                }
                 if (ft.IsAbstract || ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
                 {
                     return null;
@@ -115,7 +119,7 @@ namespace UnityEngine
             }
             foreach (Component c in placed)
             {
-                if (ft.IsInstanceOfType(c) && !c.destroyed)
+                if (ft.IsInstanceOfType(c) && !c.destroyed && c.GetType().Assembly != EngineAssembly)
                 {
                     return c;
                 }
@@ -154,7 +158,7 @@ namespace UnityEngine
             {
                 return t;
             }
-            if (t == typeof(UnityEngine.UI.Graphic) || t == typeof(UnityEngine.UI.MaskableGraphic))
+            if (t == typeof(UnityEngine.UI.Graphic))
             {
                 return typeof(UnityEngine.UI.Image);
             }

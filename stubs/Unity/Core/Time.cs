@@ -20,23 +20,6 @@ namespace UnityEngine
             get { return deltaTimeValue; }
         }
 
-        public static float unscaledTime
-        {
-            get { return unscaledTimeValue; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return unscaledDeltaTimeValue; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return timeValue; }
-        }
-
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
         public static int frameCount
         {
             get { return frameCountValue; }

@@ -5,7 +5,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -28,27 +28,9 @@ namespace UnityEngine
             return Blank<T>();
         }
 
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            return Blank<T>();
-        }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-        }
-
-        public T Get<T>(string fieldName)
-        {
-            return Blank<T>();
-        }
-
         public T GetStatic<T>(string fieldName)
         {
             return Blank<T>();
-        }
-
-        public void Dispose()
-        {
         }
 
         private static T Blank<T>()

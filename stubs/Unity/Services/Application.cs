@@ -13,6 +13,9 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
 
+        // The app's version from the player settings.
+        public static string version { get { return "1.0.0"; } }
+
         // The folder named by GAME_DATA_DIR, else ./savedata; made when first asked for.
         public static string persistentDataPath
         {
@@ -37,15 +40,6 @@ namespace UnityEngine
                 {
                     case "ja": return SystemLanguage.Japanese;
                     case "en": return SystemLanguage.English;
-                    case "zh": return SystemLanguage.Chinese;
-                    case "ko": return SystemLanguage.Korean;
-                    case "fr": return SystemLanguage.French;
-                    case "de": return SystemLanguage.German;
-                    case "es": return SystemLanguage.Spanish;
-                    case "it": return SystemLanguage.Italian;
-                    case "pt": return SystemLanguage.Portuguese;
-                    case "ru": return SystemLanguage.Russian;
-                    case "ar": return SystemLanguage.Arabic;
                     default: return SystemLanguage.Unknown;
                 }
             }

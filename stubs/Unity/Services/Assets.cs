@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
@@ -16,7 +15,6 @@ namespace UnityEngine
             return new Sprite
             {
                 texture = texture,
-                rect = rect,
                 pivot = pivot,
                 name = texture == null ? "" : texture.name
             };
@@ -31,9 +29,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; set; }
-        public int samples { get; set; }
-        public int channels { get; set; } = 1;
-        public int frequency { get; set; } = 44100;
     }
 
     public static class Resources

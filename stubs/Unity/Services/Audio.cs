@@ -6,9 +6,7 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool ignoreListenerVolume { get; set; }
         public float time { get; set; }
@@ -33,11 +31,6 @@ namespace UnityEngine
             time = 0f;
         }
 
-        public void Pause()
-        {
-            playing = false;
-        }
-
         public void PlayOneShot(AudioClip clip)
         {
         }
@@ -50,6 +43,5 @@ namespace UnityEngine
     public class AudioListener : Behaviour
     {
         public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -50,15 +50,12 @@ namespace UnityEngine
         private static readonly Logger defaultLogger = new Logger();
 
         public static ILogger logger => defaultLogger;
-        public static ILogger unityLogger => defaultLogger;
 
         public static void Log(object message) => defaultLogger.Log(LogType.Log, message);
         public static void LogError(object message) => defaultLogger.Log(LogType.Error, message);
         public static void LogWarning(object message) => defaultLogger.Log(LogType.Warning, message);
         public static void LogException(Exception exception) => defaultLogger.Log(LogType.Exception, exception);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
 
         // Reset logging to its start state (tests / PlayerLoop.Reset).
         internal static void ResetLogger()

@@ -1,18 +1,13 @@
 // Stand-in for UnityEngine.Social and UnityEngine.SocialPlatforms (Game Center / Google Play Games):
-// a local user who always authenticates, leaderboards with no scores, progress reports that succeed.
-// Callbacks answer on the next frame, as the platform answers asynchronously.
+// a local user who always authenticates; there is no platform server, so a leaderboard loads no
+// scores and a progress report is not sent (both answer false). Callbacks answer on the next frame,
+// as the platform answers asynchronously.
 using System;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         bool authenticated { get; }
         void Authenticate(Action<bool> callback);
@@ -20,31 +15,21 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; set; }
-        long value { get; set; }
-        string userID { get; }
-        int rank { get; }
     }
 
     public interface IAchievement
     {
-        string id { get; set; }
-        double percentCompleted { get; set; }
-        bool completed { get; }
     }
 
     public interface ILeaderboard
     {
         string id { get; set; }
         IScore[] scores { get; }
-        bool loading { get; }
         void LoadScores(Action<bool> callback);
     }
 
     internal class LocalUser : ILocalUser
     {
-        public string userName => "LocalUser";
-        public string id => "local";
         public bool authenticated { get; private set; }
 
         public void Authenticate(Action<bool> callback)
@@ -60,12 +45,11 @@ namespace UnityEngine.SocialPlatforms
     internal class Leaderboard : ILeaderboard
     {
         public string id { get; set; }
-        public IScore[] scores { get; private set; } = new IScore[0];
-        public bool loading => false;
+        public IScore[] scores { get; } = new IScore[0];
 
         public void LoadScores(Action<bool> callback)
         {
-            PlayerLoop.Post(() => callback?.Invoke(true));
+            PlayerLoop.Post(() => callback?.Invoke(false));
         }
     }
 }
@@ -85,7 +69,7 @@ namespace UnityEngine
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            PlayerLoop.Post(() => callback?.Invoke(true));
+            PlayerLoop.Post(() => callback?.Invoke(false));
         }
     }
 }

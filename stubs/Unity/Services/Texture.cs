@@ -7,15 +7,9 @@ namespace UnityEngine
     public enum TextureFormat
     {
         Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        R16 = 9,
-        RGBA4444 = 13,
-        BGRA32 = 14,
-        RFloat = 18
+        ARGB32 = 5
     }
 
     public class Texture : Object
@@ -65,10 +59,6 @@ namespace UnityEngine
         {
         }
 
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
         // Row by row from the bottom left, as the engine orders them.
         public Color[] GetPixels()
         {
@@ -105,77 +95,50 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Resize(width, height);
-        }
 
         private static int BytesPerPixel(TextureFormat format)
         {
             switch (format)
             {
                 case TextureFormat.Alpha8: return 1;
-                case TextureFormat.ARGB4444:
-                case TextureFormat.RGB565:
-                case TextureFormat.R16:
-                case TextureFormat.RGBA4444: return 2;
                 case TextureFormat.RGB24: return 3;
                 default: return 4;
             }
         }
 
-        private Color ReadPixel(int i)
+        // Where red, green, blue and alpha stand in a pixel's bytes; -1 where the format has none (read as 1).
+        private int[] Channels()
         {
             switch (format)
             {
-                case TextureFormat.Alpha8:
-                    return new Color(1f, 1f, 1f, data[i] / 255f);
-                case TextureFormat.RGB24:
-                    return new Color(data[i] / 255f, data[i + 1] / 255f, data[i + 2] / 255f, 1f);
-                case TextureFormat.ARGB32:
-                    return new Color(data[i + 1] / 255f, data[i + 2] / 255f, data[i + 3] / 255f, data[i] / 255f);
-                case TextureFormat.BGRA32:
-                    return new Color(data[i + 2] / 255f, data[i + 1] / 255f, data[i] / 255f, data[i + 3] / 255f);
-                case TextureFormat.RGBA32:
-                    return new Color(data[i] / 255f, data[i + 1] / 255f, data[i + 2] / 255f, data[i + 3] / 255f);
-                default:
-                    throw new ArgumentException("Unsupported texture format for pixel access: " + format);
+                case TextureFormat.Alpha8: return new[] { -1, -1, -1, 0 };
+                case TextureFormat.RGB24: return new[] { 0, 1, 2, -1 };
+                case TextureFormat.ARGB32: return new[] { 1, 2, 3, 0 };
+                default: return new[] { 0, 1, 2, 3 };
             }
+        }
+
+        private Color ReadPixel(int i)
+        {
+            int[] ch = Channels();
+            float[] v = new float[4];
+            for (int k = 0; k < 4; k++)
+            {
+                v[k] = ch[k] < 0 ? 1f : data[i + ch[k]] / 255f;
+            }
+            return new Color(v[0], v[1], v[2], v[3]);
         }
 
         private void WritePixel(int i, Color c)
         {
-            switch (format)
+            int[] ch = Channels();
+            float[] v = { c.r, c.g, c.b, c.a };
+            for (int k = 0; k < 4; k++)
             {
-                case TextureFormat.Alpha8:
-                    data[i] = ToByte(c.a);
-                    break;
-                case TextureFormat.RGB24:
-                    data[i] = ToByte(c.r);
-                    data[i + 1] = ToByte(c.g);
-                    data[i + 2] = ToByte(c.b);
-                    break;
-                case TextureFormat.ARGB32:
-                    data[i] = ToByte(c.a);
-                    data[i + 1] = ToByte(c.r);
-                    data[i + 2] = ToByte(c.g);
-                    data[i + 3] = ToByte(c.b);
-                    break;
-                case TextureFormat.BGRA32:
-                    data[i] = ToByte(c.b);
-                    data[i + 1] = ToByte(c.g);
-                    data[i + 2] = ToByte(c.r);
-                    data[i + 3] = ToByte(c.a);
-                    break;
-                case TextureFormat.RGBA32:
-                    data[i] = ToByte(c.r);
-                    data[i + 1] = ToByte(c.g);
-                    data[i + 2] = ToByte(c.b);
-                    data[i + 3] = ToByte(c.a);
-                    break;
-                default:
-                    throw new ArgumentException("Unsupported texture format for pixel access: " + format);
+                if (ch[k] >= 0)
+                {
+                    data[i + ch[k]] = ToByte(v[k]);
+                }
             }
         }
 

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         private readonly int createdFrame;
 
@@ -22,10 +22,6 @@ namespace UnityEngine
         public static string EscapeURL(string s)
         {
             return Uri.EscapeDataString(s ?? "").Replace("%20", "+");
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -1,27 +1,11 @@
 // Stands in for UnityEngine.EventSystems: the pointer/drag handler interfaces, the event data the
-// handlers receive, EventSystem, ExecuteEvents and UIBehaviour (the base of the UI components).
+// handlers receive, EventSystem, ExecuteEvents.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler
     {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler : IEventSystemHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler : IEventSystemHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
     }
 
     public interface IPointerEnterHandler : IEventSystemHandler
@@ -59,49 +43,18 @@ namespace UnityEngine.EventSystems
         void OnDrop(PointerEventData eventData);
     }
 
-    public class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive()
-        {
-            return isActiveAndEnabled;
-        }
-    }
-
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem)
         {
-            currentInputModule = null;
-        }
-
-        public object currentInputModule { get; private set; }
-
-        public bool used { get; private set; }
-
-        public GameObject selectedObject { get; set; }
-
-        public void Use()
-        {
-            used = true;
-        }
-
-        public void Reset()
-        {
-            used = false;
         }
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
         public Vector3 worldPosition;
         public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return gameObject != null; }
-        }
     }
 
     public class PointerEventData : BaseEventData
@@ -117,31 +70,19 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
         public InputButton button { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
         public bool dragging { get; set; }
-        public bool eligibleForClick { get; set; }
-        public bool useDragThreshold { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
-        public List<GameObject> hovered { get; set; } = new List<GameObject>();
-
-        public bool IsPointerMoving()
-        {
-            return delta.sqrMagnitude > 0f;
-        }
     }
 
-    public class EventSystem : UIBehaviour
+    public class EventSystem : MonoBehaviour
     {
         private static EventSystem currentValue;
 
@@ -155,33 +96,6 @@ namespace UnityEngine.EventSystems
                 }
                 return currentValue;
             }
-            set { currentValue = value; }
-        }
-
-        public GameObject currentSelectedGameObject { get; private set; }
-
-        public bool alreadySelecting
-        {
-            get { return false; }
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            currentSelectedGameObject = selected;
-        }
-
-        public bool IsPointerOverGameObject()
-        {
-            return false;
-        }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return false;
-        }
-
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
-        {
         }
     }
 
@@ -189,9 +103,6 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
-        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
-        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter((PointerEventData)d);
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit((PointerEventData)d);
         public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get; } = (h, d) => h.OnInitializePotentialDrag((PointerEventData)d);
@@ -236,18 +147,6 @@ namespace UnityEngine.EventSystems
             for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
             {
                 if (Execute(t.gameObject, eventData, callbackFunction))
-                {
-                    return t.gameObject;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
-            {
-                if (t.gameObject.GetComponent<T>() != null)
                 {
                     return t.gameObject;
                 }

@@ -1,4 +1,5 @@
-// Stands in for UnityEngine.Events: UnityEvent (with 0-2 arguments) and UnityAction delegates.
+// Stands in for UnityEngine.Events: UnityEvent (with none or one argument) and the UnityAction
+// delegates; invoking an event calls its listeners in the order they were added.
 using System;
 using System.Collections.Generic;
 
@@ -6,13 +7,11 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
+    // What Instantiate gives a copied event: a fresh one without the listeners.
     [Serializable]
     public abstract class UnityEventBase
     {
-        public abstract int GetListenerCount();
     }
 
     [Serializable]
@@ -25,26 +24,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
-        public override int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
         public void Invoke()
         {
-            foreach (UnityAction a in listeners.ToArray())
+            foreach (UnityAction call in listeners.ToArray())
             {
-                a();
+                call();
             }
         }
     }
@@ -59,60 +43,11 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
-        public override int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
         public void Invoke(T0 arg0)
         {
-            foreach (UnityAction<T0> a in listeners.ToArray())
+            foreach (UnityAction<T0> call in listeners.ToArray())
             {
-                a(arg0);
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        private readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
-
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
-        public override int GetListenerCount()
-        {
-            return listeners.Count;
-        }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (UnityAction<T0, T1> a in listeners.ToArray())
-            {
-                a(arg0, arg1);
+                call(arg0);
             }
         }
     }

@@ -1,11 +1,10 @@
-// Stands in for UnityEngine.UI's graphics: Graphic, MaskableGraphic, Image, RawImage, Text. They hold
+// Stands in for UnityEngine.UI's graphics: Graphic, Image, RawImage, Text. They hold
 // their values; nothing is drawn.
 using System;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
@@ -14,85 +13,24 @@ namespace UnityEngine.UI
         {
             get { return transform as RectTransform; }
         }
-
-        public Canvas canvas
-        {
-            get { return GetComponentInParent<Canvas>(); }
-        }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            color = new Color(color.r, color.g, color.b, alpha);
-        }
-
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            color = targetColor;
-        }
-
-        public virtual void SetAllDirty()
-        {
-        }
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
-    public abstract class MaskableGraphic : Graphic
+    public class Image : Graphic
     {
-        public bool maskable = true;
-    }
-
-    public class Image : MaskableGraphic
-    {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public enum FillMethod
-        {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
-        }
-
         public Sprite sprite;
-        public Sprite overrideSprite;
-        public Type type = Type.Simple;
-        public FillMethod fillMethod = FillMethod.Radial360;
         public float fillAmount = 1f;
-        public bool fillClockwise = true;
-        public int fillOrigin;
-        public bool preserveAspect;
-        public float alphaHitTestMinimumThreshold;
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
-
-        public Texture mainTexture
-        {
-            get { return texture; }
-        }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         private string textValue = "";
 
         public int fontSize = 14;
-        public bool supportRichText = true;
-        public bool resizeTextForBestFit;
-        public float lineSpacing = 1f;
 
         public virtual string text
         {
@@ -111,11 +49,6 @@ namespace UnityEngine.UI
                 }
                 return longest * fontSize * 0.6f;
             }
-        }
-
-        public float preferredHeight
-        {
-            get { return textValue.Split('\n').Length * fontSize * lineSpacing * 1.2f; }
         }
     }
 }
