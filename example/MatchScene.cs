@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using static SceneBuilder;
 using UnityEngine.UI;
 
 public static class MatchScene
@@ -83,31 +84,7 @@ public static class MatchScene
         }
         SetUpProfilePictures();
         SetUpResultButtons();
-        FillTextures();
         SeedCpuOpponents();
-    }
-
-    // Texture assets the inspector gives the scripts (score plates, profile frames, ...): a blank
-    // placeholder named after the field for each one the scene load left empty.
-    private static void FillTextures()
-    {
-        foreach (GameObject root in new[] { SceneBuilder.Manager, SceneBuilder.Board, SceneBuilder.Canvas })
-        {
-            foreach (MonoBehaviour script in root.GetComponentsInChildren<MonoBehaviour>(true))
-            {
-                for (Type t = script.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        bool serialized = f.IsPublic || f.GetCustomAttribute<SerializeField>() != null;
-                        if (serialized && f.FieldType == typeof(Texture2D) && (Texture2D)f.GetValue(script) == null)
-                        {
-                            f.SetValue(script, new Texture2D(2, 2) { name = f.Name });
-                        }
-                    }
-                }
-            }
-        }
     }
 
     public const int CpuOpponentNumber = 62;
@@ -272,24 +249,6 @@ public static class MatchScene
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
         return go;
-    }
-
-    private static FieldInfo Field(Type type, string name)
-    {
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                return f;
-            }
-        }
-        throw new MissingFieldException(type.Name, name);
-    }
-
-    private static void Set(object target, string name, object value)
-    {
-        Field(target.GetType(), name).SetValue(target, value);
     }
 
     // Points a field at an asset in place of the blank object the scene load put there.

@@ -5,24 +5,11 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static SceneBuilder;
 using UnityEngine.UI;
 
 public static class NavigationScene
 {
-    private static void Set(object target, string field, object value)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
     private static T Child<T>(Transform parent, string name) where T : Component
     {
         GameObject go = new GameObject(name);

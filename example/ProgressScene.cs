@@ -4,24 +4,11 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static SceneBuilder;
 using UnityEngine.UI;
 
 public static class ProgressScene
 {
-    private static void Set(object target, string field, object value)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
     private static Texture2D Art()
     {
         return new Texture2D(1, 1, TextureFormat.RGBA32, false);
@@ -106,19 +93,6 @@ public static class ProgressScene
             row.SetActive(false);
         }
         Set(panel, "cellTemplates", templates);
-    }
-
-    private static object Get(object target, string field)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                return f.GetValue(target);
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
     }
 
     // After the scene load (when the match's block prefab exists): every block and skill shape of the

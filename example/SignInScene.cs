@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static SceneBuilder;
 using UnityEngine.UI;
 
 public static class SignInScene
@@ -12,25 +13,6 @@ public static class SignInScene
     private static AudioClip Clip(string name)
     {
         return new AudioClip { name = name };
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(target.GetType().Name, field);
-    }
-
-    private static object Get(object target, string field)
-    {
-        return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
     }
 
     private static GameObject Child(Transform parent, string name)
