@@ -73,8 +73,13 @@ public class PunTurnManager : Photon.PunBehaviour
 
         // The move goes to the others and comes back to this client's own listener.
         PhotonServerStandIn.SentMoves.Add(move);
+        Deliver(PhotonNetwork.player, move, finished, room);
+    }
+
+    // A move reaches this client's listener: a finished move completes the turn once every player finished.
+    private void Deliver(PhotonPlayer sender, object move, bool finished, Room room)
+    {
         int turn = Turn;
-        PhotonPlayer sender = PhotonNetwork.player;
         if (finished)
         {
             finishedPlayers.Add(sender);
@@ -103,23 +108,7 @@ public class PunTurnManager : Photon.PunBehaviour
         {
             return;
         }
-        int turn = Turn;
-        if (finished)
-        {
-            finishedPlayers.Add(sender);
-            if (TurnManagerListener != null)
-            {
-                TurnManagerListener.OnPlayerFinished(sender, turn, move);
-            }
-            if (finishedPlayers.Count >= room.playerCount && TurnManagerListener != null)
-            {
-                TurnManagerListener.OnTurnCompleted(turn);
-            }
-        }
-        else if (TurnManagerListener != null)
-        {
-            TurnManagerListener.OnPlayerMove(sender, turn, move);
-        }
+        Deliver(sender, move, finished, room);
         BeginTurn();
     }
 
