@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,23 @@ public abstract class GameTest : IDisposable
     protected string TakeLog()
     {
         return DevConsole.TakeLog();
+    }
+
+    // In a started CPU battle: the player places one block when black, then the CPU's clock runs out (a win).
+    protected void WinByTheCpuClock()
+    {
+        GameManager game = GameManager.Instance();
+        if (game.Player1.IsBlack)
+        {
+            Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()
+                && game.Player1.BlockBoxes()[0].currentBlock != null
+                && game.Player1.BlockBoxes()[0].currentBlock.GetComponentInChildren<DragAndDropItem>().enabled, 20));
+            CellInfo cell = BoardManager.Instance().PlacableCellList(0).First(c => c.isPlacable);
+            Run("drag BlockBox " + cell.x + " " + cell.y);
+        }
+        Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer2, 10), "the CPU never got the turn");
+        OnLoop(() => BattleTimeManager.Instance().SetLeftTimeByColor(game.Player2.IsBlack, 0.5f));
+        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
     }
 
     public virtual void Dispose()

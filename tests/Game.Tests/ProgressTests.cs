@@ -309,17 +309,7 @@ public class ProgressTests : GameTest
         GameManager game = Find<GameManager>();
         Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Game
             && game.gameState != GameManager.GameState.NoGame, 15), "the CPU battle did not start");
-        if (game.Player1.IsBlack)
-        {
-            Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()
-                && game.Player1.BlockBoxes()[0].currentBlock != null
-                && game.Player1.BlockBoxes()[0].currentBlock.GetComponentInChildren<DragAndDropItem>().enabled, 20));
-            CellInfo cell = BoardManager.Instance().PlacableCellList(0).First(c => c.isPlacable);
-            Run("drag BlockBox " + cell.x + " " + cell.y);
-        }
-        Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer2, 10), "the CPU never got the turn");
-        OnLoop(() => BattleTimeManager.Instance().SetLeftTimeByColor(game.Player2.IsBlack, 0.5f));
-        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
+        WinByTheCpuClock();
         Run("tap ResultPanel.CloseButtonClicked");
         Assert.True(WaitUntil(() => Find<TopPanel>().gameObject.activeInHierarchy, 5), "the top screen did not come back");
         Wait(0.2f);

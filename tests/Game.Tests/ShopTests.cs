@@ -86,19 +86,7 @@ public class ShopTests : GameTest
     private void WinAMatch(params Func<float, bool>[] draws)
     {
         StartCpuBattle();
-        GameManager game = GameManager.Instance();
-        bool cpuIsBlack = game.Player2.IsBlack;
-        if (game.Player1.IsBlack)
-        {
-            Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()
-                && game.Player1.BlockBoxes()[0].currentBlock != null
-                && game.Player1.BlockBoxes()[0].currentBlock.GetComponentInChildren<DragAndDropItem>().enabled, 20));
-            CellInfo cell = BoardManager.Instance().PlacableCellList(0).First(c => c.isPlacable);
-            Run("drag BlockBox " + cell.x + " " + cell.y);
-        }
-        Assert.True(WaitUntil(() => game.gameState == GameManager.GameState.OnPlayer2, 10), "the CPU never got the turn");
-        BattleTimeManager.Instance().SetLeftTimeByColor(cpuIsBlack, 0.5f);
-        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
+        WinByTheCpuClock();
         AfterTheResult(draws);
     }
 
