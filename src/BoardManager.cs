@@ -196,8 +196,8 @@ public class BoardManager : MonoBehaviour {
         bool isOneTime = true;
         int surroundCount = 0;
         int banCount = 0;
-        // The first pass flips cells to the opposite of the mover's colour. The second pass
-        // computes surrounds for the other side and flips cells to the mover's colour, using the
+        // The first pass gives the mover's enclosures the mover's colour. The second pass
+        // computes the other side's enclosures and gives them that side's colour, using the
         // board as already updated.
         List<List<CellInfo>> surrounds = SurroundLogic.CalcSurround(GetCellInfoes(), isBlack);
         foreach (List<CellInfo> infoes in surrounds)
@@ -209,11 +209,11 @@ public class BoardManager : MonoBehaviour {
                 if (isOneTime)
                 {
                     isOneTime = false;
-                    cell.SetState(isBlack ? Cell.State.White : Cell.State.Black, cell.cellInfo.isBan, true, onCompleteSurround);
+                    cell.SetState(isBlack ? Cell.State.Black : Cell.State.White, cell.cellInfo.isBan, true, onCompleteSurround);
                 }
                 else
                 {
-                    cell.SetState(isBlack ? Cell.State.White : Cell.State.Black, cell.cellInfo.isBan, true);
+                    cell.SetState(isBlack ? Cell.State.Black : Cell.State.White, cell.cellInfo.isBan, true);
                 }
 
                 surroundCount++;
@@ -248,11 +248,11 @@ public class BoardManager : MonoBehaviour {
                 if (isOneTime)
                 {
                     isOneTime = false;
-                    cell.SetState(isBlack ? Cell.State.Black : Cell.State.White, cell.cellInfo.isBan, true, onCompleteSurround);
+                    cell.SetState(isBlack ? Cell.State.White : Cell.State.Black, cell.cellInfo.isBan, true, onCompleteSurround);
                 }
                 else
                 {
-                    cell.SetState(isBlack ? Cell.State.Black : Cell.State.White, cell.cellInfo.isBan, true);
+                    cell.SetState(isBlack ? Cell.State.White : Cell.State.Black, cell.cellInfo.isBan, true);
                 }
                 surroundCount++;
             }

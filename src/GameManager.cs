@@ -231,8 +231,9 @@ public class GameManager : MonoBehaviour
 
         ScoreUtility.CalcScore();
 
+        // After a skill the same side is still on turn and places its block.
         Player other = mover == player1 ? player2 : player1;
-        if (other.leftBlockNumber > 0)
+        if (isBlockPlaced && other.leftBlockNumber > 0)
         {
             StartTurn(other);
         }

@@ -172,7 +172,6 @@ public class Player : MonoBehaviour
         {
             tutorialState = (CPULogic.TutorialState)(cpuMoveCount + 1);
         }
-        cpuMoveCount++;
 
         CPUAnswer answer = null;
         yield return cpuLogic.ThinkNextPlace2(
@@ -201,6 +200,8 @@ public class Player : MonoBehaviour
         else if (answer != null && answer.answerType == CPUAnswer.AnswerType.BLOCK && answer.placeInfo != null)
         {
             isOnTurn = false;
+            // A tutorial move ends with its block: after the skill of a step the same step is asked again.
+            cpuMoveCount++;
             blockBoxes[answer.placeInfo.boxIndex].AutoPlace(answer.placeInfo);
         }
         else

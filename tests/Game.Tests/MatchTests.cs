@@ -120,7 +120,7 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void SkillDraggedOntoATargetIsUsedAndPassesTheTurn()
+    public void SkillLeavesTheTurnWithItsUserAndTheReplayShowsEveryMove()
     {
         SignedInPastTutorial();
         StartCpuBattle();
@@ -140,9 +140,48 @@ public class MatchTests : GameTest
         CellInfo target = BoardManager.Instance().cellListForSkill.First(c => c.isPlacable);
         Run("drag SkillBox " + target.x + " " + target.y);
 
-        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5), "the turn did not pass");
-        Assert.Equal(count - 1, SkillManager.Instance().SkillCount(isBlack));
+        Assert.True(WaitUntil(() => SkillManager.Instance().SkillCount(isBlack) == count - 1, 5), "the skill was not used");
+        Assert.Equal(GameManager.GameState.OnPlayer1, Game.gameState);
         Assert.Equal(left, Game.Player1.leftBlockNumber);
+        Assert.True(WaitForPlayer1Turn(), "the skill's user cannot place its block");
+        var legal2 = Placable(true);
+        Run("drag BlockBox " + legal2.x + " " + legal2.y);
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5), "the turn did not pass");
+        string final = Board();
+        Run("tap GamePanel.GiveUpButtonClicked");
+        Run("tap ResultPanel.CloseButtonClicked");
+
+        GameRecord record = GameRecordManager.Instance().GetRecords()[0];
+        int moves = record.blackRecordBlocks.Count + record.whiteRecordBlocks.Count
+            + record.blackRecordSkills.Count + record.whiteRecordSkills.Count;
+        Run("tap ProfilePanel.HistoryButtonClicked");
+        Run("tap RecordCell.ViewButtonClicked");
+        Assert.Equal(moves + 1, ReplayManager.Instance().gameStates.Count);
+        Run("tap ReplayPanel.Next2ButtonClicked");
+        Assert.Equal(final, Board());
+    }
+
+    [Fact]
+    public void EnclosedCellsTakeTheColourOfTheSideThatEnclosesThem()
+    {
+        // Black rings a white cell at (3,3), white rings an empty cell at (12,12); black has moved.
+        OnLoop(() =>
+        {
+            BoardManager board = BoardManager.Instance();
+            foreach ((int x, int y) in new[] { (3, 2), (2, 3), (4, 3), (3, 4) })
+            {
+                board.GetCell(x, y).SetState(Cell.State.Black, false);
+            }
+            board.GetCell(3, 3).SetState(Cell.State.White, false);
+            foreach ((int x, int y) in new[] { (12, 11), (11, 12), (13, 12), (12, 13) })
+            {
+                board.GetCell(x, y).SetState(Cell.State.White, false);
+            }
+            board.SurroundImpl(true);
+        });
+        string board = Board();
+        Assert.Equal('B', At(board, 3, 3));
+        Assert.Equal('W', At(board, 12, 12));
     }
 
     [Fact]

@@ -212,7 +212,7 @@ public class OnlineTests : OnlineTestBase
     }
 
     [Fact]
-    public void OpponentsSkillIsUsedOnThisBoardAndPassesTheTurnBack()
+    public void OpponentsSkillIsUsedOnThisBoardAndItsBlockFollowsIt()
     {
         PhotonPlayer rival = StartOnlineMatchAgainstRival();
         PlaceABlock();
@@ -224,9 +224,18 @@ public class OnlineTests : OnlineTestBase
         skillInfo.points = new System.Collections.Generic.List<IntVector2>() { new IntVector2(8, 9) };
         OnLoop(() => PhotonServerStandIn.OpponentMoves(rival, OnlineDataUtility.CreateSendMessageTurnSkill(skillInfo), false));
 
+        Assert.True(WaitUntil(() => SkillManager.Instance().SkillCount(false) == count - 1, 5));
+        Assert.Equal(GameManager.GameState.OnPlayer2, Game.gameState);
+
+        string move = null;
+        OnLoop(() =>
+        {
+            CellInfo cell = BoardManager.Instance().PlacableCellList(0).First(c => c.isPlacable);
+            move = OnlineDataUtility.CreateSendMessageTurnBlock(0, cell.x, cell.y, Block.Direction.Agree0, new BlockCardTypeInfo(BlockType.CardType.Straight, 1));
+        });
+        OnLoop(() => PhotonServerStandIn.OpponentMoves(rival, move, false));
         Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer1, 5));
-        Assert.Equal(count - 1, SkillManager.Instance().SkillCount(false));
-        Assert.Equal(Player.BlockNumber, Game.Player2.leftBlockNumber);
+        Assert.Equal(Player.BlockNumber - 1, Game.Player2.leftBlockNumber);
     }
 
     [Fact]
