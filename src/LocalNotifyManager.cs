@@ -35,10 +35,12 @@ public class LocalNotifyManager : MonoBehaviour {
 	}
 	
 	void OnApplicationPause(bool isPause) {
-		// Reminders are for the background only: pausing schedules them from the latest timers,
-		// resuming clears them.
+		// Both pause and resume schedule again, so the pending reminders always reflect the latest
+		// timers.
 		ClearLocalPush();
 		if(isPause){
+			AddLocalPush();
+		}else{
 			AddLocalPush();
 		}
 	}

@@ -72,7 +72,6 @@ public class MovieAdPanel : MonoBehaviour
     {
         ZenneNixSoundManager.Instance().PlaySoundClick();
         FirebaseAnalyticsLogger.Movie("MovieAdPanel_Click");
-        AdsTimeManager.Instance().Show();
         // The callback closes the panel whether or not the video succeeded, but coins are only
         // granted on success.
         AppLovinManager.Instance().Show(success => {

@@ -159,7 +159,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void RemindersAreScheduledOnPauseAndClearedOnResume()
+    public void RemindersAreScheduledAgainOnPauseAndOnResume()
     {
         OnLoop(() =>
         {
@@ -168,9 +168,9 @@ public class ProgressTests : GameTest
         });
 
         Run("pause");
-        Assert.Contains(NotificationManager.Scheduled, w => w.Message == I2.Loc.ScriptLocalization.TRANS3_LOCAL_NOTIFY_BLONZE);
+        Assert.Single(NotificationManager.Scheduled, w => w.Message == I2.Loc.ScriptLocalization.TRANS3_LOCAL_NOTIFY_BLONZE);
         Run("resume");
-        Assert.Empty(NotificationManager.Scheduled);
+        Assert.Single(NotificationManager.Scheduled, w => w.Message == I2.Loc.ScriptLocalization.TRANS3_LOCAL_NOTIFY_BLONZE);
     }
 
     [Fact]

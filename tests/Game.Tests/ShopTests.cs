@@ -236,7 +236,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void MoviePanelAfterALossAddsCoinsAndStartsTheCoolDown()
+    public void MoviePanelAfterALossAddsCoins()
     {
         PastTutorialWithCoins(0, 5);
         LoseAMatch(v => v >= 0.2f, v => v < 0.5f);
@@ -247,7 +247,6 @@ public class ShopTests : GameTest
         Wait(0.2f);
         Assert.Equal(5, Coins());
         Assert.False(Shown<MovieAdPanel>());
-        Assert.False(AdsTimeManager.Instance().IsAdsShownable());
     }
 
     [Fact]
