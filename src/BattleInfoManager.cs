@@ -1,19 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// What is known about the match being played: whether one is running, online or not, the
-/// ratings of both sides, player 1's colour and whether it is a friend battle.
+/// Reports each match's start and end to analytics with the player's total wins so far.
 /// </summary>
 public class BattleInfoManager : MonoBehaviour
 {
     private static BattleInfoManager manager;
-
-    public bool isOnBattle;
-    public bool isOnline;
-    public int player1Rating;
-    public int player2Rating;
-    public bool player1IsBlack;
-    public bool isFriendBattle;
 
     public static BattleInfoManager Instance()
     {
@@ -26,16 +18,11 @@ public class BattleInfoManager : MonoBehaviour
 
     public void StartBattle(bool online, int rating1, int rating2, bool isPlayer1Black, bool friendBattle)
     {
-        isOnBattle = true;
-        isOnline = online;
-        player1Rating = rating1;
-        player2Rating = rating2;
-        player1IsBlack = isPlayer1Black;
-        isFriendBattle = friendBattle;
+        FirebaseAnalyticsLogger.BattleStart(RecordManager.Instance().TotalVictoryNumber());
     }
 
     public void EndBattle()
     {
-        isOnBattle = false;
+        FirebaseAnalyticsLogger.BattleEnd(RecordManager.Instance().TotalVictoryNumber());
     }
 }

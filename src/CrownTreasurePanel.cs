@@ -54,6 +54,14 @@ public class CrownTreasurePanel : MonoBehaviour
     /// </summary>
     public void GetTreasure()
     {
+        if (Box().isFlagTreasure)
+        {
+            FirebaseAnalyticsLogger.GetFlagTreasure();
+        }
+        else
+        {
+            FirebaseAnalyticsLogger.GetScoreTreasure();
+        }
         coinTreasurePanel.gameObject.SetActive(true);
         coinTreasurePanel.Show(gameObject);
     }

@@ -312,6 +312,9 @@ public class FirebaseIO : MonoBehaviour {
 		// Counts every list entry, including empty IDs that are skipped below.
 		int firebaseFriendsCount = firebaseFriendIds.Count;
 		int proccessedFriendsCount = 0;
+		if (firebaseFriendsCount == 0) {
+			RemoveOldUser(oldFirebaseId, fbId);
+		}
 
 		// Each friend is moved in three ordered steps: new→friend, friend→new, then removal of
 		// friend→old; a failed step stops that friend's chain.

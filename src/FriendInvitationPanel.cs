@@ -49,6 +49,7 @@ public class FriendInvitationPanel : MonoBehaviour
 
         FirebaseIO.SetUserFriend(FirebaseLogin.CurrentUserId(), code, () =>
         {
+            FirebaseAnalyticsLogger.AddFriend();
             messageText.text = I2.Loc.ScriptLocalization.TRANS7_ADDED_FRIEND;
             Debug.Log(messageText.text + " : " + code);
             friendPanel.FriendTabClicked();
