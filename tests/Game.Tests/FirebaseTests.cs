@@ -105,6 +105,19 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
+    public void GuestWithNoFriendsWhoLinksFacebookInTheSettingsLeavesOneProfileInTheRanking()
+    {
+        string guestId = SignInAsGuest("Alice");
+        Run("press SettingButton");
+        Run("tap SettingPanel.FacebookButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.CurrentUserId() != guestId, 5f));
+        Assert.True(WaitUntil(() => Server()["fb_transit"] == null, 5f));
+
+        Assert.Equal(-1, (int)Server()["users"][guestId]["rate"]);
+        Assert.Equal(RatingManager.Instance().GetRating(), (int)Server()["users"][FirebaseLogin.CurrentUserId()]["rate"]);
+    }
+
+    [Fact]
     public void FriendCodeLinksBothPlayersAndAnUnknownCodeIsRefused()
     {
         int registered = 0, added = 0, refused = 0, failed = 0;
