@@ -105,6 +105,8 @@ public class Block : MonoBehaviour
         // This undoes the shape's base scaling and applies the board size. For example, with a
         // base scaling of 0.8 it scales by 2.88 / 0.8 = 3.6.
         scale *= 1.0f / BlockSizeUtility.ScalingSize(shapeType, banType);
+        // A block hidden in its box is shown once it is played.
+        currentGroup.gameObject.SetActive(true);
         currentGroup.SetAlphaColor(parentBox.GetPlayer().IsBlack);
         currentGroup.StartAutoRotate();
         // Modes other than Game animate faster, taking 0.8 seconds instead of 1.

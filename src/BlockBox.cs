@@ -190,6 +190,7 @@ public class BlockBox : MonoBehaviour {
         currentBlock.parentBox = this;
         currentBlock.SetType(type, player.IsBlack);
         currentBlock.SetDragType(DragAndDropItem.DragType.GameBlock);
+        currentBlock.GetCurrentGroup().gameObject.SetActive(player.IsBlockShown(this));
         // Orientation is reached by repeated single turns, so the transform, the enum and the
         // group stay in step.
         if (direction == Block.Direction.Agree90)

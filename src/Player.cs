@@ -58,6 +58,19 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
+    /// In a match the other side's blocks need the enemy-block item and a next block the next-block
+    /// item bought before the battle; replays and watching show every block.
+    /// </summary>
+    public bool IsBlockShown(BlockBox box)
+    {
+        ItemSet items = ItemManager.Instance().GetItemSet();
+        ModeManager.Mode mode = ModeManager.Instance().GetMode();
+        return mode == ModeManager.Mode.Replay || mode == ModeManager.Mode.Watching
+            || (playerType == PlayerType.Computer || items.IsItemEnable(ItemType.Type.VisibilityEnemyBlock))
+            && (box != nextBlockBox || items.IsItemEnable(ItemType.Type.VisibilityNextBlock));
+    }
+
+    /// <summary>
     /// Deals this side's boxes and skill for a new match (colour and deal must be set before).
     /// </summary>
     public void Init()

@@ -69,7 +69,7 @@ public class ShopTests : GameTest
         Wait(0.5f);
     }
 
-    private void StartCpuBattle()
+    private void StartCpuBattle(params string[] itemButtons)
     {
         Run("tap Login2Panel.StartNormalButtonClicked");
         Run("type Login3Panel Tester");
@@ -77,6 +77,10 @@ public class ShopTests : GameTest
         Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 5), "the guest sign-in failed");
         Assert.True(WaitUntil(() => PurchaseManager.Instance().IsInitialized(), 2));
         Run("tap TopPanel.BattleButtonClicked");
+        foreach (string button in itemButtons)
+        {
+            Run("tap ItemPanel." + button);
+        }
         Run("tap ItemPanel.BattleButtonClicked");
         Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Game
             && GameManager.Instance().gameState != GameManager.GameState.NoGame, 15), "the CPU battle did not start");
@@ -95,6 +99,22 @@ public class ShopTests : GameTest
         Assert.True(WaitUntil(() => PurchaseManager.Instance().IsInitialized(), 2));
         OnLoop(() => Find<CoinPurchasePanel>().PurchaseButtonClicked(index));
         Wait(0.2f);
+    }
+
+    // The enemy-block item (1 coin) shows the CPU's three boxes; without the next-block item neither
+    // side's next box shows its block.
+    [Fact]
+    public void EnemyBlockItemShowsTheCpuBlocksButNoNextBlock()
+    {
+        PastTutorialWithCoins(5);
+        StartCpuBattle("VisibilityEnemyBlockButtonClicked");
+        Assert.Equal(4, Coins());
+        foreach (string player in new[] { "Player1", "Player2" })
+        {
+            string shown = Run("show " + player);
+            Assert.Equal(3, shown.Split("[BlockGroup").Length - 1);
+            Assert.DoesNotContain("[BlockGroup", shown.Substring(shown.IndexOf("NextBlockBox")));
+        }
     }
 
     [Fact]
