@@ -96,7 +96,8 @@ public static class ProgressScene
     }
 
     // After the scene load (when the match's block prefab exists): every block and skill shape of the
-    // progress screens that the scene load made blank gets the art lists of a drawn one.
+    // progress screens that the scene load made blank gets the art lists of a drawn one; the deck cards
+    // their drag-and-drop.
     public static void LoadAssets()
     {
         Block blockTemplate = null;
@@ -133,6 +134,13 @@ public static class ProgressScene
             {
                 Set(shape, "groups", Get(skillTemplate, "groups"));
             }
+        }
+        // The deck screen's cards are dragged onto one another; made after the scene load, which would
+        // otherwise hand them to the board's empty drag fields.
+        foreach (Card card in SceneBuilder.Canvas.GetComponentsInChildren<Card>(true))
+        {
+            card.gameObject.AddComponent<DragAndDropItem>();
+            card.gameObject.AddComponent<DragAndDropCell>();
         }
     }
 

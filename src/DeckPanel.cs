@@ -29,6 +29,7 @@ public class BattleDeckPanel : MonoBehaviour
 			if (cardExchange != null)
 			{
 				card.infoButtonClickedCallBack = deckPanel.blockInfoButtonClickedCallback;
+				card.cardClickedCallback = cardExchange.deckCardClickedCallback;
 			}
 			card.index = i;
 			card.SetType(deck.blocks[i]);

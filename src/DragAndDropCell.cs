@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Where a DragAndDropItem can be dropped: a board cell (or a card slot of the deck screens).
-/// A drop on a board cell is handed to the dragged item.
+/// Where a DragAndDropItem can be dropped: a board cell or a card of the deck screen.
+/// A drop is handed to the dragged item.
 /// </summary>
 public class DragAndDropCell : MonoBehaviour, IDropHandler
 {
@@ -14,6 +14,12 @@ public class DragAndDropCell : MonoBehaviour, IDropHandler
             return;
         }
         DragAndDropItem item = eventData.pointerDrag.GetComponent<DragAndDropItem>();
+        Card card = GetComponent<Card>();
+        if (item != null && card != null)
+        {
+            item.OnDropOnCard(card);
+            return;
+        }
         Cell cell = GetComponentInParent<Cell>();
         if (item == null || cell == null)
         {

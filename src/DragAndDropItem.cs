@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// Something the player drags: a block of a box or the skill of a skill box onto a board cell
-/// (DragAndDropCell), or a card in the deck screens. While it is dragged an icon follows the
-/// finger; the item itself stays in its box, so a refused drop leaves it where it was.
+/// (DragAndDropCell), or a card of the deck screen onto another card. While it is dragged an icon
+/// follows the finger; the item itself stays in its box, so a refused drop leaves it where it was.
 /// </summary>
 public class DragAndDropItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
@@ -152,6 +152,33 @@ public class DragAndDropItem : MonoBehaviour, IBeginDragHandler, IDragHandler, I
             SkillManager.Instance().StartSkill();
             SkillManager.Instance().UseSkill(new List<IntVector2>() { new IntVector2(x, y) });
             isOnPlacing = false;
+        }
+    }
+
+    /// <summary>
+    /// Called by the deck screen's card the item was dropped on: the dragged card and that card
+    /// are clicked in turn, so CardExchange selects the one and exchanges it with the other; the
+    /// tutorial's deck block step then moves on. A card dropped on itself stays as it was.
+    /// </summary>
+    public void OnDropOnCard(Card card)
+    {
+        Card dragged = GetComponent<Card>();
+        if (draggedItem != gameObject || dragged == null)
+        {
+            return;
+        }
+        // The exchange may rebuild the collection's cards, this one too, so the drag is ended here.
+        DestroyIcon();
+        draggedItem = null;
+        if (card == dragged)
+        {
+            return;
+        }
+        dragged.cardClickedCallback(dragged.index);
+        card.cardClickedCallback(card.index);
+        if (TutorialManager.Instance().tutorialState == TutorialManager.TutorialState.DeckBlockState)
+        {
+            TutorialManager.Instance().NextState();
         }
     }
 

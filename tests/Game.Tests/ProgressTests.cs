@@ -50,8 +50,10 @@ public class ProgressTests : GameTest
         Run("tap FooterPanel.DeckButtonClicked");
         BlockType.CardType first = DeckManager.Instance().GetCurrentDeck().blocks[0].cardType;
 
-        Run("tap CardExchange.DeckCardClicked 0");
-        Run("tap CardExchange.CollectionCardClicked 0");
+        // The deck's eight cards come first (Card is slot 0), then the collection's: Card#9 is Plus.
+        Run("drag Card#9 Card#9");
+        Assert.Equal(first, DeckManager.Instance().GetCurrentDeck().blocks[0].cardType);
+        Run("drag Card#9 Card");
 
         Assert.Equal(BlockType.CardType.Plus, DeckManager.Instance().GetCurrentDeck().blocks[0].cardType);
         Restart();

@@ -157,7 +157,9 @@ public class TutorialTests : GameTest
         Assert.Equal("ShopForDeckState", TutorialState());
         Tap("FooterPanel.DeckButtonClicked");
         Assert.Equal("DeckBlockState", TutorialState());
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : DeckSkillState");
+        // The deck step moves on when the player swaps two cards by dragging one onto the other.
+        Run("drag Card#2 Card");
+        Assert.Equal("DeckSkillState", TutorialState());
         Tap("TutorialMessagePanel.NextButtonClicked", "SetState : FinishState");
         Assert.False((bool)Call(tutorial, "IsTutorialFinish"));
         Tap("TutorialMessagePanel.NextButtonClicked");
