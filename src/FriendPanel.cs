@@ -98,16 +98,8 @@ public class FriendPanel : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Playing against oneself is not offered.
-    /// </summary>
     private void ShowItemPanel(UserFriend friend, GameObject origin)
     {
-        if (friend.firebaseId == FirebaseLogin.CurrentUserId())
-        {
-            return;
-        }
-
         friendItemPanel.SetUserFriendInfo(friend, origin);
         friendItemPanel.Show(CPULevel.Type.Random);
     }
