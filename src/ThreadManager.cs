@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using UnityEngine;
 
 /// <summary>
 /// Runs a CPU's thinking (CPULogicJob) on a worker thread so frames go on, and hands the finished
-/// job back on the frame loop.
+/// job back in Update.
 /// </summary>
 public class ThreadManager : MonoBehaviour
 {
+    private readonly ConcurrentQueue<CPULogicJob> finishedJobs = new ConcurrentQueue<CPULogicJob>();
+
     public void RequestWork(bool isBlack, List<BlockSet> sets, List<BlockSet> enemySets, SkillBattleInfo skill, SkillBattleInfo enemySkill,
         List<CellInfo> cellInfoes, CPULevel.Type level, int leftBlockNumber, CPULogic.TutorialState tutorialState,
         DateTime initThinkTime, float limitThinkTime, Action<CPULogicJob> callback)
@@ -21,18 +24,17 @@ public class ThreadManager : MonoBehaviour
 
         Task.Run(() =>
         {
-            try
-            {
-                job.LoopCount();
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("CPULogicJob : " + e);
-                job.Result = new CPUAnswer();
-                job.Result.answerType = CPUAnswer.AnswerType.GIVEUP;
-            }
+            job.LoopCount();
             job.IsEnd = true;
-            PlayerLoop.Post(() => job.CallBack(job));
+            finishedJobs.Enqueue(job);
         });
+    }
+
+    private void Update()
+    {
+        while (finishedJobs.TryDequeue(out CPULogicJob job))
+        {
+            job.CallBack(job);
+        }
     }
 }
