@@ -34,7 +34,6 @@ public static class AppLovin
     public static void ShowInterstitial()
     {
         Debug.Log("AppLovin: interstitial ad shown");
-        PlayerLoop.Post(() => SendEvent("HIDDENINTER"));
     }
 
     public static bool IsIncentInterstitialReady()
@@ -44,7 +43,6 @@ public static class AppLovin
 
     public static void LoadRewardedInterstitial()
     {
-        PlayerLoop.Post(() => SendEvent("LOADEDREWARDED"));
     }
 
     public static void ShowRewardedInterstitial()
@@ -52,7 +50,6 @@ public static class AppLovin
         Debug.Log("AppLovin: rewarded video shown and watched to the end");
         PlayerLoop.Post(() =>
         {
-            SendEvent("DISPLAYEDREWARDED");
             SendEvent("REWARDAPPROVEDINFO");
             SendEvent("HIDDENREWARDED");
         });

@@ -18,8 +18,6 @@ namespace Facebook.Unity
     public enum HttpMethod
     {
         GET,
-        POST,
-        DELETE,
     }
 
     public interface IResult
@@ -134,7 +132,7 @@ namespace Facebook.Unity
             };
             if (!IsLoggedIn)
             {
-                result.Error = "An active access token must be used to query information about the current user.";
+                result.Error = "Not logged in to Facebook.";
             }
             Deliver(callback, result);
         }
@@ -234,7 +232,7 @@ namespace Facebook.Unity
 
         public static string PictureOf(string userId)
         {
-            return "https://graph.facebook.com/" + userId + "/picture";
+            return "facebook-standin://picture/" + userId;
         }
     }
 }

@@ -103,7 +103,7 @@ namespace Firebase.Auth
             string facebookId = credential == null ? null : Facebook.Unity.FacebookAccounts.UserIdOfToken(credential.token);
             if (string.IsNullOrEmpty(facebookId))
             {
-                return ServerFiles.Fail<FirebaseUser>(new InvalidOperationException("The supplied auth credential is malformed or has expired."));
+                return ServerFiles.Fail<FirebaseUser>(new InvalidOperationException("The credential names no Facebook user of this device."));
             }
             return ServerFiles.Answer(() =>
             {

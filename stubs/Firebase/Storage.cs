@@ -76,7 +76,7 @@ namespace Firebase.Storage
                 string file = FilePath;
                 if (!File.Exists(file))
                 {
-                    throw new FileNotFoundException("Object does not exist at location: " + path);
+                    throw new FileNotFoundException("No stored file at " + path);
                 }
                 if (new FileInfo(file).Length > maxDownloadSizeBytes)
                 {
@@ -93,7 +93,7 @@ namespace Firebase.Storage
                 string file = FilePath;
                 if (!File.Exists(file))
                 {
-                    throw new FileNotFoundException("Object does not exist at location: " + path);
+                    throw new FileNotFoundException("No stored file at " + path);
                 }
                 return new Uri(file);
             });

@@ -122,7 +122,7 @@ public static class PhotonNetwork
     {
         if (state != ServerState.Disconnected)
         {
-            Debug.LogWarning("ConnectUsingSettings() failed. Can only connect while in state 'Disconnected'. Current state: " + state);
+            Debug.LogWarning("ConnectUsingSettings ignored: the client is " + state + ", not disconnected.");
             return false;
         }
         gameVersion = version;
@@ -181,7 +181,7 @@ public static class PhotonNetwork
                 return;
             }
             // No other client ever opens a room.
-            SendCallback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } });
+            SendCallback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)1, "no open room to join" } });
         });
         return true;
     }
@@ -209,7 +209,7 @@ public static class PhotonNetwork
                 return;
             }
             // A room lives only while a player is in it, and this client is the only player.
-            SendCallback("OnPhotonJoinRoomFailed", new object[] { new object[] { (short)32758, "Game does not exist" } });
+            SendCallback("OnPhotonJoinRoomFailed", new object[] { new object[] { (short)2, "no room of that name" } });
         });
         return true;
     }
@@ -426,9 +426,6 @@ public static class PhotonServerStandIn
     /// <summary>While true, entering a room answers that the server is full and disconnects.</summary>
     public static bool Full;
 
-    /// <summary>The moves this client sent through PunTurnManager, oldest first.</summary>
-    public static readonly List<object> SentMoves = new List<object>();
-
     /// <summary>
     /// Another client as the server knows it: the user id it brought and the rating it published
     /// on connecting.
@@ -475,7 +472,6 @@ public static class PhotonServerStandIn
     public static void Reset()
     {
         Full = false;
-        SentMoves.Clear();
         PhotonNetwork.ResetState();
     }
 }

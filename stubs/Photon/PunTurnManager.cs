@@ -17,9 +17,9 @@ public interface IPunTurnManagerCallbacks
 
 public class PunTurnManager : Photon.PunBehaviour
 {
-    private const string TurnPropertyKey = "Turn";
+    private const string TurnPropertyKey = "turnNumber";
 
-    public float TurnDuration = 20f;
+    public float TurnDuration;
     public IPunTurnManagerCallbacks TurnManagerListener;
 
     private readonly HashSet<PhotonPlayer> finishedPlayers = new HashSet<PhotonPlayer>();
@@ -61,7 +61,7 @@ public class PunTurnManager : Photon.PunBehaviour
     {
         if (IsFinishedByMe)
         {
-            Debug.LogWarning("Can't SendMove. Turn is finished by this player.");
+            Debug.LogWarning("SendMove ignored: this player has already finished the turn.");
             return;
         }
         Room room = PhotonNetwork.room;
@@ -72,7 +72,6 @@ public class PunTurnManager : Photon.PunBehaviour
         }
 
         // The move goes to the others and comes back to this client's own listener.
-        PhotonServerStandIn.SentMoves.Add(move);
         Deliver(PhotonNetwork.player, move, finished, room);
     }
 

@@ -41,7 +41,7 @@ public class iTween : MonoBehaviour
     {
         if (args.Length % 2 != 0)
         {
-            Debug.LogError("Tween Error: Hash requires an even number of arguments!");
+            Debug.LogError("iTween.Hash: the arguments must be key and value pairs.");
             return null;
         }
         Hashtable table = new Hashtable(args.Length / 2);

@@ -151,10 +151,10 @@ public class OnlineTests : OnlineTestBase
         Assert.Equal(1300, Game.Player2.Rating);
         Assert.Equal(5, BattleProfileManager.Instance().GetProfileImage(false).height);
 
-        // This side's block goes out as the turn-4 move; the rival's answer comes back at turn 5.
-        int sent = PhotonServerStandIn.SentMoves.Count;
+        // This side's block goes out as the turn-4 move and opens turn 5 for the rival's answer.
+        Assert.Equal(4, Turn());
         PlaceABlock();
-        Assert.Equal(sent + 1, PhotonServerStandIn.SentMoves.Count);
+        Assert.Equal(5, Turn());
         Assert.Equal(Player.BlockNumber - 1, Game.Player1.leftBlockNumber);
 
         // While the rival thinks, only white's clock runs here.

@@ -42,11 +42,6 @@ namespace UnityEngine
             set { gameObjectValue.tag = value; }
         }
 
-        public bool CompareTag(string t)
-        {
-            return gameObjectValue.tag == t;
-        }
-
         public T GetComponent<T>()
         {
             return gameObjectValue.GetComponent<T>();
@@ -168,12 +163,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            PlayerLoop.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
+            PlayerLoop.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke()

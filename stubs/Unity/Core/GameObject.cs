@@ -94,11 +94,6 @@ namespace UnityEngine
             PlayerLoop.ActiveChanged(this, was, now);
         }
 
-        public bool CompareTag(string t)
-        {
-            return tag == t;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));

@@ -43,7 +43,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
             public bool cancelled;
         }
 
@@ -307,14 +306,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (e.repeat > 0f)
-                {
-                    e.time += e.repeat;
-                }
-                else
-                {
-                    invokes.Remove(e);
-                }
+                invokes.Remove(e);
                 CallMethod(e.owner, e.method, null);
             }
 
@@ -896,9 +888,9 @@ namespace UnityEngine
 
         // ---- Invoke ----------------------------------------------------------------------------------
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.timeValue + time, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.timeValue + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)

@@ -98,7 +98,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles
         {
             get { return ToEuler(localRotation); }
-            set { localRotation = Quaternion.Euler(value); }
+            set { localRotation = Quaternion.Euler(value.x, value.y, value.z); }
         }
 
         internal static Vector3 ToEuler(Quaternion q)
