@@ -1,123 +1,72 @@
-using System;
-using System.Collections;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The tutorial as a new player meets it. The scene's objects are read by type name, so this file
-// builds while the classes it reads are still joining the build.
+// The tutorial as a new player meets it.
 public class TutorialTests : GameTest
 {
-    private static Component Named(string typeName)
+    private static TutorialManager.TutorialState TutorialState()
     {
-        foreach (GameObject root in new[] { SceneBuilder.Manager, SceneBuilder.Board, SceneBuilder.Canvas })
-        {
-            foreach (Component c in root.GetComponentsInChildren<Component>(true))
-            {
-                if (c.GetType().Name == typeName)
-                {
-                    return c;
-                }
-            }
-        }
-        throw new InvalidOperationException("no " + typeName + " in the scene");
+        return TutorialManager.Instance().tutorialState;
     }
 
-    private static object Call(object target, string name, params object[] args)
+    private static TutorialBattleManager.BattleTutorialState BattleState()
     {
-        Type type = target.GetType();
-        PropertyInfo property = type.GetProperty(name);
-        if (property != null && args.Length == 0)
-        {
-            return PlayerLoop.RunScript(() => property.GetValue(target));
-        }
-        FieldInfo field = type.GetField(name);
-        if (field != null && args.Length == 0)
-        {
-            return field.GetValue(target);
-        }
-        foreach (MethodInfo method in type.GetMethods())
-        {
-            if (method.Name == name && method.GetParameters().Length == args.Length)
-            {
-                return PlayerLoop.RunScript(() => method.Invoke(target, args));
-            }
-        }
-        throw new MissingMemberException(type.Name, name);
+        return TutorialBattleManager.Instance().tutorialState;
     }
 
-    private static string TutorialState()
-    {
-        return Call(Named("TutorialManager"), "tutorialState").ToString();
-    }
-
-    private static string BattleState()
-    {
-        return Call(Named("TutorialBattleManager"), "tutorialState").ToString();
-    }
-
-    private void Tap(string line, string expectInLog = null)
+    private void Tap(string line)
     {
         string output = Run("tap " + line);
+        Assert.DoesNotContain("error:", output);
         foreach (string own in new[] { "at TutorialManager.", "at TutorialBattleManager.", "at TopPanel.", "at GamePanel.", "at TutorialMessagePanel.", "at BattleTutorialDescriptionPanel." })
         {
             Assert.DoesNotContain(own, output);
         }
-        if (expectInLog != null)
-        {
-            Assert.Contains(expectInLog, output);
-        }
+    }
+
+    // A new player signs in as a guest; the top screen then opens the tutorial's first step.
+    private void SignInAsANewPlayer()
+    {
+        Tap("Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Alice");
+        Tap("Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 3f));
+        Assert.Contains("rootPanel", Run("show TutorialMessagePanel"));
     }
 
     [Fact]
     public void FirstBattleIsTheTutorialBattleAndItsStepsGateTheBoard()
     {
-        Tap("TutorialManager.StartTutorial", "SetState : Initial1State");
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : BattleState");
+        SignInAsANewPlayer();
+        Tap("TutorialMessagePanel.NextButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.BattleState, TutorialState());
         Tap("TopPanel.BattleButtonClicked");
         Tap("ItemPanel.BattleButtonClicked");
 
-        Assert.True(WaitUntil(() => BattleState() == "InitialState", 15f), "the tutorial battle did not start: " + BattleState());
-        Assert.True((bool)Call(Named("TutorialBattleManager"), "IsBattleTutorial"));
+        Assert.True(WaitUntil(() => BattleState() == TutorialBattleManager.BattleTutorialState.InitialState, 15f), "the tutorial battle did not start: " + BattleState());
+        Assert.True(TutorialBattleManager.Instance().IsBattleTutorial());
 
         // Three explanation steps, then the first step where the player places a block.
         Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
         Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Assert.False((bool)Call(Named("TutorialBattleManager"), "IsDragState"));
+        Assert.False(TutorialBattleManager.Instance().IsDragState());
         Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Assert.Equal("CanPutState3", BattleState());
-        Assert.True((bool)Call(Named("TutorialBattleManager"), "IsDragState"));
+        Assert.Equal(TutorialBattleManager.BattleTutorialState.CanPutState3, BattleState());
+        Assert.True(TutorialBattleManager.Instance().IsDragState());
 
         // Whichever box is dragged, the board accepts the tutorial's one cell only.
-        Component board = Named("BoardManager");
-        Call(board, "BoardReady", 0);
-        int placable = 0;
-        string where = "";
-        foreach (object info in (IEnumerable)Call(board, "GetCellInfoes"))
-        {
-            if ((bool)info.GetType().GetField("isPlacable").GetValue(info))
-            {
-                placable++;
-                where = info.GetType().GetField("x").GetValue(info) + "," + info.GetType().GetField("y").GetValue(info);
-            }
-        }
-        Assert.Equal(1, placable);
-        Assert.Equal("8,7", where);
+        OnLoop(() => BoardManager.Instance().BoardReady(0));
+        CellInfo[] placable = BoardManager.Instance().GetCellInfoes().Where(c => c.isPlacable).ToArray();
+        Assert.Single(placable);
+        Assert.Equal("8,7", placable[0].x + "," + placable[0].y);
 
         // Only the step's box can be picked up.
         Wait(0.1f);
-        IList boxes = (IList)Call(Call(Named("GameManager"), "Player1"), "BlockBoxes");
+        var boxes = GameManager.Instance().Player1.BlockBoxes();
         for (int i = 0; i < 3; i++)
         {
-            Component group = (Component)Call(Call(boxes[i], "currentBlock"), "GetCurrentGroup");
-            Behaviour drag = null;
-            foreach (Component c in group.GetComponents<Component>())
-            {
-                if (c.GetType().Name == "DragAndDropItem")
-                {
-                    drag = (Behaviour)c;
-                }
-            }
+            DragAndDropItem drag = boxes[i].currentBlock.GetCurrentGroup().GetComponent<DragAndDropItem>();
             Assert.Equal(i == 2, drag.enabled);
         }
 
@@ -128,60 +77,67 @@ public class TutorialTests : GameTest
         Assert.Equal(before, Run("board"));
         Run("drag BlockBox#3 8 7");
         Assert.NotEqual(before, Run("board"));
-        Assert.True(WaitUntil(() => BattleState() == "SurroundState1", 20f), BattleState());
+        Assert.True(WaitUntil(() => BattleState() == TutorialBattleManager.BattleTutorialState.SurroundState1, 20f), BattleState().ToString());
     }
 
     [Fact]
     public void MenuTutorialRunsToTheEndAndGivesTheCoinGiftOnce()
     {
-        Component tutorial = Named("TutorialManager");
-        Tap("TutorialManager.StartTutorial");
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : BattleState");
-        // The result screen of the tutorial battle, then its Close.
-        Tap("TutorialManager.FinishBattle");
-        Tap("TutorialManager.NextState");
+        SignInAsANewPlayer();
+        Tap("TutorialMessagePanel.NextButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.BattleState, TutorialState());
+        // Set up: the tutorial battle's result screen, then its Close.
+        OnLoop(() =>
+        {
+            TutorialManager.Instance().FinishBattle();
+            TutorialManager.Instance().NextState();
+        });
         // The treasure description passes on by itself.
-        Assert.True(WaitUntil(() => TutorialState() == "BlockTreasureState1", 2f), TutorialState());
+        Assert.True(WaitUntil(() => TutorialState() == TutorialManager.TutorialState.BlockTreasureState1, 2f), TutorialState().ToString());
 
         // While a chest step runs, the footer's other screens stay shut and do not move it on.
         Tap("FooterPanel.ShopButtonClicked");
-        Assert.Equal("BlockTreasureState1", TutorialState());
+        Assert.Equal(TutorialManager.TutorialState.BlockTreasureState1, TutorialState());
 
-        // The chest panels move the steps on when a chest opens and when it is closed.
-        Tap("TutorialManager.NextState");
-        Tap("TutorialManager.NextState");
-        Tap("TutorialManager.NextState");
-        Tap("TutorialManager.NextState");
-        Assert.Equal("ShopState", TutorialState());
+        // Set up: the chest panels move the steps on when a chest opens and when it is closed.
+        OnLoop(() =>
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                TutorialManager.Instance().NextState();
+            }
+        });
+        Assert.Equal(TutorialManager.TutorialState.ShopState, TutorialState());
         Tap("FooterPanel.ShopButtonClicked");
-        Assert.Equal("ShopForDeckState", TutorialState());
+        Assert.Equal(TutorialManager.TutorialState.ShopForDeckState, TutorialState());
         Tap("FooterPanel.DeckButtonClicked");
-        Assert.Equal("DeckBlockState", TutorialState());
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : DeckSkillState");
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : FinishState");
-        Assert.False((bool)Call(tutorial, "IsTutorialFinish"));
+        Assert.Equal(TutorialManager.TutorialState.DeckBlockState, TutorialState());
         Tap("TutorialMessagePanel.NextButtonClicked");
-        Assert.True((bool)Call(tutorial, "IsTutorialFinish"));
+        Assert.Equal(TutorialManager.TutorialState.DeckSkillState, TutorialState());
+        Tap("TutorialMessagePanel.NextButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.FinishState, TutorialState());
+        Assert.False(TutorialManager.Instance().IsTutorialFinish());
+        Tap("TutorialMessagePanel.NextButtonClicked");
+        Assert.True(TutorialManager.Instance().IsTutorialFinish());
 
-        Component coins = Named("CoinManager");
-        int before = (int)Call(coins, "GetCoin");
-        Assert.True(Named("CoinPresentPanel").gameObject.activeSelf);
+        int before = CoinManager.Instance().GetCoin();
+        Assert.True(Find<CoinPresentPanel>().gameObject.activeSelf);
         Tap("CoinPresentPanel.GetButtonClicked");
         Wait(0.5f);
-        Assert.Equal(before + 150, (int)Call(coins, "GetCoin"));
+        Assert.Equal(before + 150, CoinManager.Instance().GetCoin());
 
         // Finished for good: further steps neither reopen the gift nor pay it again.
-        Assert.False(Named("CoinPresentPanel").gameObject.activeSelf);
-        Tap("TutorialManager.NextState");
-        Assert.False(Named("CoinPresentPanel").gameObject.activeSelf);
-        Assert.Equal(before + 150, (int)Call(coins, "GetCoin"));
+        Assert.False(Find<CoinPresentPanel>().gameObject.activeSelf);
+        Tap("TutorialMessagePanel.NextButtonClicked");
+        Assert.False(Find<CoinPresentPanel>().gameObject.activeSelf);
+        Assert.Equal(before + 150, CoinManager.Instance().GetCoin());
     }
 
     [Fact]
     public void ANewPlayerSeesTheSignInPanelAndNoScriptFailsAtLaunch()
     {
         Wait(0.2f);
-        Assert.True(Named("Login2Panel").gameObject.activeInHierarchy);
+        Assert.True(Find<Login2Panel>().gameObject.activeInHierarchy);
         string log = TakeLog();
         Assert.DoesNotContain("Exception", log);
     }
@@ -190,7 +146,7 @@ public class TutorialTests : GameTest
     public void BackKeyOnTheTopScreenAsksWhetherToQuit()
     {
         Wait(0.2f);
-        Component exitPanel = Named("AndroidExitPanel");
+        AndroidExitPanel exitPanel = Find<AndroidExitPanel>();
         Assert.False(exitPanel.gameObject.activeSelf);
         Run("key Escape");
         Wait(0.1f);

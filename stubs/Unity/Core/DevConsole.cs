@@ -231,9 +231,13 @@ namespace UnityEngine
             return found;
         }
 
-        /// <summary>The n-th (1-based) active component of the named type: "Type" or "Type#n".</summary>
-        public static Component FindComponent(string spec)
+        /// <summary>
+        /// The n-th (1-based) active component of the named type: "Type" or "Type#n"; onScreen: only
+        /// those under the canvas, the screens a finger reaches.
+        /// </summary>
+        public static Component FindComponent(string spec, bool onScreen = false)
         {
+            string asked = spec;
             int n = 1;
             int hash = spec.IndexOf('#');
             if (hash >= 0)
@@ -248,7 +252,7 @@ namespace UnityEngine
             }
             foreach (GameObject go in PlayerLoop.AllObjects().ToArray())
             {
-                if (!go.activeInHierarchy)
+                if (!go.activeInHierarchy || (onScreen && go.GetComponentInParent<Canvas>() == null))
                 {
                     continue;
                 }
@@ -259,6 +263,10 @@ namespace UnityEngine
                         return c;
                     }
                 }
+            }
+            if (onScreen)
+            {
+                throw new ArgumentException("no active screen has a " + asked);
             }
             throw new ArgumentException("no active " + spec + (hash >= 0 ? " #" + spec : "") + " in the scene");
         }
@@ -277,7 +285,7 @@ namespace UnityEngine
             {
                 return "usage: tap Type[#n].Method [arg]";
             }
-            Component c = FindComponent(target.Substring(0, dot));
+            Component c = FindComponent(target.Substring(0, dot), true);
             string methodName = target.Substring(dot + 1);
             int argc = arg == null ? 0 : 1;
             MethodInfo method = null;
