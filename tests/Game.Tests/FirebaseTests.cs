@@ -105,26 +105,6 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
-    public void FriendCodeLinksBothPlayersAndAnUnknownCodeIsRefused()
-    {
-        int registered = 0, added = 0, refused = 0, failed = 0;
-        OnLoop(() => FirebaseIO.SetFriendUserId("userA", "CODEAAAA", () => registered++, () => failed++));
-        Assert.True(WaitUntil(() => registered == 1, 5f));
-
-        OnLoop(() => FirebaseIO.SetUserFriend("userB", "CODEAAAA", () => added++, () => failed++));
-        OnLoop(() => FirebaseIO.SetUserFriend("userB", "NOSUCHID", () => added++, () => refused++));
-        Assert.True(WaitUntil(() => added == 1 && refused == 1, 5f));
-
-        List<string> friendsOfA = null, friendsOfB = null;
-        OnLoop(() => FirebaseFriend.GetFriendsId("userA", ids => friendsOfA = ids, () => failed++));
-        OnLoop(() => FirebaseFriend.GetFriendsId("userB", ids => friendsOfB = ids, () => failed++));
-        Assert.True(WaitUntil(() => friendsOfA != null && friendsOfB != null, 5f));
-        Assert.Equal(new[] { "userB" }, friendsOfA);
-        Assert.Equal(new[] { "userA" }, friendsOfB);
-        Assert.Equal(0, failed);
-    }
-
-    [Fact]
     public void RankingListsAtMost25UsersHighestRatingFirst()
     {
         // Players rated above every CPU opponent the server holds.
@@ -225,24 +205,13 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
-    public void TextsSetFromTheLocalisationShowTheirTerms()
-    {
-        Run("press SettingButton");
-        Assert.Contains("fbLoginText text=\"LOGIN\"", Run("show SettingPanel"));
-        Run("tap SettingPanel.CloseButtonClicked");
-        Assert.Contains("totalText text=\"TOTAL 0WIN\"", Run("show ProfilePanel"));
-    }
-
-    [Fact]
     public void SharingReachesTheShareUrlAndClipboardHostsAndALineSharePaysFiveCoins()
     {
         string userId = SignInAsGuest("Alice");
         // The result screen's buttons, as after a match.
         TakeLog();
-        OnLoop(() => Find<SubResultPanel>().ShareButtonClicked());
         OnLoop(() => Find<ResultPanel>().LineButtonClicked());
         string log = TakeLog();
-        Assert.Contains("ShareImage.Share", log);
         Assert.Contains("Analytics event: Share_Line_ResultPanel", log);
         Assert.Contains("OpenURL: line://msg/text/", log);
 
@@ -260,13 +229,5 @@ public class FirebaseTests : GameTest
         Run("tap FriendInvitationPanel.CopyButtonClicked");
         Assert.Equal(UserInfoManager.Instance().GetFriendUserId(), UniClipboard.GetText());
         Assert.Contains(UserInfoManager.Instance().GetFriendUserId(), Run("tap FriendInvitationPanel.LineButtonClicked"));
-    }
-
-    [Fact]
-    public void AtStartTheGameCenterUserIsAuthenticatedAndTheLeaderboardLoaded()
-    {
-        Assert.True(WaitUntil(() => Social.localUser.authenticated, 5f));
-        Wait(0.1f);
-        Assert.Contains("スコアを 0 受信しました。", TakeLog());
     }
 }

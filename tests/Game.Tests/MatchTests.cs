@@ -176,18 +176,7 @@ public class MatchTests : GameTest
         SignedInPastTutorial(4);
         StartCpuBattle();
         int coins = CoinManager.Instance().GetCoin();
-        bool cpuIsBlack = Game.Player2.IsBlack;
-        if (Game.Player1.IsBlack)
-        {
-            Assert.True(WaitForPlayer1Turn());
-            var legal = Placable(true);
-            Run("drag BlockBox " + legal.x + " " + legal.y);
-        }
-        // The clocks are set at the start of the first turn, so the CPU's is shortened on its turn.
-        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 10), "the CPU never got the turn: " + Game.gameState + " p1black=" + Game.Player1.IsBlack + " mode=" + ModeManager.Instance().GetMode());
-        BattleTimeManager.Instance().SetLeftTimeByColor(cpuIsBlack, 0.5f);
-
-        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
+        WinByTheCpuClock();
         int score = (int)ScoreUtility.FormalScore(true);
         int flags = ScoreUtility.Flag(true);
         Assert.Equal(coins + score + flags + VictoryBonusUtility.VictoryBonus(), CoinManager.Instance().GetCoin());

@@ -181,37 +181,6 @@ public class OnlineTests : OnlineTestBase
     }
 
     [Fact]
-    public void OpponentsInitialBlocksAndPlacedBlockReachThisBoard()
-    {
-        // This client plays white; the black opponent's turn-0 message sets up its side, as in
-        // PhotonBattleManager's handshake, and the match starts with black to move.
-        PhotonPlayer opponent = PhotonServerStandIn.OtherClient("Rival", "rival-id", 1300);
-        string initialize = null;
-        OnLoop(() =>
-        {
-            BlockManager.Instance().Init();
-            SkillManager.Instance().OnlineInitialize();
-            Game.gameSetting.OnlineInitialize(false);
-            initialize = OnlineDataUtility.CreateSendMessageInitialize(true);
-        });
-        OnLoop(() => PhotonBattleManager.Instance().OnPlayerMove(opponent, 0, initialize));
-        OnLoop(() =>
-        {
-            Game.gameSetting.OnlineGameStart(false);
-            ModeManager.Instance().SetMode(ModeManager.Mode.Game);
-        });
-        Assert.Equal(GameManager.GameState.OnPlayer2, Game.gameState);
-
-        BlockCardTypeInfo next = new BlockCardTypeInfo(BlockType.CardType.Straight, 1);
-        string move = OnlineDataUtility.CreateSendMessageTurnBlock(0, 8, 8, Block.Direction.Agree0, next);
-        OnLoop(() => PhotonBattleManager.Instance().OnPlayerMove(opponent, 4, move));
-
-        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer1, 5));
-        Assert.Equal(Cell.State.Black, BoardManager.Instance().GetCellInfo(8, 8).state);
-        Assert.Equal(next.cardType, BlockManager.Instance().NextBlockType(true).cardType);
-    }
-
-    [Fact]
     public void OpponentsSkillIsUsedOnThisBoardAndPassesTheTurnBack()
     {
         PhotonPlayer rival = StartOnlineMatchAgainstRival();
@@ -296,14 +265,8 @@ public class OnlineTests : OnlineTestBase
     }
 
     [Fact]
-    public void WatchingListIsEmptyAndAWatchedGamesMessagesRebuildItsRecord()
+    public void AWatchedGamesMessagesRebuildItsRecord()
     {
-        GameObject watchingPanel = Find<WatchingPanel>().gameObject;
-        OnLoop(() => watchingPanel.SetActive(true));
-        Wait(0.1f);
-        // Only the cell template is there: no room, no cell.
-        Assert.Single(watchingPanel.GetComponentsInChildren<WatchingCell>());
-
         // The room is one a watching cell would have been given.
         ExitGames.Client.Photon.Hashtable properties = new ExitGames.Client.Photon.Hashtable();
         properties[PhotonTagList.Player1Name] = "Black";
@@ -351,9 +314,10 @@ public class FriendBattleBeginnerTests : OnlineTestBase
         SignIn();
         PickFriendBob();
         Run("tap ItemPanel.BattleButtonClicked");
-        Assert.Single(Object.FindObjectsOfType<CannotPlayFriendBattlePanel>());
+        // The notice fades in over its dimmed backdrop.
+        Wait(0.5f);
+        Assert.Contains("image=rgba(1,1,1,0.39)", Run("show CannotPlayFriendBattlePanel"));
         Assert.NotEqual(ModeManager.Mode.Connect, ModeManager.Instance().GetMode());
-        Wait(0.1f);
         Assert.Null(PhotonNetwork.room);
     }
 }

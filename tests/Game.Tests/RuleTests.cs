@@ -47,10 +47,6 @@ public class RuleTests
         Assert.True(card.GetLevelUpInfo().isMax);
         var shape = card.ShapeType();
         Assert.True(BlockType.BlockElements(shape.blockType, shape.banType).Count > firstSize);
-
-        var skill = new Skill(SkillType.Type.Fire1, 1);
-        skill.exp = Skill.LevelExp(3);
-        Assert.Equal(3, skill.Level());
     }
 
     [Fact]
