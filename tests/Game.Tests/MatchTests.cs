@@ -120,6 +120,28 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void ABlockTurnedByTheRotateButtonIsPlacedAsTurned()
+    {
+        SignedInPastTutorial();
+        StartCpuBattle();
+        Assert.True(WaitForPlayer1Turn(), "player 1 never got the turn");
+        Block block = Game.Player1.BlockBoxes()[0].currentBlock;
+        Block.Direction before = block.direction;
+
+        Run("tap BlockBox.RotateButtonClicked");
+        Block.Direction turned = block.direction;
+        Assert.NotEqual(before, turned);
+
+        // A cell the turned block may go to; its cells are painted as turned.
+        var legal = Placable(true);
+        IntVector2[] cells = block.elements.Select(e => BoardUtility.CalcPosition(legal.x, legal.y, e, turned)).ToArray();
+        Run("drag BlockBox " + legal.x + " " + legal.y);
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5), "the turn did not pass");
+        Cell.State own = Game.Player1.IsBlack ? Cell.State.Black : Cell.State.White;
+        Assert.All(cells, c => Assert.Equal(own, BoardManager.Instance().GetCellInfo(c.x, c.y).state));
+    }
+
+    [Fact]
     public void SkillDraggedOntoATargetIsUsedAndPassesTheTurn()
     {
         SignedInPastTutorial();

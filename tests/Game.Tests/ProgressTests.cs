@@ -281,6 +281,39 @@ public class ProgressTests : GameTest
             (ShopSkillBlockManager.Instance().GetItem(0).isBlock, ShopSkillBlockManager.Instance().GetItem(0).blockType, ShopSkillBlockManager.Instance().GetItem(0).skillType));
     }
 
+    [Fact]
+    public void ASkillCardsUseButtonMakesItTheDecksSkillKeptAfterRestart()
+    {
+        OnLoop(() => SkillTreasureManager.Instance().Get(SkillType.Type.Paint1));
+        Run("tap FooterPanel.DeckButtonClicked");
+        SkillType.Type first = DeckManager.Instance().GetCurrentDeck().skill.type;
+
+        // The first SkillCard is the deck's own; the second is the collection's Paint1.
+        Run("tap SkillCard#2.UseButtonClicked");
+
+        Assert.Equal(SkillType.Type.Paint1, Find<BattleDeckPanel>().GetComponentInChildren<SkillCard>().skillType);
+        Restart();
+        Assert.Equal(SkillType.Type.Paint1, DeckManager.Instance().GetCurrentDeck().skill.type);
+        Assert.Equal(new[] { first }, SkillCollectionManager.Instance().GetCollectionWithoutDeck().Select(w => w.type));
+    }
+
+    [Fact]
+    public void ABlockCardsInfoPanelShowsItsTitleAndLevelAndCloses()
+    {
+        Run("tap FooterPanel.DeckButtonClicked");
+        BlockType.CardType first = DeckManager.Instance().GetCurrentDeck().blocks[0].cardType;
+
+        Run("tap Card.ButtonClicked");
+        Wait(0.5f);
+        string panel = Run("show BlockDescriptionPanel");
+        Assert.Contains("blockTitle text=\"" + BlockType.BlockTitle(first) + "\"", panel);
+        Assert.Contains("blockLevel text=\"LV 1\"", panel);
+
+        Run("tap BlockDescriptionPanel.CancelButtonClicked");
+        Wait(0.3f);
+        Assert.False(Find<BlockDescriptionPanel>().gameObject.activeSelf);
+    }
+
     private void SignIn(string name)
     {
         Run("tap Login2Panel.StartNormalButtonClicked");
