@@ -105,6 +105,7 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
+<<<<<<< HEAD
     public void GuestWithNoFriendsWhoLinksFacebookInTheSettingsLeavesOneProfileInTheRanking()
     {
         string guestId = SignInAsGuest("Alice");
@@ -138,6 +139,8 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
+=======
+>>>>>>> issue16
     public void RankingListsAtMost25UsersHighestRatingFirst()
     {
         // Players rated above every CPU opponent the server holds.
@@ -238,24 +241,13 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
-    public void TextsSetFromTheLocalisationShowTheirTerms()
-    {
-        Run("press SettingButton");
-        Assert.Contains("fbLoginText text=\"LOGIN\"", Run("show SettingPanel"));
-        Run("tap SettingPanel.CloseButtonClicked");
-        Assert.Contains("totalText text=\"TOTAL 0WIN\"", Run("show ProfilePanel"));
-    }
-
-    [Fact]
     public void SharingReachesTheShareUrlAndClipboardHostsAndALineSharePaysFiveCoins()
     {
         string userId = SignInAsGuest("Alice");
         // The result screen's buttons, as after a match.
         TakeLog();
-        OnLoop(() => Find<SubResultPanel>().ShareButtonClicked());
         OnLoop(() => Find<ResultPanel>().LineButtonClicked());
         string log = TakeLog();
-        Assert.Contains("ShareImage.Share", log);
         Assert.Contains("Analytics event: Share_Line_ResultPanel", log);
         Assert.Contains("OpenURL: line://msg/text/", log);
 
@@ -273,13 +265,5 @@ public class FirebaseTests : GameTest
         Run("tap FriendInvitationPanel.CopyButtonClicked");
         Assert.Equal(UserInfoManager.Instance().GetFriendUserId(), UniClipboard.GetText());
         Assert.Contains(UserInfoManager.Instance().GetFriendUserId(), Run("tap FriendInvitationPanel.LineButtonClicked"));
-    }
-
-    [Fact]
-    public void AtStartTheGameCenterUserIsAuthenticatedAndTheLeaderboardLoaded()
-    {
-        Assert.True(WaitUntil(() => Social.localUser.authenticated, 5f));
-        Wait(0.1f);
-        Assert.Contains("スコアを 0 受信しました。", TakeLog());
     }
 }

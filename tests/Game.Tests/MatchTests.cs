@@ -120,7 +120,33 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+<<<<<<< HEAD
     public void SkillLeavesTheTurnWithItsUserAndTheReplayShowsEveryMove()
+=======
+    public void ABlockTurnedByTheRotateButtonIsPlacedAsTurned()
+    {
+        SignedInPastTutorial();
+        StartCpuBattle();
+        Assert.True(WaitForPlayer1Turn(), "player 1 never got the turn");
+        Block block = Game.Player1.BlockBoxes()[0].currentBlock;
+        Block.Direction before = block.direction;
+
+        Run("tap BlockBox.RotateButtonClicked");
+        Block.Direction turned = block.direction;
+        Assert.NotEqual(before, turned);
+
+        // A cell the turned block may go to; its cells are painted as turned.
+        var legal = Placable(true);
+        IntVector2[] cells = block.elements.Select(e => BoardUtility.CalcPosition(legal.x, legal.y, e, turned)).ToArray();
+        Run("drag BlockBox " + legal.x + " " + legal.y);
+        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 5), "the turn did not pass");
+        Cell.State own = Game.Player1.IsBlack ? Cell.State.Black : Cell.State.White;
+        Assert.All(cells, c => Assert.Equal(own, BoardManager.Instance().GetCellInfo(c.x, c.y).state));
+    }
+
+    [Fact]
+    public void SkillDraggedOntoATargetIsUsedAndPassesTheTurn()
+>>>>>>> issue16
     {
         SignedInPastTutorial();
         StartCpuBattle();
@@ -215,18 +241,7 @@ public class MatchTests : GameTest
         SignedInPastTutorial(4);
         StartCpuBattle();
         int coins = CoinManager.Instance().GetCoin();
-        bool cpuIsBlack = Game.Player2.IsBlack;
-        if (Game.Player1.IsBlack)
-        {
-            Assert.True(WaitForPlayer1Turn());
-            var legal = Placable(true);
-            Run("drag BlockBox " + legal.x + " " + legal.y);
-        }
-        // The clocks are set at the start of the first turn, so the CPU's is shortened on its turn.
-        Assert.True(WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer2, 10), "the CPU never got the turn: " + Game.gameState + " p1black=" + Game.Player1.IsBlack + " mode=" + ModeManager.Instance().GetMode());
-        BattleTimeManager.Instance().SetLeftTimeByColor(cpuIsBlack, 0.5f);
-
-        Assert.True(WaitUntil(() => ModeManager.Instance().GetMode() == ModeManager.Mode.Result, 15), "the CPU's clock did not run out");
+        WinByTheCpuClock();
         int score = (int)ScoreUtility.FormalScore(true);
         int flags = ScoreUtility.Flag(true);
         Assert.Equal(coins + score + flags + VictoryBonusUtility.VictoryBonus(), CoinManager.Instance().GetCoin());
