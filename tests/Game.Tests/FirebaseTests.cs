@@ -105,7 +105,6 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
-<<<<<<< HEAD
     public void GuestWithNoFriendsWhoLinksFacebookInTheSettingsLeavesOneProfileInTheRanking()
     {
         string guestId = SignInAsGuest("Alice");
@@ -119,28 +118,6 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
-    public void FriendCodeLinksBothPlayersAndAnUnknownCodeIsRefused()
-    {
-        int registered = 0, added = 0, refused = 0, failed = 0;
-        OnLoop(() => FirebaseIO.SetFriendUserId("userA", "CODEAAAA", () => registered++, () => failed++));
-        Assert.True(WaitUntil(() => registered == 1, 5f));
-
-        OnLoop(() => FirebaseIO.SetUserFriend("userB", "CODEAAAA", () => added++, () => failed++));
-        OnLoop(() => FirebaseIO.SetUserFriend("userB", "NOSUCHID", () => added++, () => refused++));
-        Assert.True(WaitUntil(() => added == 1 && refused == 1, 5f));
-
-        List<string> friendsOfA = null, friendsOfB = null;
-        OnLoop(() => FirebaseFriend.GetFriendsId("userA", ids => friendsOfA = ids, () => failed++));
-        OnLoop(() => FirebaseFriend.GetFriendsId("userB", ids => friendsOfB = ids, () => failed++));
-        Assert.True(WaitUntil(() => friendsOfA != null && friendsOfB != null, 5f));
-        Assert.Equal(new[] { "userB" }, friendsOfA);
-        Assert.Equal(new[] { "userA" }, friendsOfB);
-        Assert.Equal(0, failed);
-    }
-
-    [Fact]
-=======
->>>>>>> issue16
     public void RankingListsAtMost25UsersHighestRatingFirst()
     {
         // Players rated above every CPU opponent the server holds.

@@ -120,9 +120,6 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-<<<<<<< HEAD
-    public void SkillLeavesTheTurnWithItsUserAndTheReplayShowsEveryMove()
-=======
     public void ABlockTurnedByTheRotateButtonIsPlacedAsTurned()
     {
         SignedInPastTutorial();
@@ -145,8 +142,7 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void SkillDraggedOntoATargetIsUsedAndPassesTheTurn()
->>>>>>> issue16
+    public void SkillLeavesTheTurnWithItsUserAndTheReplayShowsEveryMove()
     {
         SignedInPastTutorial();
         StartCpuBattle();
