@@ -29,22 +29,17 @@ public static class SignInScene
     }
 
     // Done after the scene load, so that the buttons made here are not handed to other scripts'
-    // empty button fields. The header carries the profile card and the settings button; the button
-    // opens the settings, and closing them refreshes the card. The name field saves the name when
-    // its editing ends. The result screen carries the share bar, which the back key closes too.
+    // empty button fields. The header carries the profile card and the settings button. The name
+    // field saves the name when its editing ends. The result screen carries the share bar, which
+    // the back key closes too.
     public static void SetUpAfterLoad()
     {
         HeaderPanel header = SceneBuilder.Canvas.GetComponentInChildren<HeaderPanel>(true);
         ProfilePanel profilePanel = SceneBuilder.Canvas.GetComponentInChildren<ProfilePanel>(true);
         SettingPanel settingPanel = SceneBuilder.Canvas.GetComponentInChildren<SettingPanel>(true);
         profilePanel.transform.SetParent(header.transform, false);
-        settingPanel.refreshAction = profilePanel.Show;
         Button settingButton = Child(header.transform, "SettingButton").AddComponent<Button>();
-        settingButton.onClick.AddListener(() =>
-        {
-            settingPanel.gameObject.SetActive(true);
-            settingPanel.Show();
-        });
+        settingButton.onClick.AddListener(header.SettingButtonClicked);
         ((InputField)Get(settingPanel, "profileInputField")).onEndEdit.AddListener(text => settingPanel.ProfileNameChanged());
 
         ResultPanel resultPanel = SceneBuilder.Canvas.GetComponentInChildren<ResultPanel>(true);

@@ -2,8 +2,30 @@ using UnityEngine;
 
 /// <summary>
 /// The header bar above the menu screens; ModeManager shows it on the menu screens and hides it
-/// during matches and replays.
+/// during matches and replays. It carries the profile card, filled each time the header shows and
+/// when the settings close, and the settings button.
 /// </summary>
 public class HeaderPanel : MonoBehaviour
 {
+    [SerializeField]
+    private ProfilePanel profilePanel;
+    [SerializeField]
+    private SettingPanel settingPanel;
+
+    private void Awake()
+    {
+        settingPanel.refreshAction = profilePanel.Show;
+    }
+
+    private void OnEnable()
+    {
+        profilePanel.Show();
+    }
+
+    public void SettingButtonClicked()
+    {
+        ZenneNixSoundManager.Instance().PlaySoundClick();
+        settingPanel.gameObject.SetActive(true);
+        settingPanel.Show();
+    }
 }

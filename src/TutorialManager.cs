@@ -138,6 +138,12 @@ public class TutorialManager : MonoBehaviour
         state = next;
         isShown = true;
         FirebaseAnalyticsLogger.OnTutorial((int)next);
+        // The tutorial battle's result hands on to the chest steps with its two chests in the slots.
+        if (next == TutorialState.TreasureDescriptionState)
+        {
+            TreasureBoxManager.Instance().AddTreasure(TreasureType.Type.Tutorial1);
+            TreasureBoxManager.Instance().AddTreasure(TreasureType.Type.Tutorial2);
+        }
         tutorialMessagePanel.SetState(next);
         if (next == TutorialState.DeckBlockState || next == TutorialState.DeckSkillState)
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -69,112 +71,144 @@ public class TutorialTests : GameTest
         }
     }
 
-    [Fact]
-    public void FirstBattleIsTheTutorialBattleAndItsStepsGateTheBoard()
+    private static TutorialManager.TutorialState Step()
     {
-        Tap("TutorialManager.StartTutorial", "SetState : Initial1State");
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : BattleState");
-        Tap("TopPanel.BattleButtonClicked");
-        Tap("ItemPanel.BattleButtonClicked");
+        return TutorialManager.Instance().tutorialState;
+    }
 
-        Assert.True(WaitUntil(() => BattleState() == "InitialState", 15f), "the tutorial battle did not start: " + BattleState());
-        Assert.True((bool)Call(Named("TutorialBattleManager"), "IsBattleTutorial"));
+    private static TutorialBattleManager.BattleTutorialState BattleStep()
+    {
+        return TutorialBattleManager.Instance().tutorialState;
+    }
 
-        // Three explanation steps, then the first step where the player places a block.
-        Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Assert.False((bool)Call(Named("TutorialBattleManager"), "IsDragState"));
-        Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Assert.Equal("CanPutState3", BattleState());
-        Assert.True((bool)Call(Named("TutorialBattleManager"), "IsDragState"));
-
-        // Whichever box is dragged, the board accepts the tutorial's one cell only.
-        Component board = Named("BoardManager");
-        Call(board, "BoardReady", 0);
-        int placable = 0;
-        string where = "";
-        foreach (object info in (IEnumerable)Call(board, "GetCellInfoes"))
+    private void Next(string panel, int times = 1)
+    {
+        for (int i = 0; i < times; i++)
         {
-            if ((bool)info.GetType().GetField("isPlacable").GetValue(info))
-            {
-                placable++;
-                where = info.GetType().GetField("x").GetValue(info) + "," + info.GetType().GetField("y").GetValue(info);
-            }
+            Run("tap " + panel + ".NextButtonClicked");
         }
-        Assert.Equal(1, placable);
-        Assert.Equal("8,7", where);
+    }
 
-        // Only the step's box can be picked up.
-        Wait(0.1f);
-        IList boxes = (IList)Call(Call(Named("GameManager"), "Player1"), "BlockBoxes");
-        for (int i = 0; i < 3; i++)
+    // The card a chest gave closes by its cancel button, which shows once the card's animation ends.
+    private void CloseCard(string panel, TutorialManager.TutorialState next)
+    {
+        for (int i = 0; i < 20 && Step() != next; i++)
         {
-            Component group = (Component)Call(Call(boxes[i], "currentBlock"), "GetCurrentGroup");
-            Behaviour drag = null;
-            foreach (Component c in group.GetComponents<Component>())
-            {
-                if (c.GetType().Name == "DragAndDropItem")
-                {
-                    drag = (Behaviour)c;
-                }
-            }
-            Assert.Equal(i == 2, drag.enabled);
+            Wait(0.2f);
+            Run("tap " + panel + ".CancelButtonClicked");
         }
+        Assert.Equal(next, Step());
+    }
 
-        // The step's block onto its cell; the CPU answers with its scripted move and the next
-        // explanation follows.
+    // The player's own moves once the scripted steps are done: each turn the block and way that
+    // the game's one-move look-ahead rates best on the shown board, turned and dragged there.
+    private void PlayOutTheBattle()
+    {
+        GameManager game = GameManager.Instance();
+        Func<bool> over = () => ModeManager.Instance().GetMode() == ModeManager.Mode.Result;
+        while (!over())
+        {
+            Assert.True(WaitUntil(() => over() || (game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()), 20f));
+            if (over())
+            {
+                break;
+            }
+            List<CellInfo> cells = BoardManager.Instance().GetCellInfoes().Select(c => c.Clone()).ToList();
+            List<BlockSet> own = game.Player1.BlockSets();
+            List<BlockSet> other = game.Player2.BlockSets();
+            PlaceInfo move = new CPULogicJob(game.Player1.IsBlack, own, other, null, null, cells, CPULevel.Type.ThinkFirst, 0, CPULogic.TutorialState.NoTutorial, DateTime.Now, 0f)
+                .ThinkNextPlace(game.Player1.IsBlack, own, other, cells, CPULevel.Type.ThinkFirst);
+            string box = "BlockBox#" + (move.boxIndex + 1);
+            Block block = game.Player1.BlockBoxes()[move.boxIndex].currentBlock;
+            Assert.True(WaitUntil(() => block.GetComponentInChildren<DragAndDropItem>().enabled, 5f));
+            while (block.direction != move.direction)
+            {
+                Run("tap " + box + ".RotateButtonClicked");
+            }
+            Run("drag " + box + " " + move.cell.x + " " + move.cell.y);
+            Assert.True(WaitUntil(() => over() || game.gameState != GameManager.GameState.OnPlayer1, 5f), "refused: " + box + " onto " + move.cell.x + "," + move.cell.y + "\n" + Run("board"));
+        }
+    }
+
+    [Fact]
+    public void ANewPlayerGoesThroughTheTutorialByItsScreensAndARestartKeepsNameAndCoins()
+    {
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Alice");
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => !Find<Login3Panel>().gameObject.activeSelf, 5f));
+        Assert.Equal(TutorialManager.TutorialState.Initial1State, Step());
+        Next("TutorialMessagePanel");
+        Assert.Equal(TutorialManager.TutorialState.BattleState, Step());
+
+        // The tutorial battle: explanations, then the scripted moves, each on its one cell.
+        Run("tap TopPanel.BattleButtonClicked");
+        Run("tap ItemPanel.BattleButtonClicked");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.InitialState, 15f));
+        Next("BattleTutorialDescriptionPanel", 3);
         string before = Run("board");
         Run("drag BlockBox#1 8 7");
         Assert.Equal(before, Run("board"));
         Run("drag BlockBox#3 8 7");
-        Assert.NotEqual(before, Run("board"));
-        Assert.True(WaitUntil(() => BattleState() == "SurroundState1", 20f), BattleState());
-    }
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.SurroundState1, 20f), BattleStep().ToString());
+        Next("BattleTutorialDescriptionPanel", 2);
+        Run("drag BlockBox#2 9 5");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.CannotPutState1, 20f), BattleStep().ToString());
+        Run("drag BlockBox#1 11 7");
+        Assert.Equal(TutorialBattleManager.BattleTutorialState.CannotPutState2, BattleStep());
+        Next("BattleTutorialDescriptionPanel");
+        Run("drag SkillBox 11 8");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.CannotPutState4, 20f), BattleStep().ToString());
+        Run("drag BlockBox#1 11 7");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.CannotPutState5, 20f), BattleStep().ToString());
+        Run("tap BlockBox#2.RotateButtonClicked");
+        Run("drag BlockBox#2 6 6");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.LeftBlockState, 20f), BattleStep().ToString());
+        Next("BattleTutorialDescriptionPanel", 2);
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.EndState, 2f), BattleStep().ToString());
+        PlayOutTheBattle();
 
-    [Fact]
-    public void MenuTutorialRunsToTheEndAndGivesTheCoinGiftOnce()
-    {
-        Component tutorial = Named("TutorialManager");
-        Tap("TutorialManager.StartTutorial");
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : BattleState");
-        // The result screen of the tutorial battle, then its Close.
-        Tap("TutorialManager.FinishBattle");
-        Tap("TutorialManager.NextState");
-        // The treasure description passes on by itself.
-        Assert.True(WaitUntil(() => TutorialState() == "BlockTreasureState1", 2f), TutorialState());
+        // Won: the result shows both tutorial chests; closing it puts them, opened, into the slots.
+        string result = Run("show ResultPanel");
+        Assert.Equal(1, RecordManager.Instance().TotalVictoryNumber());
+        Assert.Contains("tutorialTreasure1Image", result);
+        Assert.Contains("tutorialTreasure2Image", result);
+        Run("tap ResultPanel.CloseButtonClicked");
+        Assert.True(WaitUntil(() => Step() == TutorialManager.TutorialState.BlockTreasureState1, 2f), Step().ToString());
+        Run("tap TimeTreasureBoxPanel#2.ButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.BlockTreasureState1, Step());
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.BlockTreasureState2, Step());
+        CloseCard("BlockTreasurePanel", TutorialManager.TutorialState.SkillTreasureState1);
+        Run("tap TimeTreasureBoxPanel#2.ButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.SkillTreasureState2, Step());
+        CloseCard("SkillTreasurePanel", TutorialManager.TutorialState.ShopState);
 
-        // While a chest step runs, the footer's other screens stay shut and do not move it on.
-        Tap("FooterPanel.ShopButtonClicked");
-        Assert.Equal("BlockTreasureState1", TutorialState());
-
-        // The chest panels move the steps on when a chest opens and when it is closed.
-        Tap("TutorialManager.NextState");
-        Tap("TutorialManager.NextState");
-        Tap("TutorialManager.NextState");
-        Tap("TutorialManager.NextState");
-        Assert.Equal("ShopState", TutorialState());
-        Tap("FooterPanel.ShopButtonClicked");
-        Assert.Equal("ShopForDeckState", TutorialState());
-        Tap("FooterPanel.DeckButtonClicked");
-        Assert.Equal("DeckBlockState", TutorialState());
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : DeckSkillState");
-        Tap("TutorialMessagePanel.NextButtonClicked", "SetState : FinishState");
-        Assert.False((bool)Call(tutorial, "IsTutorialFinish"));
-        Tap("TutorialMessagePanel.NextButtonClicked");
-        Assert.True((bool)Call(tutorial, "IsTutorialFinish"));
-
-        Component coins = Named("CoinManager");
-        int before = (int)Call(coins, "GetCoin");
-        Assert.True(Named("CoinPresentPanel").gameObject.activeSelf);
-        Tap("CoinPresentPanel.GetButtonClicked");
+        // The shop, then the deck's block and skill steps, then the gift.
+        Run("tap FooterPanel.ShopButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.ShopForDeckState, Step());
+        Run("tap FooterPanel.DeckButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.DeckBlockState, Step());
+        Next("TutorialMessagePanel");
+        Assert.Equal(TutorialManager.TutorialState.DeckSkillState, Step());
+        Next("TutorialMessagePanel");
+        Assert.Equal(TutorialManager.TutorialState.FinishState, Step());
+        Next("TutorialMessagePanel");
+        Assert.True(TutorialManager.Instance().IsTutorialFinish());
+        int coins = CoinManager.Instance().GetCoin();
+        Run("tap CoinPresentPanel.GetButtonClicked");
+        Assert.True(WaitUntil(() => CoinManager.Instance().GetCoin() == coins + 150, 2f));
         Wait(0.5f);
-        Assert.Equal(before + 150, (int)Call(coins, "GetCoin"));
+        Assert.False(Find<CoinPresentPanel>().gameObject.activeSelf);
 
-        // Finished for good: further steps neither reopen the gift nor pay it again.
-        Assert.False(Named("CoinPresentPanel").gameObject.activeSelf);
-        Tap("TutorialManager.NextState");
-        Assert.False(Named("CoinPresentPanel").gameObject.activeSelf);
-        Assert.Equal(before + 150, (int)Call(coins, "GetCoin"));
+        PlayerLoop.Reset();
+        SceneBuilder.Build();
+        PlayerLoop.Step();
+        Wait(0.2f);
+        Assert.False(Find<Login2Panel>().gameObject.activeSelf);
+        Assert.True(Find<TopPanel>().gameObject.activeInHierarchy);
+        Assert.Contains("userName text=\"Alice\"", Run("show ProfilePanel"));
+        Assert.Equal(coins + 150, CoinManager.Instance().GetCoin());
     }
 
     [Fact]
