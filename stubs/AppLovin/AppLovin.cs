@@ -33,7 +33,7 @@ public static class AppLovin
 
     public static void ShowInterstitial()
     {
-        Debug.Log("AppLovin: interstitial ad shown");
+        Debug.HostLog("AppLovin: interstitial ad shown");
         PlayerLoop.Post(() => SendEvent("HIDDENINTER"));
     }
 
@@ -49,7 +49,7 @@ public static class AppLovin
 
     public static void ShowRewardedInterstitial()
     {
-        Debug.Log("AppLovin: rewarded video shown and watched to the end");
+        Debug.HostLog("AppLovin: rewarded video shown and watched to the end");
         PlayerLoop.Post(() =>
         {
             SendEvent("DISPLAYEDREWARDED");

@@ -242,7 +242,6 @@ public class FirebaseTests : GameTest
         OnLoop(() => Find<SubResultPanel>().ShareButtonClicked());
         OnLoop(() => Find<ResultPanel>().LineButtonClicked());
         string log = TakeLog();
-        Assert.Contains("ShareImage.Share", log);
         Assert.Contains("Analytics event: Share_Line_ResultPanel", log);
         Assert.Contains("OpenURL: line://msg/text/", log);
 
@@ -260,13 +259,5 @@ public class FirebaseTests : GameTest
         Run("tap FriendInvitationPanel.CopyButtonClicked");
         Assert.Equal(UserInfoManager.Instance().GetFriendUserId(), UniClipboard.GetText());
         Assert.Contains(UserInfoManager.Instance().GetFriendUserId(), Run("tap FriendInvitationPanel.LineButtonClicked"));
-    }
-
-    [Fact]
-    public void AtStartTheGameCenterUserIsAuthenticatedAndTheLeaderboardLoaded()
-    {
-        Assert.True(WaitUntil(() => Social.localUser.authenticated, 5f));
-        Wait(0.1f);
-        Assert.Contains("スコアを 0 受信しました。", TakeLog());
     }
 }

@@ -349,9 +349,11 @@ public class ProgressTests : GameTest
         Run("tap FooterPanel.FriendButtonClicked");
         Run("tap FriendPanel.InvitationButtonClicked");
         Run("type FriendInvitationPanel NOSUCHID");
-        Assert.Contains(I2.Loc.ScriptLocalization.TRANS7_INCORRECT_USERCODE, Run("tap FriendInvitationPanel.AddFriendButtonClicked"));
+        Run("tap FriendInvitationPanel.AddFriendButtonClicked");
+        Assert.Contains(I2.Loc.ScriptLocalization.TRANS7_INCORRECT_USERCODE, Run("show FriendInvitationPanel"));
         Run("type FriendInvitationPanel " + aliceCode.ToLower());
-        Assert.Contains(I2.Loc.ScriptLocalization.TRANS7_ADDED_FRIEND, Run("tap FriendInvitationPanel.AddFriendButtonClicked"));
+        Run("tap FriendInvitationPanel.AddFriendButtonClicked");
+        Assert.Contains(I2.Loc.ScriptLocalization.TRANS7_ADDED_FRIEND, Run("show FriendInvitationPanel"));
         Assert.Equal(new[] { "Alice" }, FriendNames());
 
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", aliceDir);
