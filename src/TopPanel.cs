@@ -10,14 +10,17 @@ public class TopPanel : MonoBehaviour
     private ItemPanel itemPanel;
     [SerializeField]
     private TimeTreasureBoxesPanel timeTreasureBoxesPanel;
+    [SerializeField]
+    private ProfilePanel profilePanel;
 
     /// <summary>
-    /// The chest won in the last match takes its slot here. A signed-in player who has not
-    /// finished the tutorial gets its first step here.
+    /// The chest won in the last match takes its slot here and the header's profile card is
+    /// filled. A signed-in player who has not finished the tutorial gets its first step here.
     /// </summary>
     public void Show()
     {
         gameObject.SetActive(true);
+        profilePanel.Show();
         if (TreasureBoxReservationManager.Instance().GetReservationBox() != TreasureType.Type.None)
         {
             TreasureBoxManager.Instance().AddTreasure(TreasureBoxReservationManager.Instance().GetReservationBox());

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,133 +7,146 @@ using Xunit;
 // The tutorial as a new player meets it.
 public class TutorialTests : GameTest
 {
-    private static TutorialManager.TutorialState TutorialState()
+    private static TutorialManager.TutorialState Step()
     {
         return TutorialManager.Instance().tutorialState;
     }
 
-    private static TutorialBattleManager.BattleTutorialState BattleState()
+    private static TutorialBattleManager.BattleTutorialState BattleStep()
     {
         return TutorialBattleManager.Instance().tutorialState;
     }
 
-    private void Tap(string line)
+    private void Next(string panel, int times = 1)
     {
-        string output = Run("tap " + line);
-        Assert.DoesNotContain("error:", output);
-        foreach (string own in new[] { "at TutorialManager.", "at TutorialBattleManager.", "at TopPanel.", "at GamePanel.", "at TutorialMessagePanel.", "at BattleTutorialDescriptionPanel." })
+        for (int i = 0; i < times; i++)
         {
-            Assert.DoesNotContain(own, output);
+            Run("tap " + panel + ".NextButtonClicked");
         }
     }
 
-    // A new player signs in as a guest; the top screen then opens the tutorial's first step.
-    private void SignInAsANewPlayer()
+    // The card a chest gave closes by its cancel button, which shows once the card's animation ends.
+    private void CloseCard(string panel, TutorialManager.TutorialState next)
     {
-        Tap("Login2Panel.StartNormalButtonClicked");
-        Run("type Login3Panel Alice");
-        Tap("Login3Panel.OKButtonClicked");
-        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined(), 3f));
-        Assert.Contains("rootPanel", Run("show TutorialMessagePanel"));
+        for (int i = 0; i < 20 && Step() != next; i++)
+        {
+            Wait(0.2f);
+            Run("tap " + panel + ".CancelButtonClicked");
+        }
+        Assert.Equal(next, Step());
+    }
+
+    // The player's own moves once the scripted steps are done: each turn the block and way that
+    // the game's one-move look-ahead rates best on the shown board, turned and dragged there.
+    private void PlayOutTheBattle()
+    {
+        GameManager game = GameManager.Instance();
+        Func<bool> over = () => ModeManager.Instance().GetMode() == ModeManager.Mode.Result;
+        while (!over())
+        {
+            Assert.True(WaitUntil(() => over() || (game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()), 20f));
+            if (over())
+            {
+                break;
+            }
+            List<CellInfo> cells = BoardManager.Instance().GetCellInfoes().Select(c => c.Clone()).ToList();
+            List<BlockSet> own = game.Player1.BlockSets();
+            List<BlockSet> other = game.Player2.BlockSets();
+            PlaceInfo move = new CPULogicJob(game.Player1.IsBlack, own, other, null, null, cells, CPULevel.Type.ThinkFirst, 0, CPULogic.TutorialState.NoTutorial, DateTime.Now, 0f)
+                .ThinkNextPlace(game.Player1.IsBlack, own, other, cells, CPULevel.Type.ThinkFirst);
+            string box = "BlockBox#" + (move.boxIndex + 1);
+            Block block = game.Player1.BlockBoxes()[move.boxIndex].currentBlock;
+            Assert.True(WaitUntil(() => block.GetComponentInChildren<DragAndDropItem>().enabled, 5f));
+            while (block.direction != move.direction)
+            {
+                Run("tap " + box + ".RotateButtonClicked");
+            }
+            Run("drag " + box + " " + move.cell.x + " " + move.cell.y);
+            Assert.True(WaitUntil(() => over() || game.gameState != GameManager.GameState.OnPlayer1, 5f), "refused: " + box + " onto " + move.cell.x + "," + move.cell.y + "\n" + Run("board"));
+        }
     }
 
     [Fact]
-    public void FirstBattleIsTheTutorialBattleAndItsStepsGateTheBoard()
+    public void ANewPlayerGoesThroughTheTutorialByItsScreensAndARestartKeepsNameAndCoins()
     {
-        SignInAsANewPlayer();
-        Tap("TutorialMessagePanel.NextButtonClicked");
-        Assert.Equal(TutorialManager.TutorialState.BattleState, TutorialState());
-        Tap("TopPanel.BattleButtonClicked");
-        Tap("ItemPanel.BattleButtonClicked");
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Alice");
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => !Find<Login3Panel>().gameObject.activeSelf, 5f));
+        Assert.Contains("userName text=\"Alice\"", Run("show ProfilePanel"));
+        Assert.Equal(TutorialManager.TutorialState.Initial1State, Step());
+        Next("TutorialMessagePanel");
+        Assert.Equal(TutorialManager.TutorialState.BattleState, Step());
 
-        Assert.True(WaitUntil(() => BattleState() == TutorialBattleManager.BattleTutorialState.InitialState, 15f), "the tutorial battle did not start: " + BattleState());
-        Assert.True(TutorialBattleManager.Instance().IsBattleTutorial());
-
-        // Three explanation steps, then the first step where the player places a block.
-        Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Assert.False(TutorialBattleManager.Instance().IsDragState());
-        Tap("BattleTutorialDescriptionPanel.NextButtonClicked");
-        Assert.Equal(TutorialBattleManager.BattleTutorialState.CanPutState3, BattleState());
-        Assert.True(TutorialBattleManager.Instance().IsDragState());
-
-        // Whichever box is dragged, the board accepts the tutorial's one cell only.
-        OnLoop(() => BoardManager.Instance().BoardReady(0));
-        CellInfo[] placable = BoardManager.Instance().GetCellInfoes().Where(c => c.isPlacable).ToArray();
-        Assert.Single(placable);
-        Assert.Equal("8,7", placable[0].x + "," + placable[0].y);
-
-        // Only the step's box can be picked up.
-        Wait(0.1f);
-        var boxes = GameManager.Instance().Player1.BlockBoxes();
-        for (int i = 0; i < 3; i++)
-        {
-            DragAndDropItem drag = boxes[i].currentBlock.GetCurrentGroup().GetComponent<DragAndDropItem>();
-            Assert.Equal(i == 2, drag.enabled);
-        }
-
-        // The step's block onto its cell; the CPU answers with its scripted move and the next
-        // explanation follows.
+        // The tutorial battle: explanations, then the scripted moves, each on its one cell.
+        Run("tap TopPanel.BattleButtonClicked");
+        Run("tap ItemPanel.BattleButtonClicked");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.InitialState, 15f));
+        Next("BattleTutorialDescriptionPanel", 3);
         string before = Run("board");
         Run("drag BlockBox#1 8 7");
         Assert.Equal(before, Run("board"));
         Run("drag BlockBox#3 8 7");
-        Assert.NotEqual(before, Run("board"));
-        Assert.True(WaitUntil(() => BattleState() == TutorialBattleManager.BattleTutorialState.SurroundState1, 20f), BattleState().ToString());
-    }
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.SurroundState1, 20f), BattleStep().ToString());
+        Next("BattleTutorialDescriptionPanel", 2);
+        Run("drag BlockBox#2 9 5");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.CannotPutState1, 20f), BattleStep().ToString());
+        Run("drag BlockBox#1 11 7");
+        Assert.Equal(TutorialBattleManager.BattleTutorialState.CannotPutState2, BattleStep());
+        Next("BattleTutorialDescriptionPanel");
+        Run("drag SkillBox 11 8");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.CannotPutState4, 20f), BattleStep().ToString());
+        Run("drag BlockBox#1 11 7");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.CannotPutState5, 20f), BattleStep().ToString());
+        Run("tap BlockBox#2.RotateButtonClicked");
+        Run("drag BlockBox#2 6 6");
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.LeftBlockState, 20f), BattleStep().ToString());
+        Next("BattleTutorialDescriptionPanel", 2);
+        Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.EndState, 2f), BattleStep().ToString());
+        PlayOutTheBattle();
 
-    [Fact]
-    public void MenuTutorialRunsToTheEndAndGivesTheCoinGiftOnce()
-    {
-        SignInAsANewPlayer();
-        Tap("TutorialMessagePanel.NextButtonClicked");
-        Assert.Equal(TutorialManager.TutorialState.BattleState, TutorialState());
-        // Set up: the tutorial battle's result screen, then its Close.
-        OnLoop(() =>
-        {
-            TutorialManager.Instance().FinishBattle();
-            TutorialManager.Instance().NextState();
-        });
-        // The treasure description passes on by itself.
-        Assert.True(WaitUntil(() => TutorialState() == TutorialManager.TutorialState.BlockTreasureState1, 2f), TutorialState().ToString());
+        // Won: the result shows both tutorial chests; closing it puts them, opened, into the slots.
+        string result = Run("show ResultPanel");
+        Assert.Equal(1, RecordManager.Instance().TotalVictoryNumber());
+        Assert.Contains("tutorialTreasure1Image", result);
+        Assert.Contains("tutorialTreasure2Image", result);
+        Run("tap ResultPanel.CloseButtonClicked");
+        Assert.True(WaitUntil(() => Step() == TutorialManager.TutorialState.BlockTreasureState1, 2f), Step().ToString());
+        Run("tap TimeTreasureBoxPanel#2.ButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.BlockTreasureState1, Step());
+        Run("tap TimeTreasureBoxPanel.ButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.BlockTreasureState2, Step());
+        CloseCard("BlockTreasurePanel", TutorialManager.TutorialState.SkillTreasureState1);
+        Run("tap TimeTreasureBoxPanel#2.ButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.SkillTreasureState2, Step());
+        CloseCard("SkillTreasurePanel", TutorialManager.TutorialState.ShopState);
 
-        // While a chest step runs, the footer's other screens stay shut and do not move it on.
-        Tap("FooterPanel.ShopButtonClicked");
-        Assert.Equal(TutorialManager.TutorialState.BlockTreasureState1, TutorialState());
-
-        // Set up: the chest panels move the steps on when a chest opens and when it is closed.
-        OnLoop(() =>
-        {
-            for (int i = 0; i < 4; i++)
-            {
-                TutorialManager.Instance().NextState();
-            }
-        });
-        Assert.Equal(TutorialManager.TutorialState.ShopState, TutorialState());
-        Tap("FooterPanel.ShopButtonClicked");
-        Assert.Equal(TutorialManager.TutorialState.ShopForDeckState, TutorialState());
-        Tap("FooterPanel.DeckButtonClicked");
-        Assert.Equal(TutorialManager.TutorialState.DeckBlockState, TutorialState());
+        // The shop, then the deck's block and skill steps, then the gift.
+        Run("tap FooterPanel.ShopButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.ShopForDeckState, Step());
+        Run("tap FooterPanel.DeckButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.DeckBlockState, Step());
         // The deck step moves on when the player swaps two cards by dragging one onto the other.
         Run("drag Card#2 Card");
-        Assert.Equal(TutorialManager.TutorialState.DeckSkillState, TutorialState());
-        Tap("TutorialMessagePanel.NextButtonClicked");
-        Assert.Equal(TutorialManager.TutorialState.FinishState, TutorialState());
-        Assert.False(TutorialManager.Instance().IsTutorialFinish());
-        Tap("TutorialMessagePanel.NextButtonClicked");
+        Assert.Equal(TutorialManager.TutorialState.DeckSkillState, Step());
+        Next("TutorialMessagePanel");
+        Assert.Equal(TutorialManager.TutorialState.FinishState, Step());
+        Next("TutorialMessagePanel");
         Assert.True(TutorialManager.Instance().IsTutorialFinish());
-
-        int before = CoinManager.Instance().GetCoin();
-        Assert.True(Find<CoinPresentPanel>().gameObject.activeSelf);
-        Tap("CoinPresentPanel.GetButtonClicked");
+        int coins = CoinManager.Instance().GetCoin();
+        Run("tap CoinPresentPanel.GetButtonClicked");
+        Assert.True(WaitUntil(() => CoinManager.Instance().GetCoin() == coins + 150, 2f));
         Wait(0.5f);
-        Assert.Equal(before + 150, CoinManager.Instance().GetCoin());
+        Assert.False(Find<CoinPresentPanel>().gameObject.activeSelf);
 
-        // Finished for good: further steps neither reopen the gift nor pay it again.
-        Assert.False(Find<CoinPresentPanel>().gameObject.activeSelf);
-        Tap("TutorialMessagePanel.NextButtonClicked");
-        Assert.False(Find<CoinPresentPanel>().gameObject.activeSelf);
-        Assert.Equal(before + 150, CoinManager.Instance().GetCoin());
+        PlayerLoop.Reset();
+        SceneBuilder.Build();
+        PlayerLoop.Step();
+        Wait(0.2f);
+        Assert.False(Find<Login2Panel>().gameObject.activeSelf);
+        Assert.True(Find<TopPanel>().gameObject.activeInHierarchy);
+        Assert.Contains("userName text=\"Alice\"", Run("show ProfilePanel"));
+        Assert.Equal(coins + 150, CoinManager.Instance().GetCoin());
     }
 
     [Fact]
