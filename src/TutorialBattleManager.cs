@@ -215,7 +215,8 @@ public class TutorialBattleManager : MonoBehaviour
 
     /// <summary>
     /// Watches the match: a move made in an action step ends it, and the next step comes when the
-    /// turn is back with the player. The step that shows a block not fitting ends with the drag.
+    /// turn is back with the player. The step that shows a block not fitting ends with the drag,
+    /// the skill step with the skill.
     /// </summary>
     private void Update()
     {
@@ -235,6 +236,12 @@ public class TutorialBattleManager : MonoBehaviour
                 return;
             }
             wasDragging = isDragging;
+        }
+        else if (state == BattleTutorialState.CannotPutState3
+            && SkillManager.Instance().SkillCount(GameManager.Instance().Player1.IsBlack) == 0)
+        {
+            // The skill step ends with the skill; the player's turn goes on with the next step's block.
+            NextState();
         }
         else if (IsActionState(state) && !isWaitingAnswer && gameState == GameManager.GameState.OnPlayer2)
         {
