@@ -36,7 +36,7 @@ namespace Assets.SimpleAndroidNotifications
                 Message = message
             };
             Scheduled.Add(notification);
-            Debug.Log("Notification " + notification.Id + " at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm:ss")
+            Debug.HostLog("Notification " + notification.Id + " at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm:ss")
                 + ": " + title + " / " + message);
             return notification.Id;
         }
@@ -44,7 +44,7 @@ namespace Assets.SimpleAndroidNotifications
         public static void CancelAll()
         {
             Scheduled.Clear();
-            Debug.Log("Notifications cancelled");
+            Debug.HostLog("Notifications cancelled");
         }
     }
 }
