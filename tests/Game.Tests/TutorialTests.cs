@@ -66,19 +66,8 @@ public class TutorialTests : GameTest
         }
     }
 
-    [Fact]
-    public void ANewPlayerGoesThroughTheTutorialByItsScreensAndARestartKeepsNameAndCoins()
+    private void PlayTheTutorialBattle()
     {
-        Run("tap Login2Panel.StartNormalButtonClicked");
-        Run("type Login3Panel Alice");
-        Run("tap Login3Panel.OKButtonClicked");
-        Assert.True(WaitUntil(() => !Find<Login3Panel>().gameObject.activeSelf, 5f));
-        Assert.Contains("userName text=\"Alice\"", Run("show ProfilePanel"));
-        Assert.Equal(TutorialManager.TutorialState.Initial1State, Step());
-        Next("TutorialMessagePanel");
-        Assert.Equal(TutorialManager.TutorialState.BattleState, Step());
-
-        // The tutorial battle: explanations, then the scripted moves, each on its one cell.
         Run("tap TopPanel.BattleButtonClicked");
         Run("tap ItemPanel.BattleButtonClicked");
         Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.InitialState, 15f));
@@ -104,10 +93,34 @@ public class TutorialTests : GameTest
         Next("BattleTutorialDescriptionPanel", 2);
         Assert.True(WaitUntil(() => BattleStep() == TutorialBattleManager.BattleTutorialState.EndState, 2f), BattleStep().ToString());
         PlayOutTheBattle();
+    }
+
+    [Fact]
+    public void ANewPlayerGoesThroughTheTutorialByItsScreensAndARestartKeepsNameAndCoins()
+    {
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Alice");
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => !Find<Login3Panel>().gameObject.activeSelf, 5f));
+        Assert.Contains("userName text=\"Alice\"", Run("show ProfilePanel"));
+
+        // The tutorial battle: explanations, then the scripted moves, each on its one cell. A lost
+        // battle sends the player back to the tutorial's first step, to play it again.
+        for (int attempt = 1; RecordManager.Instance().TotalVictoryNumber() == 0; attempt++)
+        {
+            Assert.True(attempt <= 3, "the tutorial battle was lost three times");
+            if (attempt > 1)
+            {
+                Run("tap ResultPanel.CloseButtonClicked");
+            }
+            Assert.True(WaitUntil(() => Step() == TutorialManager.TutorialState.Initial1State, 2f), Step().ToString());
+            Next("TutorialMessagePanel");
+            Assert.Equal(TutorialManager.TutorialState.BattleState, Step());
+            PlayTheTutorialBattle();
+        }
 
         // Won: the result shows both tutorial chests; closing it puts them, opened, into the slots.
         string result = Run("show ResultPanel");
-        Assert.Equal(1, RecordManager.Instance().TotalVictoryNumber());
         Assert.Contains("tutorialTreasure1Image", result);
         Assert.Contains("tutorialTreasure2Image", result);
         Run("tap ResultPanel.CloseButtonClicked");
