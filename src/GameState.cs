@@ -176,7 +176,7 @@ public class GameStateCreator : MonoBehaviour
             {
                 foreach (CellInfo cell in list)
                 {
-                    created.SetCell(cell.x, cell.y, !state.isOnBlack ? Cell.State.White : Cell.State.Black);
+                    created.SetCell(cell.x, cell.y, state.isOnBlack ? Cell.State.White : Cell.State.Black);
                 }
             }
 

@@ -13,8 +13,8 @@ public class SkillShape : MonoBehaviour
     private SkillGroup currentGroup;
 
     /// <summary>
-    /// A shape type without a template in the list gets a blank one (one image, draggable), made
-    /// once and kept hidden under this object.
+    /// A shape type without a template in the list gets a blank one (one image, its drag item off
+    /// until the battle's skill box turns it on), made once and kept hidden under this object.
     /// </summary>
     public SkillGroup GetSkillGroup(SkillType.Type type)
     {
@@ -29,7 +29,7 @@ public class SkillShape : MonoBehaviour
             template.SetActive(false);
             template.transform.SetParent(transform, false);
             template.AddComponent<UnityEngine.UI.RawImage>();
-            template.AddComponent<DragAndDropItem>();
+            template.AddComponent<DragAndDropItem>().enabled = false;
             groups[index] = template.AddComponent<SkillGroup>();
         }
         return groups[index];

@@ -314,4 +314,34 @@ public class MatchTests : GameTest
         Run("tap ReplayPanel.NextButtonClicked");
         Assert.True(WaitUntil(() => Board() == step1, 5), "the same step did not rebuild the same board");
     }
+
+    [Fact]
+    public void TheReplayGivesADroppedCellToTheSideThatEnclosesItAndItsSkillIconStaysPut()
+    {
+        // A saved record: white's diagonal block closes (9,9) in with the two start cells, then
+        // black's split block drops one of its cells on (9,9).
+        GameRecord record = new GameRecord();
+        record.blackPlayerInfo.name = "Black";
+        record.whitePlayerInfo.name = "White";
+        record.blackSkill = new Skill(SkillType.Type.Fire1, 1);
+        record.whiteSkill = new Skill(SkillType.Type.Fire1, 1);
+        for (int i = 0; i < 6; i++)
+        {
+            record.blackBoxBlocks.Add(new BlockCardTypeInfo(BlockType.CardType.Tobi, 1));
+            record.whiteBoxBlocks.Add(new BlockCardTypeInfo(BlockType.CardType.Kosumi, 1));
+        }
+        record.blackRecordBlocks.Add(new GameRecord.RecordBlock { cardType = BlockType.CardType.Tobi, x = 3, y = 3 });
+        record.whiteRecordBlocks.Add(new GameRecord.RecordBlock { cardType = BlockType.CardType.Kosumi, x = 9, y = 10, direction = Block.Direction.Agree90 });
+        record.blackRecordBlocks.Add(new GameRecord.RecordBlock { cardType = BlockType.CardType.Tobi, x = 10, y = 9, direction = Block.Direction.Agree180 });
+        GameRecordIO.SaveRecord(record, 0);
+        SignedInPastTutorial();
+
+        Run("tap ProfilePanel.HistoryButtonClicked");
+        Run("tap RecordCell.ViewButtonClicked");
+        Run("tap ReplayPanel.Next2ButtonClicked");
+        string board = Board();
+        Assert.Equal('W', At(board, 9, 9));
+        Assert.DoesNotContain("Exception", Run("drag SkillBox 8 8"));
+        Assert.Equal(board, Board());
+    }
 }
