@@ -174,10 +174,8 @@ public class BlockBox : MonoBehaviour {
             {
                 LightOnTargetCell(isPlacable, target);
             }
-            
-            // This sound plays once for each lit cell, not once per move.
-            ZenneNixSoundManager.Instance().PlayID21_CellMove();
         }
+        ZenneNixSoundManager.Instance().PlayID21_CellMove();
     }
 
     private void CreateBlock(BlockCardTypeInfo type, Block.Direction direction = Block.Direction.Agree0)

@@ -144,8 +144,6 @@ public class BlockCardToShape
 					return new BlockShapeTypeInfo(BlockType.ShapeType.Takefux6, 1);
 			}
 		}
-		// This family has no default case, unlike the others. Levels outside 0 to 6 leave the
-		// switch and reach the final return below.
 		if (cardInfo.cardType == BlockType.CardType.Mountain)
 		{
 			switch (level)
@@ -161,7 +159,7 @@ public class BlockCardToShape
 					return new BlockShapeTypeInfo(BlockType.ShapeType.Mountain5, 2);
 				case 5:
 					return new BlockShapeTypeInfo(BlockType.ShapeType.Mountain5, 3);
-				case 6:
+				default:
 					return new BlockShapeTypeInfo(BlockType.ShapeType.Mountain5, 4);
 			}
 		}

@@ -209,9 +209,8 @@ public class BlockManager : MonoBehaviour {
 
 
                 // While the tutorial runs, both colours get a fixed deal from deck positions 0-2
-                // for the box and 3 for next, replacing the random deal. This runs after either
-                // colour branch, so both boxes are rewritten each time; the history lists keep the
-                // random picks.
+                // for the box and 3 for next, replacing the random deal and its history. This runs
+                // after either colour branch, so both boxes are rewritten each time.
                 if (TutorialManager.Instance().IsTutorialFinish() == false)
                 {
                     Deck cpuDeck = CPUDeckManager.Instance().GetCPUDeck();
@@ -220,6 +219,9 @@ public class BlockManager : MonoBehaviour {
                     whiteBlocks.Add(cpuDeck.blocks[0]);
                     whiteBlocks.Add(cpuDeck.blocks[1]);
                     whiteBlocks.Add(cpuDeck.blocks[2]);
+                    allWhiteBlocks.Clear();
+                    allWhiteBlocks.AddRange(whiteBlocks);
+                    allWhiteBlocks.Add(nextWhiteBlock);
         
                     Deck playerDeck = DeckManager.Instance().GetCurrentDeck();
                     nextBlackBlock = playerDeck.blocks[BlockSelectNumber];
@@ -228,6 +230,9 @@ public class BlockManager : MonoBehaviour {
                     blackBlocks.Add(playerDeck.blocks[0]);
                     blackBlocks.Add(playerDeck.blocks[1]);
                     blackBlocks.Add(playerDeck.blocks[2]);
+                    allBlackBlocks.Clear();
+                    allBlackBlocks.AddRange(blackBlocks);
+                    allBlackBlocks.Add(nextBlackBlock);
                 }
 
     }
@@ -379,9 +384,8 @@ public class BlockManager : MonoBehaviour {
         }
 
 
-        // Random.value can return 1.0, which would make this index equal to list.Count. An empty
-        // list, where every deck type is already in the box, also fails here.
-        BlockCardTypeInfo next = list[(int)(UnityEngine.Random.value * list.Count)];
+        // An empty list, where every deck type is already in the box, fails here.
+        BlockCardTypeInfo next = list[UnityEngine.Random.Range(0, list.Count)];
 
         return next;
     }

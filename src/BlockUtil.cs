@@ -482,7 +482,7 @@ public class BlockElementGroup
             });
             return eGroup;
         }
-        // Tobix6 lists only indexes 0 to 4, five one-cell groups, as does Tobix5.
+        // Tobix6 gives six one-cell groups, {0} to {5}.
         if (type == BlockType.ShapeType.Tobix6)
         {
             List<List<int>> indexesList15 = eGroup.indexesList;
@@ -505,6 +505,10 @@ public class BlockElementGroup
             indexesList15.Add(new List<int>
             {
                 4
+            });
+            indexesList15.Add(new List<int>
+            {
+                5
             });
             return eGroup;
         }

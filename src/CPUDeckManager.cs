@@ -139,10 +139,10 @@ public class CPUDeckManager : MonoBehaviour {
                 normalLevels[Random.Range(0, minTotalLevel)]++;
             }
 
-            // In debug battles only the first "remain" slots are forced to debugLevel.
+            // In debug battles every slot is forced to debugLevel.
             if (isDebugBattle)
             {
-                for(int i = 0; i < remain; i++)
+                for(int i = 0; i < minTotalLevel; i++)
                 {
                     normalLevels[i] = debugLevel;
                 }

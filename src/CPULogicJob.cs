@@ -228,6 +228,9 @@ public class CPULogicJob
     return placeInfoes[r.Next(placeInfoes.Count)];
   }
   private PlaceInfo SelectThinkCPULevelFirst(List<EvalPlaceInfo> infoes, EvalPlaceInfo bestInfo){
+    // No set fits anywhere: no move.
+    if(bestInfo == null)
+      return null;
     System.Random r = new System.Random();
     // Level1 always picks a random candidate and Level2 does so half the time, so they play weaker
     // than ThinkFirst, which always takes the best.
@@ -336,9 +339,10 @@ public class CPULogicJob
 
       // そこに配置することで周りを囲める、もしくは空きマスを減らせるなら
       List<SurroundInfo> surrounds = CalcSurroundInfo(pls, set.element, isBlack, cellInfoes, isLight ? 1 : 2, false, false);
-      List<int> indexes = new List<int>();
+      // Kept as placements, not indexes: CalcFillInfo shuffles pls below.
+      List<PlaceInfo> candidates = new List<PlaceInfo>();
       foreach(SurroundInfo s in surrounds){
-        indexes.Add(s.index);
+        candidates.Add(pls[s.index]);
       }
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("CalcSurroundInfo(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
@@ -348,20 +352,19 @@ public class CPULogicJob
       List<EvalPlaceInfo> infoes = new List<EvalPlaceInfo>();
       List<FillInfo> fills = CalcFillInfo(pls, set.element, isBlack, cellInfoes, isLight ? 1 : 2, infoes, false, false);
       foreach(FillInfo f in fills){
-        indexes.Add(f.index);
+        candidates.Add(pls[f.index]);
       }
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("CalcFillInfo(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
         return plans;
       }
 
-      foreach(int index in indexes){
-        PlaceInfo pl = pls[index];
+      foreach(PlaceInfo pl in candidates){
         var changedBoardInfo = BoardUtility.CreateBoardInfo(pl.cell, set.element, pl.direction, isBlack, cellInfoes, true);
         PlaceInfo enemyPl = ThinkCPULevelFirst(!isBlack, enemySets, changedBoardInfo.cells, true);
         // enemyPl.boxIndex is used as a position in enemySets, so box indexes must match list
-        // order; if the enemy has no legal move enemyPl is null.
-        var enemyChangedBoardInfo = BoardUtility.CreateBoardInfo(enemyPl.cell, enemySets[enemyPl.boxIndex].element, enemyPl.direction, !isBlack, changedBoardInfo.cells, true);
+        // order; with no legal reply the board after our move is judged as it is.
+        var enemyChangedBoardInfo = enemyPl == null ? changedBoardInfo : BoardUtility.CreateBoardInfo(enemyPl.cell, enemySets[enemyPl.boxIndex].element, enemyPl.direction, !isBlack, changedBoardInfo.cells, true);
         int increase = enemyChangedBoardInfo.BlackCellCount() - enemyChangedBoardInfo.WhiteCellCount();
         increase += enemyChangedBoardInfo.BlackFlagCount() - enemyChangedBoardInfo.WhiteFlagCount();
         // Score is black minus white, negated for white so higher is always better for the mover.

@@ -181,19 +181,18 @@ public class Cell : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With gradation, any running fade is stopped first so two fades never write the colour at
-	/// once.
+	/// Any running fade is stopped first, so an older fade never writes over the new colour.
 	/// </summary>
 	public void SetState(Cell.State s, bool isBanCell, bool isGradation = false, Action onCompleteSurround = null)
 	{
 		cellInfo.state = s;
 		Image image = GetComponent<Image>();
+		if (corotuine != null)
+		{
+			StopCoroutine(corotuine);
+		}
 		if (isGradation)
 		{
-			if (corotuine != null)
-			{
-				StopCoroutine(corotuine);
-			}
 			corotuine = StartCoroutine(Gradation(image, cellInfo.state, onCompleteSurround));
 		}
 		else

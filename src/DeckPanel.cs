@@ -26,9 +26,12 @@ public class BattleDeckPanel : MonoBehaviour
 		for (var i = 0; i < deck.blocks.Count; ++i)
 		{
 			var card = cardList[i];
-			if (cardExchange != null)
+			if (deckPanel != null)
 			{
 				card.infoButtonClickedCallBack = deckPanel.blockInfoButtonClickedCallback;
+			}
+			if (cardExchange != null)
+			{
 				card.cardClickedCallback = cardExchange.deckCardClickedCallback;
 			}
 			card.index = i;

@@ -19,6 +19,9 @@ public class GameSetting : MonoBehaviour
     /// </summary>
     public bool isFinished;
 
+    // The delayed start of the CPU match under way; a give-up stops it.
+    private Coroutine cpuGameStart;
+
     /// <summary>
     /// Rebuilds players from a saved record for replay; no record is created here, so nothing from
     /// a replay is saved.
@@ -284,7 +287,7 @@ public class GameSetting : MonoBehaviour
         Player2.levelType = level;
         // The first move, clocks and record registration are delayed by the coroutine, while
         // BattleInfoManager and isFinished below run immediately in this frame.
-        StartCoroutine(CPUGameStartImpl(player1IsBlack, Player1, Player2));
+        cpuGameStart = StartCoroutine(CPUGameStartImpl(player1IsBlack, Player1, Player2));
 
         BattleInfoManager.Instance().StartBattle(
             false,
@@ -389,7 +392,7 @@ public class GameSetting : MonoBehaviour
         GameManager.Instance().gameState = GameManager.GameState.OnPlayer1;
 
         Player2.levelType = level;
-        StartCoroutine(CPUGameStartImpl(player1IsBlack, Player1, Player2));
+        cpuGameStart = StartCoroutine(CPUGameStartImpl(player1IsBlack, Player1, Player2));
 
         BattleInfoManager.Instance().StartBattle(
             false,
@@ -493,7 +496,7 @@ public class GameSetting : MonoBehaviour
         GameManager.Instance().gameState = GameManager.GameState.OnPlayer1;
 
         Player2.levelType = level;
-        StartCoroutine(CPUGameStartImpl(player1IsBlack, Player1, Player2));
+        cpuGameStart = StartCoroutine(CPUGameStartImpl(player1IsBlack, Player1, Player2));
 
         BattleInfoManager.Instance().StartBattle(
             false,
@@ -690,6 +693,10 @@ public class GameSetting : MonoBehaviour
     {
         if (isFinished) return;
         isFinished = true;
+        if (cpuGameStart != null)
+        {
+            StopCoroutine(cpuGameStart);
+        }
 
         GameManager.Instance().gameState = GameManager.GameState.NoGame;
         ModeManager.Instance().SetMode(ModeManager.Mode.Result);

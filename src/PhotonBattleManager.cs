@@ -241,7 +241,10 @@ public class PhotonBattleManager : Photon.PunBehaviour, IPunTurnManagerCallbacks
         Debug.Log(string.Format("OnTurnFinished: {0} turn: {1} action: {2}", photonPlayer, turn, move));
         if (UserInfoManager.Instance().GetUserId() != photonPlayer.userId)
         {
-            bool isBlack = !GameManager.Instance().playerSetting.Player1IsBlack();
+            // As in OnPlayerMove, a spectator takes the side from the sender.
+            bool isBlack = ModeManager.Instance().GetMode() == ModeManager.Mode.Watching
+                ? photonPlayer.userId == GameManager.Instance().playerSetting.GetPlayer(GameManager.Instance().playerSetting.Player1IsBlack()).PlayerId
+                : !GameManager.Instance().playerSetting.Player1IsBlack();
             OnlineDataUtility.ParseAndProccessMessageTurn((string)move, isBlack);
         }
     }

@@ -283,8 +283,9 @@ public class ResultPanel : MonoBehaviour
                 result = RecordManager.ResultType.Defeat;
             }
         }
-        // Resignation scores add 3.5 for the white side: with player 1 white and winning on a
-        // score of 30, the screen shows 33.5, while the rating and coins use the raw score.
+        // Resignation scores add the 3.5 komi for the black side, as GameRecordCreator.SetResult
+        // does: with player 1 black and winning on a score of 30, the screen shows 33.5, while
+        // the rating and coins use the raw score.
         float p1Score = (result != RecordManager.ResultType.Defeat) ? (player1Score + ((!isBlack) ? 0.0f : 3.5f)) : 0;
         float p2Score = (result == RecordManager.ResultType.Defeat) ? (player2Score + ((!isBlack) ? 3.5f : 0.0f)) : 0;
         player1Text.text = p1Score.ToString();

@@ -93,7 +93,8 @@ public class SkillCard : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Ignored until the tutorial is finished; InfoButtonClicked has no such check.
+	/// Selects the card; ignored until the tutorial is finished. InfoButtonClicked has no such
+	/// check.
 	/// </summary>
 	public void ButtonClicked()
 	{
@@ -103,9 +104,9 @@ public class SkillCard : MonoBehaviour {
         }
         ZenneNixSoundManager.Instance().PlaySoundClick();
 
-        if (infoButtonClickedCallBack != null)
+        if (cardClickedCallback != null)
         {
-            infoButtonClickedCallBack(skillType, gameObject);
+            cardClickedCallback(index);
         }
 	}
 

@@ -228,7 +228,8 @@ public class ZenneNixSoundManager : MonoBehaviour
                     {
                         pArrays[i].volume = m_SoundVolume;
                         // PlayOneShot does not set clip or loop, so a reused former music source
-                        // keeps its old clip and ignoreListenerVolume flag.
+                        // keeps its old clip; it no longer counts as music.
+                        pArrays[i].ignoreListenerVolume = false;
                         pArrays[i].PlayOneShot(pAudioClip);
                         found = true;
                         break;

@@ -204,6 +204,12 @@ public class MatchTests : GameTest
         string board = Board();
         Assert.Equal('B', At(board, 3, 3));
         Assert.Equal('W', At(board, 12, 12));
+
+        // A plain change while the enclosure still fades in keeps its own colour.
+        Cell cell = BoardManager.Instance().GetCell(12, 12);
+        OnLoop(() => cell.SetState(Cell.State.Empty, false));
+        Wait(0.6f);
+        Assert.Equal(Color.clear, cell.GetComponent<UnityEngine.UI.Image>().color);
     }
 
     [Fact]
@@ -343,5 +349,35 @@ public class MatchTests : GameTest
         Assert.Equal('W', At(board, 9, 9));
         Assert.DoesNotContain("Exception", Run("drag SkillBox 8 8"));
         Assert.Equal(board, Board());
+    }
+
+    [Fact]
+    public void TheLookAheadCpuTakesACaptureThatTheOtherSideCannotAnswer()
+    {
+        // White can close (5,5) in; every other cell is flagged, so black's Straight5 fits nowhere.
+        var shape = BlockType.ShapeType.Straight3;
+        var elements = BlockType.BlockElements(shape, 0);
+        List<CellInfo> cells = BoardManager.Instance().GetCellInfoes().Select(c => new CellInfo(c.x, c.y, Cell.State.Empty) { isBan = true }).ToList();
+        var closing = BlockPlacableUtility.GetCalcPosition(BoardUtility.GetCell(5, 6, cells), elements, Block.Direction.Agree0);
+        foreach (IntVector2 p in closing.Append(new IntVector2(5, 5)))
+        {
+            BoardUtility.GetCell(p.x, p.y, cells).isBan = false;
+        }
+        foreach ((int x, int y) in new[] { (5, 4), (4, 5), (6, 5) })
+        {
+            BoardUtility.GetCell(x, y, cells).state = Cell.State.White;
+            BoardUtility.GetCell(x, y, cells).isBan = false;
+        }
+        var sets = new List<BlockSet> { new BlockSet(elements, BlockElementGroup.GetBlockElementGroup(shape, 0), Block.Direction.Agree0, 0) };
+        var noSkill = new SkillBattleInfo(new Skill(SkillType.Type.Fire1, 1), 0);
+        var straight5 = BlockType.ShapeType.Straight5;
+        var enemySets = new List<BlockSet> { new BlockSet(BlockType.BlockElements(straight5, 0), BlockElementGroup.GetBlockElementGroup(straight5, 0), Block.Direction.Agree0, 0) };
+        var job = new CPULogicJob(false, sets, enemySets, noSkill, noSkill, cells, CPULevel.Type.ThinkSecond, 5,
+            CPULogic.TutorialState.NoTutorial, DateTime.Now, 5f);
+
+        OnLoop(job.LoopCount);
+
+        PlaceInfo move = job.Result.placeInfo;
+        Assert.Equal(Cell.State.White, BoardUtility.CreateBoardInfo(move.cell, elements, move.direction, false, cells, true).GetCell(5, 5).state);
     }
 }

@@ -308,6 +308,11 @@ public class OnlineTests : OnlineTestBase
         OnLoop(() => PhotonBattleManager.Instance().OnPlayerMove(white, 5, OnlineDataUtility.CreateSendMessageTurnBlock(0, 9, 9, Block.Direction.Agree0, next)));
         Assert.Equal(states + 2, ReplayManager.Instance().gameStates.Count);
         Assert.Equal(Cell.State.White, ReplayManager.Instance().gameStates[states + 1].cellInfoes.First(c => c.x == 9 && c.y == 9).state);
+
+        // White's last block comes as its finishing move.
+        OnLoop(() => PhotonBattleManager.Instance().OnPlayerMove(black, 6, OnlineDataUtility.CreateSendMessageTurnBlock(0, 7, 7, Block.Direction.Agree0, next)));
+        OnLoop(() => PhotonBattleManager.Instance().OnPlayerFinished(white, 7, OnlineDataUtility.CreateSendMessageTurnBlock(0, 10, 10, Block.Direction.Agree0, next)));
+        Assert.Equal(Cell.State.White, ReplayManager.Instance().gameStates[states + 3].cellInfoes.First(c => c.x == 10 && c.y == 10).state);
     }
 }
 

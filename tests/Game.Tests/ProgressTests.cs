@@ -294,6 +294,11 @@ public class ProgressTests : GameTest
         Run("tap SkillCard#2.UseButtonClicked");
 
         Assert.Equal(SkillType.Type.Paint1, Find<BattleDeckPanel>().GetComponentInChildren<SkillCard>().skillType);
+        // A tap on a card selects it; its info button opens the description.
+        Run("tap SkillCard#2.ButtonClicked");
+        Assert.False(Find<SkillDescriptionPanel>().gameObject.activeSelf);
+        Run("tap SkillCard#2.InfoButtonClicked");
+        Assert.True(Find<SkillDescriptionPanel>().gameObject.activeSelf);
         Restart();
         Assert.Equal(SkillType.Type.Paint1, DeckManager.Instance().GetCurrentDeck().skill.type);
         Assert.Equal(new[] { first }, SkillCollectionManager.Instance().GetCollectionWithoutDeck().Select(w => w.type));

@@ -69,6 +69,15 @@ public class RuleTests
         var all = BoardUtility.PlacableCells(true, BlockType.BlockElements(straight, 0), BlockElementGroup.GetBlockElementGroup(straight, 0), cells, 0);
         Assert.NotEmpty(all);
         Assert.DoesNotContain(all, p => p.cell.x == 8 && p.cell.y == 9 && p.direction == Block.Direction.Agree0);
+
+        // Tobix6's cells stand apart: one that touches only its sixth cell is a contact too.
+        cells = EmptyBoard();
+        var tobi = BlockType.ShapeType.Tobix6;
+        var at = BlockPlacableUtility.GetCalcPosition(BoardUtility.GetCell(6, 6, cells), BlockType.BlockElements(tobi, 0), Block.Direction.Agree0);
+        var touch = new[] { (1, 0), (-1, 0), (0, 1), (0, -1) }.Select(d => (x: at[5].x + d.Item1, y: at[5].y + d.Item2))
+            .First(p => at.Take(5).All(c => Math.Max(Math.Abs(c.x - p.x), Math.Abs(c.y - p.y)) > 1));
+        Set(cells, Cell.State.Black, touch);
+        Assert.True(Placable(tobi, 6, 6, Block.Direction.Agree0, cells));
     }
 
     [Fact]
