@@ -68,11 +68,15 @@ public class CPUBattleManager : MonoBehaviour
 
     /// <summary>
     /// Waits 2 seconds after the connect step before switching to game mode and showing the
-    /// first-player bonus.
+    /// first-player bonus, unless a give-up has ended the match meanwhile.
     /// </summary>
     IEnumerator CPUGameStart()
     {
         yield return new WaitForSeconds(2f);
+        if (GameManager.Instance().gameSetting.isFinished)
+        {
+            yield break;
+        }
         ModeManager.Instance().SetMode(ModeManager.Mode.Game);
         GameManager.Instance().ShowFirstPlayerBonus();
     }
