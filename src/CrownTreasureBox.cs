@@ -111,8 +111,11 @@ public class CrownTreasureBox : MonoBehaviour {
     public void GetTreasure() {
         crownTreasurePanel.GetTreasure();
 
-        // The cooldown is measured from OldOpendTime, which still holds the previous open here; it
-        // is updated only after this check.
+        // OpendTime becomes this claim first, so the check below and the countdown measure the
+        // 24 hour wait from now.
+        OldOpendTime = OpendTime;
+        OpendTime = DateTime.Now;
+
         if (IsNextLocked()) {
             //● 아직 잠겨있는 경우 
             currentState = CrownTreasureState.Type.Locked;
@@ -122,10 +125,6 @@ public class CrownTreasureBox : MonoBehaviour {
         }
 
 
-        // After this shift, OldOpendTime is the open just done, so the next 24 hour wait counts
-        // from now.
-        OldOpendTime = OpendTime;
-        OpendTime = DateTime.Now;
         Save();
 
 
@@ -138,7 +137,7 @@ public class CrownTreasureBox : MonoBehaviour {
         }
 
         // 24 * 60 minutes is a fixed 24 hours after the last claim, not the next midnight.
-        var oldTime = OldOpendTime.AddMinutes(24 * 60);
+        var oldTime = OpendTime.AddMinutes(24 * 60);
 
         TimeSpan ts = oldTime - DateTime.Now;
         return ConvertString(ts);
@@ -149,14 +148,14 @@ public class CrownTreasureBox : MonoBehaviour {
             return TimeSpan.Zero;
         }
 
-        var oldTime = OldOpendTime.AddMinutes(24 * 60);
+        var oldTime = OpendTime.AddMinutes(24 * 60);
 
         TimeSpan ts = oldTime - DateTime.Now;
         return ts;
     }
 
     public bool IsNextLocked() {
-        var oldTime = OldOpendTime.AddMinutes(24 * 60);
+        var oldTime = OpendTime.AddMinutes(24 * 60);
 
         bool locked = oldTime > DateTime.Now;
         return locked;
@@ -220,8 +219,6 @@ public class CrownTreasureBox : MonoBehaviour {
             DateTime time = DateTime.FromBinary(System.Convert.ToInt64(longOldOpendTime));
             OldOpendTime = time;
         } else {
-            // MinValue plus 24 hours is long past, so IsNextLocked is false and the first claim
-            // starts a new round at once.
             OldOpendTime = DateTime.MinValue;
         }
         Debug.Log("Load : OldOpendTime : " + OldOpendTime.ToLongTimeString()+","+isFlagTreasure);

@@ -141,7 +141,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void AFullCrownBoxPaysItsCoinsOnce()
+    public void AFullCrownBoxPaysItsCoinsOnceAndWaits24HoursFromTheClaim()
     {
         OnLoop(() => CrownTreasureManager.Instance().Reserve(CrownTreasureManager.Instance().GetTargetNumber(false),
             CrownTreasureManager.Instance().GetTargetNumber(true)));
@@ -153,6 +153,8 @@ public class ProgressTests : GameTest
         Run("tap CrownTreasurePanel.ButtonClicked");
         Wait(1f);
         int paid = Coins() - before;
+        Assert.Equal(CrownTreasureState.Type.Locked, box.currentState);
+        Assert.InRange(box.NextGetTimeSpan(), TimeSpan.FromHours(24) - TimeSpan.FromSeconds(30), TimeSpan.FromHours(24));
         Run("tap CrownTreasurePanel.ButtonClicked");
         Wait(1f);
 
