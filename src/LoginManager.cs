@@ -121,18 +121,20 @@ public class LoginManager : MonoBehaviour
         networkConnectingPanel.ShowFbLogin();
         FirebaseLogin.AnonymouslyLogin((success) =>
         {
-            // The result is only logged; the steps below run whether or not sign-in succeeded.
             Debug.Log("AnonymouslyLogin : " + success);
 
 			networkConnectingPanel.HideFbLogin();
+			// A failed sign-in keeps this panel open so the player can try again.
+			if (!success)
+			{
+				return;
+			}
 
 			UserInfoManager.Instance().SetUserName(userName);
 			topPanel.Show();
 			login3Panel.gameObject.SetActive(false);
 
 			int rating = RatingManager.Instance().GetRating();
-			// CurrentUser is read after the anonymous sign-in callback, so it needs that sign-in
-			// to have set a user.
 			FirebaseIO.SetUserData(Firebase.Auth.FirebaseAuth.DefaultInstance.CurrentUser.UserId, userName, rating);
         });
 	}

@@ -69,6 +69,25 @@ public class FirebaseTests : GameTest
     }
 
     [Fact]
+    public void GuestSignInThatFailsKeepsTheNamePanelOpenToTryAgain()
+    {
+        // The server cannot be reached: its folder's name is taken by a file.
+        File.WriteAllText(Path.Combine(FirebaseDir, "offline"), "");
+        Environment.SetEnvironmentVariable("FIREBASE_DB", Path.Combine(FirebaseDir, "offline", "firebase.json"));
+        Run("tap Login2Panel.StartNormalButtonClicked");
+        Run("type Login3Panel Alice");
+        Run("tap Login3Panel.OKButtonClicked");
+        Wait(0.5f);
+        Assert.False(FirebaseLogin.IsLogined());
+        Assert.True(Find<Login3Panel>().gameObject.activeSelf);
+
+        Environment.SetEnvironmentVariable("FIREBASE_DB", Path.Combine(FirebaseDir, "firebase.json"));
+        Run("tap Login3Panel.OKButtonClicked");
+        Assert.True(WaitUntil(() => FirebaseLogin.IsLogined() && !Find<Login3Panel>().gameObject.activeSelf, 5f));
+        Assert.Equal("Alice", (string)Server()["users"][FirebaseLogin.CurrentUserId()]["name"]);
+    }
+
+    [Fact]
     public void FacebookSignInTiesTheFacebookIdToTheUserAndShowsTheTopScreen()
     {
         string userId = SignInWithFacebook();
