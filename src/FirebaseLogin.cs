@@ -7,6 +7,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using RotaryHeart;
 using Firebase;
 using Firebase.Auth;
+using Firebase.Extensions;
 using Firebase.Analytics;
 using Facebook.Unity;
 using UnityEngine.SceneManagement;
@@ -59,7 +60,7 @@ public class FirebaseLogin : MonoBehaviour {
 	{
 		var auth = FirebaseAuth.DefaultInstance;
 		Credential credential = FacebookAuthProvider.GetCredential(accessTokenString);
-		auth.SignInWithCredentialAsync(credential).ContinueWith(task => {
+		auth.SignInWithCredentialAsync(credential).ContinueWithOnMainThread(task => {
 			if (task.IsCanceled) {
 				Debug.LogError("SignInWithCredentialAsync was canceled.");
 				onFailed();
@@ -195,7 +196,7 @@ public class FirebaseLogin : MonoBehaviour {
 
 		var auth = FirebaseAuth.DefaultInstance;
 
-		auth.SignInAnonymouslyAsync().ContinueWith(task => {
+		auth.SignInAnonymouslyAsync().ContinueWithOnMainThread(task => {
 			if (task.IsCanceled) {
 				Debug.LogError("SignInAnonymouslyAsync was canceled.");
 				// win7でログインできない
