@@ -1,3 +1,4 @@
+using Firebase.Extensions;
 using Firebase.Storage;
 using Newtonsoft.Json;
 using System;
@@ -64,7 +65,7 @@ public class FirebaseStorageIO : MonoBehaviour {
 			// The continuation can run off the main thread, so it only logs.
 			child.PutBytesAsync(bytes).ContinueWith((Task<StorageMetadata> task) => {
 				if (task.IsFaulted || task.IsCanceled) {
-					Debug.Log("error : " + task.Exception.ToString());
+					Debug.Log("error : " + task.Exception);
 				} else {
 					Debug.Log("Call ProfileUpload4() : ");
 					StorageMetadata metadata = task.Result;
@@ -90,18 +91,16 @@ public class FirebaseStorageIO : MonoBehaviour {
 			FirebaseStorage storage = FirebaseStorage.DefaultInstance;
 			StorageReference root = storage.RootReference;
 			StorageReference child = root.Child("CPU/" + id + ".jpg");
-			child.GetDownloadUrlAsync().ContinueWith((Task<Uri> task) =>
+			child.GetDownloadUrlAsync().ContinueWithOnMainThread((Task<Uri> task) =>
 			{
 				if (task.IsFaulted || task.IsCanceled)
 				{
-					Debug.Log("CPUFileDownload error GetBytesAsync : " + task.Exception.ToString() + "," + task.IsFaulted);
+					Debug.Log("CPUFileDownload error GetBytesAsync : " + task.Exception + "," + task.IsFaulted);
 					onComplete(null);
 				}
 				else
 				{
 					Debug.Log("CPUFileDownload File downloaded URL : " + task.Result);
-					// StartCoroutine is called from inside a task continuation, so it relies on
-					// that continuation running where Unity calls are allowed.
 					StartCoroutine(Download(task.Result, onComplete));
 				}
 				return;
@@ -118,7 +117,8 @@ public class FirebaseStorageIO : MonoBehaviour {
 	private IEnumerator Download(Uri url, System.Action<Texture2D> onComplete)
     {
 		WWW www = new WWW(url.ToString());
-		// Reports an error as soon as one appears, while the download is still running.
+		// Reports an error as soon as one appears, while the download is still running or once it
+		// is done.
 		while (!www.isDone)
 		{
 			if (!string.IsNullOrEmpty(www.error))
@@ -130,7 +130,7 @@ public class FirebaseStorageIO : MonoBehaviour {
 			yield return null;
 		}
 
-		onComplete(www.texture);
+		onComplete(string.IsNullOrEmpty(www.error) ? www.texture : null);
 	}
 
 	/// <summary>
@@ -142,9 +142,9 @@ public class FirebaseStorageIO : MonoBehaviour {
 		FirebaseStorage storage = FirebaseStorage.DefaultInstance;
 		StorageReference root = storage.RootReference;
 		StorageReference child = root.Child(userId);
-		child.GetBytesAsync(1024 * 1024).ContinueWith((Task<byte[]> task) => {
+		child.GetBytesAsync(1024 * 1024).ContinueWithOnMainThread((Task<byte[]> task) => {
 			if (task.IsFaulted || task.IsCanceled) {
-				Debug.Log("error GetBytesAsync : " + task.Exception.ToString());
+				Debug.Log("error GetBytesAsync : " + task.Exception);
 				onComplete(null);
 			} 
 			else {
