@@ -9,6 +9,7 @@ using RotaryHeart;
 using Firebase;
 using Firebase.Auth;
 using Firebase.Database;
+using Firebase.Extensions;
 using Firebase.Analytics;
 using Facebook.Unity;
 using UnityEngine.SceneManagement;
@@ -28,14 +29,17 @@ public class FirebaseIO : MonoBehaviour {
 		var fbRef = FirebasePath.GetFacebookIdRef(facebookId);
 		var fbOperation = fbRef.GetValueAsync();
         Debug.Log("GetValueAsync : " + facebookId);
-        // The timeout here is given onSuccess, so a slow lookup counts as success and the caller
-        // carries on.
-        var timeout = new ZenneNix.AsyncTimeout(onSuccess);
-		fbOperation.ContinueWith(task2 => {
+        var timeout = new ZenneNix.AsyncTimeout(onFailed);
+		fbOperation.ContinueWithOnMainThread(task2 => {
             if(!(timeout.TrySetCompleted()))
             {
                 return;
             }
+			if (task2.IsFaulted || task2.IsCanceled)
+			{
+				onFailed();
+				return;
+			}
 
             Debug.Log("ContinueWith : " + facebookId);
 			// An existing mapping is left unchanged; only the user's own facebook field is written
@@ -43,8 +47,6 @@ public class FirebaseIO : MonoBehaviour {
 			if (task2.Result.Exists == true)
 			{
 				Debug.Log("facebookId exist" + facebookId);
-				// Task faults are not checked here, so a faulted read throws on Result instead of
-				// calling onFailed.
 				SetFacebookIdImpl(facebookId, firebaseId, onSuccess, onFailed);
 			}
 			else
@@ -52,7 +54,7 @@ public class FirebaseIO : MonoBehaviour {
 				Debug.Log("facebookId not exist" + facebookId);
 				// The mapping is written before the user's facebook field so a user node never
 				// points to an unregistered Facebook ID.
-				fbRef.SetValueAsync(firebaseId).ContinueWith(task3=>{
+				fbRef.SetValueAsync(firebaseId).ContinueWithOnMainThread(task3=>{
 					if (task3.IsCanceled || task3.IsFaulted) {
 						Debug.LogError("SetFacebookID1 error: " + facebookId + "," + firebaseId + "," + task3.Exception);
 						onFailed();
@@ -67,7 +69,7 @@ public class FirebaseIO : MonoBehaviour {
 	private static void SetFacebookIdImpl(string facebookId, string firebaseId, Action onSuccess, Action onFailed)
 	{
 		var fbRef = FirebasePath.GetUserFacebookIdRef(firebaseId);
-		fbRef.SetValueAsync(facebookId).ContinueWith(task3 => {
+		fbRef.SetValueAsync(facebookId).ContinueWithOnMainThread(task3 => {
 			if (task3.IsCanceled || task3.IsFaulted) {
 				Debug.LogError("SetFacebookID2 error: " + facebookId + "," + firebaseId + "," + task3.Exception);
 				onFailed();
@@ -309,8 +311,8 @@ public class FirebaseIO : MonoBehaviour {
 	 */
 	public static void ReplaceUserFriends(string oldFirebaseId, string newFirebaseId, List<string> firebaseFriendIds, string fbId) {
 
-		// Counts every list entry, including empty IDs that are skipped below.
-		int firebaseFriendsCount = firebaseFriendIds.Count;
+		// Counts only the IDs that are moved below; empty entries are skipped.
+		int firebaseFriendsCount = firebaseFriendIds.FindAll(friendId => !string.IsNullOrEmpty(friendId)).Count;
 		int proccessedFriendsCount = 0;
 		if (firebaseFriendsCount == 0) {
 			RemoveOldUser(oldFirebaseId, fbId);
@@ -320,14 +322,12 @@ public class FirebaseIO : MonoBehaviour {
 		// friend→old; a failed step stops that friend's chain.
 		foreach (string friendId in firebaseFriendIds) {
 			if (string.IsNullOrEmpty (friendId)) {
-				// Skipped entries never add to the processed count, so an empty ID means the total
-				// is never reached and RemoveOldUser is never called.
 				continue;
 			}
 
 			//ユーザーをフレンドとして登録
 			DatabaseReference mRef = FirebasePath.GetUserFriendRef(newFirebaseId, friendId);
-			mRef.SetValueAsync ("f").ContinueWith( task => {
+			mRef.SetValueAsync ("f").ContinueWithOnMainThread( task => {
 				if ( task.IsFaulted || task.IsCanceled ) {
 					// Every chain adds one to the count exactly once, on success or at the first
 					// failed step; the last one to finish calls RemoveOldUser.
@@ -339,7 +339,7 @@ public class FirebaseIO : MonoBehaviour {
 					}
 				} else {
 					DatabaseReference mRef2 = FirebasePath.GetUserFriendRef(friendId, newFirebaseId);
-					mRef2.SetValueAsync ("f").ContinueWith( task2 => {
+					mRef2.SetValueAsync ("f").ContinueWithOnMainThread( task2 => {
 						if ( task2.IsFaulted || task2.IsCanceled ) {
 							proccessedFriendsCount ++;
 							Debug.LogError("FriendFirebaseIdSet : " + friendId + "," + proccessedFriendsCount);
@@ -349,7 +349,7 @@ public class FirebaseIO : MonoBehaviour {
 							}
 						} else {
 							DatabaseReference mRef3 = FirebasePath.GetUserFriendRef(friendId, oldFirebaseId);
-							mRef3.RemoveValueAsync().ContinueWith( task3 => {
+							mRef3.RemoveValueAsync().ContinueWithOnMainThread( task3 => {
 								if ( task3.IsFaulted || task3.IsCanceled ) {
 									proccessedFriendsCount ++;
 									Debug.LogError("FriendFirebaseIdRemove : " + friendId + "," + proccessedFriendsCount);
