@@ -11,6 +11,7 @@ using Firebase;
 using Firebase.Auth;
 using Firebase.Analytics;
 using Firebase.Database;
+using Firebase.Extensions;
 using Facebook.Unity;
 using UnityEngine.SceneManagement;
 using ZenneNix;
@@ -33,7 +34,7 @@ public class FirebaseFriend : MonoBehaviour {
 		// The timeout calls failed if the read does not finish in time; whichever side completes
 		// first wins and the other is dropped.
 		AsyncTimeout timeout = new AsyncTimeout(failed);
-		fbRef.GetValueAsync().ContinueWith(task => {
+		fbRef.GetValueAsync().ContinueWithOnMainThread(task => {
 			// A late result after the timeout fired is discarded so success and failed never both
 			// run.
 			if (!timeout.TrySetCompleted()) return;
@@ -45,12 +46,17 @@ public class FirebaseFriend : MonoBehaviour {
 				// A missing name child yields null here, which is passed on as the friend's name.
 				string friendName = (string)snapshot.Child(FirebasePath.UserNamePath).GetValue(true);
 				object rate = snapshot.Child(FirebasePath.UserRatingPath).GetValue(true);
+				if (rate == null)
+				{
+					failed();
+					return;
+				}
 				if (snapshot.HasChild(FirebasePath.UserFacebookIdPath) == true)
 				{
 					// fbIdがあるユーザー
 					string fbId = (string)snapshot.Child(FirebasePath.UserFacebookIdPath).GetValue(true);
 					// Rate is parsed from its text form, so a stored long or string digits both
-					// work, but a missing rate makes rate null and this line throws.
+					// work.
 					success.Invoke(friendName, fbId, int.Parse(rate.ToString()));
 				}
 				else
@@ -76,7 +82,7 @@ public class FirebaseFriend : MonoBehaviour {
 		DatabaseReference fbRef = FirebasePath.GetUserIdRef(firebaseId);
 		// Reads only the friends child; each key under it is a friend's Firebase ID and the value
 		// is a link tag such as "u" or "f".
-		fbRef.Child(FirebasePath.UserFriendsPath).GetValueAsync().ContinueWith(task => {
+		fbRef.Child(FirebasePath.UserFriendsPath).GetValueAsync().ContinueWithOnMainThread(task => {
 			if (!timeout.TrySetCompleted()) return;
 			if (task.IsFaulted) {
 				Debug.Log("GetFriendsId Failed");
