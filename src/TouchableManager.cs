@@ -33,8 +33,8 @@ public class TouchableManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Stops every tracked crown coroutine and destroys its objects, then runs the crown completion
-    /// action once and drops it so a later Clear cannot run it again.
+    /// Stops every tracked crown and treasure coroutine and destroys the crown objects, then runs
+    /// each completion action once and drops it so a later Clear cannot run it again.
     /// </summary>
     public void Clear()
     {
@@ -66,18 +66,18 @@ public class TouchableManager : MonoBehaviour
             if (_animationCoroutine != null)
             {
                 _animationCoroutine._mono.StopCoroutine(_animationCoroutine._coroutine);
-                _animationCoroutine = null;
+                treasureAnimationCoroutines[i] = null;
             }
         }
 
-        // Every stored treasure completion action is invoked, in slot order.
+        // Every stored treasure completion action is invoked once, in slot order, and dropped.
         for (int i = 0; i < treasureAnimationCompleteActions.Count; i++)
         {
             System.Action _closeCompleteAction = treasureAnimationCompleteActions[i];
             if (_closeCompleteAction != null)
             {
                 _closeCompleteAction();
-                _closeCompleteAction = null;
+                treasureAnimationCompleteActions[i] = null;
             }
         }
     }
