@@ -304,14 +304,14 @@ public class TreasureBoxManager : MonoBehaviour
         {
             blockTreasurePanel.gameObject.SetActive(true);
             blockTreasurePanel.Show(blocks[blockIndex++], () => {
-                GetMultiShopTreasureImpl(blocks, skills, blockIndex, skillIndex);
+                GetMultiTreasureImpl(blocks, skills, blockIndex, skillIndex, box);
             });
         }
         else if (skills.Count > skillIndex)
         {
             skillTreasurePanel.gameObject.SetActive(true);
             skillTreasurePanel.Show(skills[skillIndex++], () => {
-                GetMultiShopTreasureImpl(blocks, skills, blockIndex, skillIndex);
+                GetMultiTreasureImpl(blocks, skills, blockIndex, skillIndex, box);
             });
         }
         else {
