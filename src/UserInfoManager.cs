@@ -100,7 +100,7 @@ public class UserInfoManager : MonoBehaviour
         string str = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
         for (int i = 0; i < 8; i++)
         {
-            id += str[(int)(UnityEngine.Random.value * str.Length)];
+            id += str[UnityEngine.Random.Range(0, str.Length)];
         }
         return id;
     }
