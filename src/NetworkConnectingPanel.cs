@@ -44,6 +44,10 @@ public class NetworkConnectingPanel : MonoBehaviour
             return;
         }
 
+        if (bgStatic != null)
+        {
+            bgStatic.SetActive(true);
+        }
         gameObject.SetActive(true);
     }
 
@@ -56,7 +60,7 @@ public class NetworkConnectingPanel : MonoBehaviour
     public void Hide()
     {
         // Hiding destroys the persistent load object once; after that, Show and Hide fall back to
-        // this panel's own object.
+        // this panel's own object, and Show brings the backdrop back.
         if (loadTestStatic != null) {
             loadTestStatic.gameObject.SetActive(false);
             GameObject.Destroy(loadTestStatic.gameObject);
