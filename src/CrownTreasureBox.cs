@@ -111,8 +111,8 @@ public class CrownTreasureBox : MonoBehaviour {
     public void GetTreasure() {
         crownTreasurePanel.GetTreasure();
 
-        // OpendTime becomes this claim first, so the check below and the countdown measure the
-        // 24 hour wait from now.
+        // The times shift first, so the check below, the countdown and the unlock all measure the
+        // 24 hour wait from the same claim, the one before this.
         OldOpendTime = OpendTime;
         OpendTime = DateTime.Now;
 
@@ -136,8 +136,8 @@ public class CrownTreasureBox : MonoBehaviour {
             return string.Empty;
         }
 
-        // 24 * 60 minutes is a fixed 24 hours after the last claim, not the next midnight.
-        var oldTime = OpendTime.AddMinutes(24 * 60);
+        // 24 * 60 minutes is a fixed 24 hours after the claim before the last, not the next midnight.
+        var oldTime = OldOpendTime.AddMinutes(24 * 60);
 
         TimeSpan ts = oldTime - DateTime.Now;
         return ConvertString(ts);
@@ -148,14 +148,14 @@ public class CrownTreasureBox : MonoBehaviour {
             return TimeSpan.Zero;
         }
 
-        var oldTime = OpendTime.AddMinutes(24 * 60);
+        var oldTime = OldOpendTime.AddMinutes(24 * 60);
 
         TimeSpan ts = oldTime - DateTime.Now;
         return ts;
     }
 
     public bool IsNextLocked() {
-        var oldTime = OpendTime.AddMinutes(24 * 60);
+        var oldTime = OldOpendTime.AddMinutes(24 * 60);
 
         bool locked = oldTime > DateTime.Now;
         return locked;

@@ -141,7 +141,7 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
-    public void AFullCrownBoxPaysItsCoinsOnceAndWaits24HoursFromTheClaim()
+    public void AFullCrownBoxPaysItsCoinsOnceAndThenLocksForADay()
     {
         OnLoop(() => CrownTreasureManager.Instance().Reserve(CrownTreasureManager.Instance().GetTargetNumber(false),
             CrownTreasureManager.Instance().GetTargetNumber(true)));
