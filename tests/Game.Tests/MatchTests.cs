@@ -47,10 +47,11 @@ public class MatchTests : GameTest
 
     private bool WaitForPlayer1Turn()
     {
-        // The block's drag item is switched on by the block's next frame.
+        // The block's drag item is switched on by the block's next frame. A CPU turn with its skill
+        // thinks twice, 10 s each, before its block.
         return WaitUntil(() => Game.gameState == GameManager.GameState.OnPlayer1 && Game.Player1.CanDrag()
             && Game.Player1.BlockBoxes()[0].currentBlock != null
-            && Game.Player1.BlockBoxes()[0].currentBlock.GetComponentInChildren<DragAndDropItem>().enabled, 20);
+            && Game.Player1.BlockBoxes()[0].currentBlock.GetComponentInChildren<DragAndDropItem>().enabled, 35);
     }
 
     private static string Board()
