@@ -44,7 +44,8 @@ public class TutorialTests : GameTest
         Func<bool> over = () => ModeManager.Instance().GetMode() == ModeManager.Mode.Result;
         while (!over())
         {
-            Assert.True(WaitUntil(() => over() || (game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()), 20f));
+            // A CPU turn with its skill thinks twice, 10 s each, before its block.
+            Assert.True(WaitUntil(() => over() || (game.gameState == GameManager.GameState.OnPlayer1 && game.Player1.CanDrag()), 35f));
             if (over())
             {
                 break;
