@@ -169,23 +169,23 @@ public class PhotonBattleManager : Photon.PunBehaviour, IPunTurnManagerCallbacks
         GameManager.Instance().ShowFirstPlayerBonus();
     }
 
-    public void OnTurnCompleted(int obj)
+    public void OnTurnCompleted(int turn)
     {
-        Debug.Log("OnTurnCompleted: " + obj);
+        Debug.Log("OnTurnCompleted: " + turn);
         this.OnEndTurn();
     }
 
     private void PlayerSetting()
     {
-        PhotonPlayer master = PhotonNetwork.player;
+        PhotonPlayer localPlayer = PhotonNetwork.player;
         // Assumes exactly one other player is in the room; an empty list throws.
-        PhotonPlayer notMaster = PhotonNetwork.otherPlayers[0];
+        PhotonPlayer otherPlayer = PhotonNetwork.otherPlayers[0];
         // Both players must have set the "rating" property, which happens on connect to master, or
         // this throws.
-        string ratingStr = master.customProperties["rating"].ToString();
-        string otherRatingStr = notMaster.customProperties["rating"].ToString();
-        GameManager.Instance().playerSetting.SetPlayerInfo(master.name, master.userId, int.Parse(ratingStr), true);
-        GameManager.Instance().playerSetting.SetPlayerInfo(notMaster.name, notMaster.userId, int.Parse(otherRatingStr), false);
+        string ratingStr = localPlayer.customProperties["rating"].ToString();
+        string otherRatingStr = otherPlayer.customProperties["rating"].ToString();
+        GameManager.Instance().playerSetting.SetPlayerInfo(localPlayer.name, localPlayer.userId, int.Parse(ratingStr), true);
+        GameManager.Instance().playerSetting.SetPlayerInfo(otherPlayer.name, otherPlayer.userId, int.Parse(otherRatingStr), false);
     }
 
     public void OnPlayerMove(PhotonPlayer photonPlayer, int turn, object move)
@@ -249,7 +249,7 @@ public class PhotonBattleManager : Photon.PunBehaviour, IPunTurnManagerCallbacks
         }
     }
 
-    public void OnTurnTimeEnds(int obj)
+    public void OnTurnTimeEnds(int turn)
     {
         Debug.Log("OnTurnTimeEnds: Calling OnTurnCompleted");
     }
@@ -293,11 +293,11 @@ public class PhotonBattleManager : Photon.PunBehaviour, IPunTurnManagerCallbacks
     {
         // Wall clock rather than game time, so the 5-second wait keeps running independently of
         // Time.timeScale.
-        DateTime time = DateTime.Now;
+        DateTime startTime = DateTime.Now;
         while(true)
         {
             var current = DateTime.Now;
-            if ((current - time).TotalSeconds > 5)
+            if ((current - startTime).TotalSeconds > 5)
             {
                 break;
             }

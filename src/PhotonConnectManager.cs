@@ -149,10 +149,10 @@ public class PhotonConnectManager : Photon.PunBehaviour
             UserInfoManager.Instance().SetUserId(PhotonNetwork.player.userId);
         }
 
-        ExitGames.Client.Photon.Hashtable ht = new ExitGames.Client.Photon.Hashtable();
+        ExitGames.Client.Photon.Hashtable playerProperties = new ExitGames.Client.Photon.Hashtable();
         // Published so the opponent can read it in PlayerSetting.
-        ht.Add("rating", RatingManager.Instance().GetRating());
-        PhotonNetwork.player.SetCustomProperties(ht);
+        playerProperties.Add("rating", RatingManager.Instance().GetRating());
+        PhotonNetwork.player.SetCustomProperties(playerProperties);
     }
 
     public virtual void OnFailedToConnectToPhoton(DisconnectCause cause)

@@ -168,7 +168,7 @@ public class PhotonMatchingManager : Photon.PunBehaviour
 		Debug.Log("OnLeftRoom()");
 		// These are the remaining block counts of both players. ConnectUp further down only runs
 		// when the total is between 1 and 15.
-		int diskNum = GameManager.Instance().Player1.leftBlockNumber + GameManager.Instance().Player2.leftBlockNumber;
+		int leftBlockTotal = GameManager.Instance().Player1.leftBlockNumber + GameManager.Instance().Player2.leftBlockNumber;
 
 		// オンライン対戦マッチングが終わったあとに退室完了した場合
 		// つまりは相手がやめた場合
@@ -196,7 +196,7 @@ public class PhotonMatchingManager : Photon.PunBehaviour
 		} else if (IsOnMatching) { // マッチングキャンセル時に自分が抜けた場合の処理は、抜けた瞬間に呼び出す
 			ClipboardManager.Instance().AddTextWithTime("Call CPUGameStart in OnLeftRoom ");
 			PhotonBattleManager.Instance().CPUGameStart();
-		} else if (GameManager.Instance().gameState != GameManager.GameState.NoGame && diskNum <= 15 && diskNum >= 1){
+		} else if (GameManager.Instance().gameState != GameManager.GameState.NoGame && leftBlockTotal <= 15 && leftBlockTotal >= 1){
 			ClipboardManager.Instance().AddTextWithTime("Call ConnectUp in OnLeftRoom ");
 			GameManager.Instance().gameSetting.ConnectUp(GameManager.Instance().Player1.IsBlack);
 		}
