@@ -39,20 +39,20 @@ public class MainResultPanel : MonoBehaviour
 
 	private IEnumerator ResultAnimationImpl(System.Action onComplete)
 	{
-		var time = FirstAnimationTime;
+		var moveTime = FirstAnimationTime;
 		// Offsets are taken from the hidden in-game scores, which keep their position, so MoveBy
 		// gets the full distance to each target.
 		var player1Move = player1Target.transform.position - player1ScoreOnGamePanel.transform.position;
 		var player2Move = player2Target.transform.position - player2ScoreOnGamePanel.transform.position;
-		iTween.MoveBy(player1Score.gameObject, iTween.Hash("x", player1Move.x, "y", player1Move.y, "easeType", "easeInOutExpo", "time", time, "space", "world"));
-		iTween.MoveBy(player2Score.gameObject, iTween.Hash("x", player2Move.x, "y", player2Move.y, "easeType", "easeInOutExpo", "time", time, "space", "world"));
+		iTween.MoveBy(player1Score.gameObject, iTween.Hash("x", player1Move.x, "y", player1Move.y, "easeType", "easeInOutExpo", "time", moveTime, "space", "world"));
+		iTween.MoveBy(player2Score.gameObject, iTween.Hash("x", player2Move.x, "y", player2Move.y, "easeType", "easeInOutExpo", "time", moveTime, "space", "world"));
 
 
-		yield return new WaitForSeconds(time);
-		var time1 = 1.0f;
+		yield return new WaitForSeconds(moveTime);
+		var fadeTime = 1.0f;
 		// iTween calls SetValue each frame by name, so renaming it stops the fade.
-		iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", time1, "onupdate", "SetValue"));
-		yield return new WaitForSeconds(time1);
+		iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", fadeTime, "onupdate", "SetValue"));
+		yield return new WaitForSeconds(fadeTime);
 
 		// Fires after about 2.5 seconds, once the 1.5-second move and 1-second fade are both done.
 		onComplete();

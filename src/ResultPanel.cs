@@ -601,21 +601,21 @@ public class ResultPanel : MonoBehaviour
             victoryBonus = VictoryBonusUtility.VictoryBonus();
             // This line is overwritten below by the flag-coin line, so the coin total shown here
             // does not remain.
-            coin3Text.text = CoinManager.Instance().GetCoin().ToString("N0") + " (+" + 50 + ")";
+            coin3Text.text = CoinManager.Instance().GetCoin().ToString("N0") + " (+" + VictoryBonusUtility.Bonus + ")";
         }
         else
         {
             coin3Text.text = CoinManager.Instance().GetCoin().ToString("N0");
         }
-        int selfScore_ = GameManager.Instance().isFriendBattle ? 0 : (int)(selfScore);
-        int selfFlag_ = GameManager.Instance().isFriendBattle ? 0 : selfFlag;
+        int cellCoin = GameManager.Instance().isFriendBattle ? 0 : (int)selfScore;
+        int flagCoin = GameManager.Instance().isFriendBattle ? 0 : selfFlag;
         // With a non-friend win scoring 30 with 2 flags and a bonus B, the total is 32 + B; a loss
         // gives 32, and a friend battle gives 0.
-        int totalCoin = selfScore_ + selfFlag_ + victoryBonus;
+        int totalCoin = cellCoin + flagCoin + victoryBonus;
         CoinManager.Instance().AddCoin(totalCoin);
         coin1Text.text = ScriptLocalization.VICTORY_COIN + " " + victoryBonus.ToString().PadRight(3);
-        coin2Text.text = ScriptLocalization.CELL_COIN + " " + selfScore_.ToString().PadRight(3);
-        coin3Text.text = ScriptLocalization.FLAG_COIN + " " + selfFlag_.ToString().PadRight(3);
+        coin2Text.text = ScriptLocalization.CELL_COIN + " " + cellCoin.ToString().PadRight(3);
+        coin3Text.text = ScriptLocalization.FLAG_COIN + " " + flagCoin.ToString().PadRight(3);
         coin4Text.text = ScriptLocalization.TOTAL_COIN + " " + totalCoin.ToString().PadRight(3);
         int opponentRating = GameManager.Instance().Player2.Rating;
         int myRating = GameManager.Instance().Player1.Rating;

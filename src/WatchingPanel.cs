@@ -39,7 +39,7 @@ public class WatchingPanel : MonoBehaviour
 
             // Clones share the template's parent; the template stays put and each clone is
             // activated.
-            WatchingCell newCell = Instantiate(watchingCellTemplate, watchingCellTemplate.transform.parent) as WatchingCell;
+            WatchingCell newCell = Instantiate(watchingCellTemplate, watchingCellTemplate.transform.parent);
             // index follows this call's room list order and is reassigned on every refresh.
             newCell.index = i;
             newCell.SetRoomInfo(roomInfo, roomInfo.name);
