@@ -30,11 +30,11 @@ public class FirebaseFriend : MonoBehaviour {
 	{
 		// Reads the whole user node, so name, rate and the optional facebook child come from one
 		// snapshot.
-		DatabaseReference fbRef = FirebasePath.GetUserIdRef(firebaseFriendId);
+		DatabaseReference userRef = FirebasePath.GetUserIdRef(firebaseFriendId);
 		// The timeout calls failed if the read does not finish in time; whichever side completes
 		// first wins and the other is dropped.
 		AsyncTimeout timeout = new AsyncTimeout(failed);
-		fbRef.GetValueAsync().ContinueWithOnMainThread(task => {
+		userRef.GetValueAsync().ContinueWithOnMainThread(task => {
 			// A late result after the timeout fired is discarded so success and failed never both
 			// run.
 			if (!timeout.TrySetCompleted()) return;
@@ -79,10 +79,10 @@ public class FirebaseFriend : MonoBehaviour {
 		Debug.Log("GetFriendsId : " + firebaseId);
 
 		AsyncTimeout timeout = new AsyncTimeout(failed);
-		DatabaseReference fbRef = FirebasePath.GetUserIdRef(firebaseId);
+		DatabaseReference userRef = FirebasePath.GetUserIdRef(firebaseId);
 		// Reads only the friends child; each key under it is a friend's Firebase ID and the value
 		// is a link tag such as "u" or "f".
-		fbRef.Child(FirebasePath.UserFriendsPath).GetValueAsync().ContinueWithOnMainThread(task => {
+		userRef.Child(FirebasePath.UserFriendsPath).GetValueAsync().ContinueWithOnMainThread(task => {
 			if (!timeout.TrySetCompleted()) return;
 			if (task.IsFaulted) {
 				Debug.Log("GetFriendsId Failed");

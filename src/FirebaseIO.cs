@@ -30,12 +30,12 @@ public class FirebaseIO : MonoBehaviour {
 		var fbOperation = fbRef.GetValueAsync();
         Debug.Log("GetValueAsync : " + facebookId);
         var timeout = new ZenneNix.AsyncTimeout(onFailed);
-		fbOperation.ContinueWithOnMainThread(task2 => {
+		fbOperation.ContinueWithOnMainThread(task => {
             if(!(timeout.TrySetCompleted()))
             {
                 return;
             }
-			if (task2.IsFaulted || task2.IsCanceled)
+			if (task.IsFaulted || task.IsCanceled)
 			{
 				onFailed();
 				return;
@@ -44,7 +44,7 @@ public class FirebaseIO : MonoBehaviour {
             Debug.Log("ContinueWith : " + facebookId);
 			// An existing mapping is left unchanged; only the user's own facebook field is written
 			// in that case.
-			if (task2.Result.Exists == true)
+			if (task.Result.Exists == true)
 			{
 				Debug.Log("facebookId exist" + facebookId);
 				SetFacebookIdImpl(facebookId, firebaseId, onSuccess, onFailed);
@@ -54,9 +54,9 @@ public class FirebaseIO : MonoBehaviour {
 				Debug.Log("facebookId not exist" + facebookId);
 				// The mapping is written before the user's facebook field so a user node never
 				// points to an unregistered Facebook ID.
-				fbRef.SetValueAsync(firebaseId).ContinueWithOnMainThread(task3=>{
-					if (task3.IsCanceled || task3.IsFaulted) {
-						Debug.LogError("SetFacebookID1 error: " + facebookId + "," + firebaseId + "," + task3.Exception);
+				fbRef.SetValueAsync(firebaseId).ContinueWithOnMainThread(setTask=>{
+					if (setTask.IsCanceled || setTask.IsFaulted) {
+						Debug.LogError("SetFacebookID1 error: " + facebookId + "," + firebaseId + "," + setTask.Exception);
 						onFailed();
 					} else {
 						SetFacebookIdImpl(facebookId, firebaseId, onSuccess, onFailed);
@@ -68,10 +68,10 @@ public class FirebaseIO : MonoBehaviour {
 
 	private static void SetFacebookIdImpl(string facebookId, string firebaseId, Action onSuccess, Action onFailed)
 	{
-		var fbRef = FirebasePath.GetUserFacebookIdRef(firebaseId);
-		fbRef.SetValueAsync(facebookId).ContinueWithOnMainThread(task3 => {
-			if (task3.IsCanceled || task3.IsFaulted) {
-				Debug.LogError("SetFacebookID2 error: " + facebookId + "," + firebaseId + "," + task3.Exception);
+		var userFacebookIdRef = FirebasePath.GetUserFacebookIdRef(firebaseId);
+		userFacebookIdRef.SetValueAsync(facebookId).ContinueWithOnMainThread(task => {
+			if (task.IsCanceled || task.IsFaulted) {
+				Debug.LogError("SetFacebookID2 error: " + facebookId + "," + firebaseId + "," + task.Exception);
 				onFailed();
 			} else {
 				Debug.Log("SetFacebookId finish : " + facebookId + ", " + firebaseId);
@@ -87,10 +87,10 @@ public class FirebaseIO : MonoBehaviour {
 		Debug.Log("FirebaseIO.ChangeName : " + userName);
 		//ユーザーを取得
 		var userId = FirebaseAuth.DefaultInstance.CurrentUser.UserId;
-		DatabaseReference mRef = FirebasePath.GetUserIdRef(userId);
+		DatabaseReference userRef = FirebasePath.GetUserIdRef(userId);
 
 		//名前を変更
-		mRef.Child(FirebasePath.UserNamePath).SetValueAsync (userName).ContinueWith (task => {
+		userRef.Child(FirebasePath.UserNamePath).SetValueAsync (userName).ContinueWith (task => {
 			if (task.IsFaulted || task.IsCanceled) {
 				Debug.Log("ChangeName Error : " + task.Exception);
 			}
@@ -102,26 +102,26 @@ public class FirebaseIO : MonoBehaviour {
 	 */
 	public static void ChangeCoin(int coin) {
 		var userId = FirebaseAuth.DefaultInstance.CurrentUser.UserId;
-		DatabaseReference mRef = FirebasePath.GetUserIdRef(userId);
+		DatabaseReference userRef = FirebasePath.GetUserIdRef(userId);
 
 		// The write result is not awaited, so a failure goes unreported.
-		DatabaseReference postRef = mRef.Child(FirebasePath.ChargeMoneyPath);
-		postRef.SetValueAsync(coin);
+		DatabaseReference moneyRef = userRef.Child(FirebasePath.ChargeMoneyPath);
+		moneyRef.SetValueAsync(coin);
 
 		// Push only creates a new child key locally and writes nothing.
-		mRef.Push();
+		userRef.Push();
 	}
 	/**
 	 * 段位を変更
 	 */
 	public static void ChangeRating(int rating) {
 		var userId = FirebaseAuth.DefaultInstance.CurrentUser.UserId;
-		DatabaseReference mRef = FirebasePath.GetUserIdRef(userId);
+		DatabaseReference userRef = FirebasePath.GetUserIdRef(userId);
 
-		DatabaseReference postRef = mRef.Child(FirebasePath.UserRatingPath);
-		postRef.SetValueAsync(rating);
+		DatabaseReference ratingRef = userRef.Child(FirebasePath.UserRatingPath);
+		ratingRef.SetValueAsync(rating);
 
-		mRef.Push();
+		userRef.Push();
 	}
 
 	/**
@@ -130,7 +130,7 @@ public class FirebaseIO : MonoBehaviour {
 	public static void SetUserData(string firebaseId, string userName, int rating) {
 
 		//ユーザーを取得
-		DatabaseReference mRef = FirebasePath.GetUserIdRef(firebaseId);
+		DatabaseReference userRef = FirebasePath.GetUserIdRef(firebaseId);
         Debug.Log("before userName : " + userName);
         // Names are cut to at most 15 UTF-16 units, so "abcdefghijklmnopq" (17) becomes
         // "abcdefghijklmno".
@@ -141,13 +141,13 @@ public class FirebaseIO : MonoBehaviour {
         Debug.Log("after userName : " + userName);
 
         //名前を登録
-		mRef.Child(FirebasePath.UserNamePath).SetValueAsync (userName);
+		userRef.Child(FirebasePath.UserNamePath).SetValueAsync (userName);
 		// Push only creates a new child key locally and writes nothing.
-		mRef.Push();
+		userRef.Push();
 
 		//段位情報を登録
-		mRef.Child(FirebasePath.UserRatingPath).SetValueAsync (rating);
-		mRef.Push ();
+		userRef.Child(FirebasePath.UserRatingPath).SetValueAsync (rating);
+		userRef.Push ();
 	}
 
 
@@ -156,12 +156,12 @@ public class FirebaseIO : MonoBehaviour {
 	 */
 	public static void SetFriendUserId(string firebaseId, string friendUserId, Action onSuccess, Action onFailed) {
 		//ユーザーを取得
-		DatabaseReference mRef = FirebasePath.GetFriendUserIdRef(friendUserId);
+		DatabaseReference friendUserIdRef = FirebasePath.GetFriendUserIdRef(friendUserId);
 		// Only the first of completion or timeout reaches the callbacks.
 		var timeout = new AsyncTimeout(onFailed);
 		// friend_user_ids/{friendUserId} maps the player's shareable friend code to the Firebase
 		// ID.
-		mRef.SetValueAsync(firebaseId).ContinueWith(task => {
+		friendUserIdRef.SetValueAsync(firebaseId).ContinueWith(task => {
             if(!(timeout.TrySetCompleted()))
             {
                 return;
@@ -181,11 +181,11 @@ public class FirebaseIO : MonoBehaviour {
 	 */
 	public static void SetFbTransit(string firebaseId, string fbId, Action onSuccess, Action onFailed) {
 		//ユーザーを取得
-		DatabaseReference mRef = FirebasePath.GetFbTransitRef(fbId);
+		DatabaseReference transitRef = FirebasePath.GetFbTransitRef(fbId);
 		var timeout = new AsyncTimeout(onFailed);
 		// fb_transit/{fbId} records the anonymous Firebase ID being moved to the Facebook account
 		// until RemoveOldUser clears it.
-		mRef.SetValueAsync(firebaseId).ContinueWith(task => {
+		transitRef.SetValueAsync(firebaseId).ContinueWith(task => {
             if(!(timeout.TrySetCompleted()))
             {
                 return;
@@ -202,8 +202,8 @@ public class FirebaseIO : MonoBehaviour {
 
 	public static void RemoveFbTransit(string fbId)
 	{
-		DatabaseReference mRef = FirebasePath.GetFbTransitRef(fbId);
-		mRef.RemoveValueAsync();
+		DatabaseReference transitRef = FirebasePath.GetFbTransitRef(fbId);
+		transitRef.RemoveValueAsync();
 	}
 
 	/**
@@ -212,10 +212,10 @@ public class FirebaseIO : MonoBehaviour {
 	public static void SetUserFriend(string firebaseId, string friendFriendUserId, Action onSuccess, Action onFailed) {
 
 		// Resolves the searched friend code through friend_user_ids to a Firebase ID.
-		var mRef = FirebasePath.GetFriendUserIdRef(friendFriendUserId);
+		var friendUserIdRef = FirebasePath.GetFriendUserIdRef(friendFriendUserId);
 		var timeout = new AsyncTimeout(onFailed);
 		//ユーザー情報を取得
-		mRef.GetValueAsync().ContinueWith(task => {
+		friendUserIdRef.GetValueAsync().ContinueWith(task => {
             if(!(timeout.TrySetCompleted()))
             {
                 return;
@@ -250,13 +250,13 @@ public class FirebaseIO : MonoBehaviour {
 	/// </summary>
 	public static void SetUserFriend(string firebaseId, string friendFirebaseId) {
 		
-		DatabaseReference mRef = FirebasePath.GetUserFriendRef(firebaseId,friendFirebaseId);
-		mRef.SetValueAsync ("u");
-		mRef.Push ();
+		DatabaseReference userToFriendRef = FirebasePath.GetUserFriendRef(firebaseId,friendFirebaseId);
+		userToFriendRef.SetValueAsync ("u");
+		userToFriendRef.Push ();
 
-		DatabaseReference mRef2 = FirebasePath.GetUserFriendRef(friendFirebaseId,firebaseId);
-		mRef2.SetValueAsync ("u");
-		mRef2.Push ();
+		DatabaseReference friendToUserRef = FirebasePath.GetUserFriendRef(friendFirebaseId,firebaseId);
+		friendToUserRef.SetValueAsync ("u");
+		friendToUserRef.Push ();
 
 		Debug.Log ("friend setting : " + firebaseId + ", " + friendFirebaseId);
 	}
@@ -265,12 +265,12 @@ public class FirebaseIO : MonoBehaviour {
 	 * ユーザーのフレンド情報登録
 	 */
 	public static void SetUserFacebookFriends(string firebaseId, List<string> facebookFriendIds) {
-		// Each Facebook friend is resolved through facebooks/{fid}; friends who never logged in
-		// are skipped.
-		foreach (string fid in facebookFriendIds) {
+		// Each Facebook friend is resolved through facebooks/{facebookFriendId}; friends who never
+		// logged in are skipped.
+		foreach (string facebookFriendId in facebookFriendIds) {
 			
-			var mRefFbToFbAddr = FirebasePath.GetFacebookIdRef( fid);
-			mRefFbToFbAddr.GetValueAsync().ContinueWith(task => {
+			var facebookIdRef = FirebasePath.GetFacebookIdRef( facebookFriendId);
+			facebookIdRef.GetValueAsync().ContinueWith(task => {
 				if (task.IsFaulted) {
 					//失敗
 					Debug.LogError("失敗");
@@ -283,25 +283,25 @@ public class FirebaseIO : MonoBehaviour {
 
 					if(!string.IsNullOrEmpty(friendFirebaseId)) {
 						//ユーザーをフレンドとして登録
-						DatabaseReference mRef = FirebasePath.GetUserFriendRef(firebaseId,friendFirebaseId);
+						DatabaseReference userToFriendRef = FirebasePath.GetUserFriendRef(firebaseId,friendFirebaseId);
 						// "f" marks a link made through Facebook.
-						mRef.SetValueAsync ("f");
-						mRef.Push ();
+						userToFriendRef.SetValueAsync ("f");
+						userToFriendRef.Push ();
 
-						DatabaseReference mRef2 = FirebasePath.GetUserFriendRef(friendFirebaseId,firebaseId);
-						mRef2.SetValueAsync ("f");
-						mRef2.Push ();
+						DatabaseReference friendToUserRef = FirebasePath.GetUserFriendRef(friendFirebaseId,firebaseId);
+						friendToUserRef.SetValueAsync ("f");
+						friendToUserRef.Push ();
 						Debug.Log ("friend setting : " + firebaseId + ", " + friendFirebaseId);
 					}
 				}
 			});						
 			
 			// fb双方向フレンド情報登録
-			var mRef3 = FirebasePath.GetUserFbFriendRef(firebaseId,fid);
-			// The fb_friends entry is written for every fid, whether or not that friend has a
-			// Firebase account.
-			mRef3.SetValueAsync(true);
-			mRef3.Push ();
+			var fbFriendRef = FirebasePath.GetUserFbFriendRef(firebaseId,facebookFriendId);
+			// The fb_friends entry is written for every facebookFriendId, whether or not that friend
+			// has a Firebase account.
+			fbFriendRef.SetValueAsync(true);
+			fbFriendRef.Push ();
 		}
 		Debug.Log("SetUserFacebookFriends finish : " + firebaseId + ", " + facebookFriendIds.Count);
 	}
@@ -326,8 +326,8 @@ public class FirebaseIO : MonoBehaviour {
 			}
 
 			//ユーザーをフレンドとして登録
-			DatabaseReference mRef = FirebasePath.GetUserFriendRef(newFirebaseId, friendId);
-			mRef.SetValueAsync ("f").ContinueWithOnMainThread( task => {
+			DatabaseReference newToFriendRef = FirebasePath.GetUserFriendRef(newFirebaseId, friendId);
+			newToFriendRef.SetValueAsync ("f").ContinueWithOnMainThread( task => {
 				if ( task.IsFaulted || task.IsCanceled ) {
 					// Every chain adds one to the count exactly once, on success or at the first
 					// failed step; the last one to finish calls RemoveOldUser.
@@ -338,8 +338,8 @@ public class FirebaseIO : MonoBehaviour {
 						RemoveOldUser(oldFirebaseId, fbId);
 					}
 				} else {
-					DatabaseReference mRef2 = FirebasePath.GetUserFriendRef(friendId, newFirebaseId);
-					mRef2.SetValueAsync ("f").ContinueWithOnMainThread( task2 => {
+					DatabaseReference friendToNewRef = FirebasePath.GetUserFriendRef(friendId, newFirebaseId);
+					friendToNewRef.SetValueAsync ("f").ContinueWithOnMainThread( task2 => {
 						if ( task2.IsFaulted || task2.IsCanceled ) {
 							proccessedFriendsCount ++;
 							Debug.LogError("FriendFirebaseIdSet : " + friendId + "," + proccessedFriendsCount);
@@ -348,8 +348,8 @@ public class FirebaseIO : MonoBehaviour {
 								RemoveOldUser(oldFirebaseId, fbId);
 							}
 						} else {
-							DatabaseReference mRef3 = FirebasePath.GetUserFriendRef(friendId, oldFirebaseId);
-							mRef3.RemoveValueAsync().ContinueWithOnMainThread( task3 => {
+							DatabaseReference friendToOldRef = FirebasePath.GetUserFriendRef(friendId, oldFirebaseId);
+							friendToOldRef.RemoveValueAsync().ContinueWithOnMainThread( task3 => {
 								if ( task3.IsFaulted || task3.IsCanceled ) {
 									proccessedFriendsCount ++;
 									Debug.LogError("FriendFirebaseIdRemove : " + friendId + "," + proccessedFriendsCount);
@@ -380,10 +380,10 @@ public class FirebaseIO : MonoBehaviour {
 	{
 		// 古いユーザーの順位を一番下にする。
 		Debug.Log("RemoveOldUser : " + oldFirebaseId);
-		DatabaseReference mRef = FirebasePath.GetUserIdRef(oldFirebaseId);
+		DatabaseReference oldUserRef = FirebasePath.GetUserIdRef(oldFirebaseId);
 		// Rating -1 pushes the old profile below every real rating in the ranking, which orders by
 		// rate.
-		mRef.Child(FirebasePath.UserRatingPath).SetValueAsync (-1).ContinueWith(task => {
+		oldUserRef.Child(FirebasePath.UserRatingPath).SetValueAsync (-1).ContinueWith(task => {
 			if (task.IsCanceled || task.IsFaulted) {
 				Debug.LogError("RemoveOldUser error : " + oldFirebaseId );
 			} else {

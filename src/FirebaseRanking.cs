@@ -28,10 +28,10 @@ public class FirebaseRanking : MonoBehaviour {
 		Debug.Log("Start GetRankingIds : " + FirebaseLogin.IsLogined() + 
 			", id : " + FirebaseLogin.CurrentUser().UserId);
 		var timeout = new AsyncTimeout(failed);
-		var mRef = FirebasePath.GetUserRef();
+		var usersRef = FirebasePath.GetUserRef();
 		// The query returns the 25 highest rate values in ascending order; users without rate sort
 		// first and only show up when fewer than 25 have one.
-		mRef.OrderByChild("rate").LimitToLast(TopRankingNumber).GetValueAsync().ContinueWith(task => {
+		usersRef.OrderByChild("rate").LimitToLast(TopRankingNumber).GetValueAsync().ContinueWith(task => {
 			if (!timeout.TrySetCompleted())
 				return;
 			if (task.IsFaulted) {
