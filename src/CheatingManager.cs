@@ -56,9 +56,9 @@ public class CheatingManager : MonoBehaviour
         // The callback may come from outside the main thread, so it only stores the state and
         // Update acts on it.
         TimeCheatingDetector.Instance.CheckCheating(
-            delegate (TimeCheatingDetector.DetectState callback)
+            delegate (TimeCheatingDetector.DetectState state)
             {
-                this.detectState = callback;
+                this.detectState = state;
             }, true);
     }
     void Awake()

@@ -150,7 +150,7 @@ public class FirebaseAnalyticsLogger : MonoBehaviour
 
     public static void TimeShortening(TreasureType.Type treasureType, int coin)
     {
-        FirebaseAnalytics.LogEvent("TimeShortening_" + treasureType, new Parameter(FirebaseAnalytics.ParameterValue, (long)coin));
+        FirebaseAnalytics.LogEvent("TimeShortening_" + treasureType, new Parameter(FirebaseAnalytics.ParameterValue, coin));
     }
 
     public static void GetMission(Mission mission)
@@ -227,8 +227,8 @@ public class FirebaseAnalyticsLogger : MonoBehaviour
             // CPU.
             if (isWin || isCPU)
             {
-                FirebaseAnalytics.LogEvent("Black_Num", new Parameter(FirebaseAnalytics.ParameterValue, (double)black));
-                FirebaseAnalytics.LogEvent("White_Num", new Parameter(FirebaseAnalytics.ParameterValue, (double)white));
+                FirebaseAnalytics.LogEvent("Black_Num", new Parameter(FirebaseAnalytics.ParameterValue, black));
+                FirebaseAnalytics.LogEvent("White_Num", new Parameter(FirebaseAnalytics.ParameterValue, white));
             }
         }
     }

@@ -38,8 +38,8 @@ public class FirebaseStorageIO : MonoBehaviour {
 		{
 			return;
 		}
-		Texture2D t = ProfileImageIO.LoadMyImage(false);
-		TextureData dataObj = new TextureData(t);
+		Texture2D myImage = ProfileImageIO.LoadMyImage(false);
+		TextureData textureData = new TextureData(myImage);
 		
 		Debug.Log("Call ProfileUpload2()");
 
@@ -57,7 +57,7 @@ public class FirebaseStorageIO : MonoBehaviour {
 			// The object is named by the user id alone, with no folder; ProfileDownload reads the
 			// same path.
 			StorageReference child = root.Child(userId);
-			string jsonData = JsonConvert.SerializeObject(dataObj);
+			string jsonData = JsonConvert.SerializeObject(textureData);
 			// The JSON is stored as UTF-16 bytes, so ProfileDownload must decode with
 			// Encoding.Unicode as well.
 			byte[] bytes = Encoding.Unicode.GetBytes(jsonData);
@@ -150,8 +150,8 @@ public class FirebaseStorageIO : MonoBehaviour {
 			else {
 				string jsonData = Encoding.Unicode.GetString(task.Result);
 				Debug.Log("GetBytesAsync Finished downloading...");
-				TextureData dataObj =  JsonConvert.DeserializeObject<TextureData>(jsonData);
-				Texture2D texture = dataObj.GetTexture();
+				TextureData textureData =  JsonConvert.DeserializeObject<TextureData>(jsonData);
+				Texture2D texture = textureData.GetTexture();
 				onComplete(texture);
 			}
 		});

@@ -58,11 +58,11 @@ public class FriendCell : MonoBehaviour {
     {
         if(firebaseId.IndexOf("ID") == 0)
         {
-            int num;
+            int cpuNumber;
             string idNumber = firebaseId.Remove(0, 2);
-            if(int.TryParse(idNumber, out num))
+            if(int.TryParse(idNumber, out cpuNumber))
             {
-                return num;
+                return cpuNumber;
             }
         }
 
