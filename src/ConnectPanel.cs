@@ -57,7 +57,7 @@ public class ConnectProfilePanel : MonoBehaviour
 		}
 
 		var time = 1f;
-		iTween.ValueTo(gameObject, iTween.Hash("from", (float)0, "to", (float)1, "time", time, "onupdate", "SetValue"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", time, "onupdate", "SetValue"));
 	}
 
 	private void SetValue(float alpha)
@@ -69,9 +69,9 @@ public class ConnectProfilePanel : MonoBehaviour
 
 		// Lerps from the start color set in Ready() to the side color, so alpha 0.5 lands halfway
 		// between them.
-		var grayColor = isPlayer1 ? ColorUtility.GrayColor() : UnityEngine.Color.white;
-		var backgroundColor = isGreen ? ColorUtility.GreenColor() : ColorUtility.PinkColor();
-		backgroundImage.color = UnityEngine.Color.Lerp(grayColor, backgroundColor, alpha);
+		var startColor = isPlayer1 ? ColorUtility.GrayColor() : UnityEngine.Color.white;
+		var sideColor = isGreen ? ColorUtility.GreenColor() : ColorUtility.PinkColor();
+		backgroundImage.color = UnityEngine.Color.Lerp(startColor, sideColor, alpha);
 	}
 
 	private void SetBgAlpha(float alpha)
@@ -205,7 +205,7 @@ public class ConnectPanel : MonoBehaviour
 		yield return new WaitForSeconds(1);
 
 		var time = 0.5f;
-		iTween.ValueTo(gameObject, iTween.Hash("from", (float)0, "to", (float)1, "time", time, "onupdate", "SetVSImage"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", time, "onupdate", "SetVSImage"));
 	}
 
 	/// <summary>

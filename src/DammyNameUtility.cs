@@ -18,30 +18,30 @@ public class DammyNameUtility
     {
         // Example: "van den Bogaart" splits into "van", "den" and "Bogaart", giving
         // "vandenBogaart" (3 + 3 + 7 = 13 chars).
-        string result = DummyName();
+        string fullName = DummyName();
 
         // StringSplitOptions.None keeps empty pieces from double spaces, but they add nothing when
         // appended.
-        string[] resultSplit = result.Split(new string[] {" "}, System.StringSplitOptions.None);
+        string[] words = fullName.Split(new string[] {" "}, System.StringSplitOptions.None);
 
-        string dummynameStr = string.Empty;
+        string formalName = string.Empty;
 
         // Words are joined with no separator, so the result never contains a space.
-        foreach (var r in resultSplit)
+        foreach (var word in words)
         {
             // A word that would push the total past the limit is skipped, not cut, yet a later
             // shorter word can still be appended.
-            if (dummynameStr.Length + r.Length <= NameCharacterLimit)
+            if (formalName.Length + word.Length <= NameCharacterLimit)
             {
-                dummynameStr += r;
+                formalName += word;
             }
-            else if (dummynameStr.Length == 0)
+            else if (formalName.Length == 0)
             {
-                dummynameStr = r.Substring(0, NameCharacterLimit);
+                formalName = word.Substring(0, NameCharacterLimit);
             }
         }
 
-        return dummynameStr;
+        return formalName;
     }
 
     /// <summary>

@@ -32,9 +32,9 @@ public class DymmyFriend : MonoBehaviour {
 	/// <summary>
 	/// Fixed rating for each opponent id from 1 to 62; any other id gives 1000.
 	/// </summary>
-	private int GetDummyRating(int _id)
+	private int GetDummyRating(int id)
     {
-		switch (_id)
+		switch (id)
 		{
 			case 1:
 				return 1315;
@@ -245,23 +245,23 @@ public class DymmyFriend : MonoBehaviour {
 				return -1;
             }
         }
-		int MAX_VAL = 100;
-		List<int> choicedList = new List<int>();
+		int maxRatingGap = 100;
+		List<int> nearIds = new List<int>();
 		int rating = RatingManager.Instance().GetRating();
 		// The loop bound of 63 must stay in step with the highest case in GetDummyRating.
-		for (int q = 1; q < 63; q++)
+		for (int dummyId = 1; dummyId < 63; dummyId++)
 		{
-			int dummyRating = GetDummyRating(q);
+			int dummyRating = GetDummyRating(dummyId);
 			// Keeps ids rated strictly within 100 of the player; for a player rated 1500, 1431 is
 			// kept and 1400 would not be.
-			if (Mathf.Abs(dummyRating - rating) < MAX_VAL)
+			if (Mathf.Abs(dummyRating - rating) < maxRatingGap)
 			{
-				choicedList.Add(q);
+				nearIds.Add(dummyId);
 			}
 		}
-		if (choicedList.Count > 0)
+		if (nearIds.Count > 0)
         {
-			return choicedList[Random.Range(0, choicedList.Count)];
+			return nearIds[Random.Range(0, nearIds.Count)];
 		}
 
 		// When no id is close enough, falls back to an opponent without a picture.

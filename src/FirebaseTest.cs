@@ -44,12 +44,12 @@ public class FirebaseTest : MonoBehaviour {
 		VersionUtility.GetLatestAppVersion(delegate (Version latest) {
 			Debug.Log("latestVersion : " + latest);
 
-			FirebaseRanking.GetRankingIds(delegate (List<string> users) {
-				Debug.Log("ranking count : " + users.Count);
+			FirebaseRanking.GetRankingIds(delegate (List<string> rankingIds) {
+				Debug.Log("ranking count : " + rankingIds.Count);
 
 				// An empty ranking skips the download.
-				if (users.Count >= 1) {
-					FirebaseStorageIO.ProfileDownload(users[0], delegate (Texture2D texture) {
+				if (rankingIds.Count >= 1) {
+					FirebaseStorageIO.ProfileDownload(rankingIds[0], delegate (Texture2D texture) {
 						Debug.Log("success ProfileDownload");
 					});
 				}

@@ -27,11 +27,11 @@ public class FriendHeaderPanel : MonoBehaviour {
     {
         // The label is sized to its text and the image behind it is 50 units wider, so longer
         // localized text widens the background.
-        RectTransform temp = invitationText.rectTransform;
-        temp.sizeDelta = 
+        RectTransform invitationTextRect = invitationText.rectTransform;
+        invitationTextRect.sizeDelta = 
             new Vector2(invitationText.preferredWidth, invitationText.rectTransform.sizeDelta.y);
-        RectTransform rt = invitationImage.rectTransform;
-        rt.sizeDelta = new Vector2(invitationText.preferredWidth + 50, invitationImage.rectTransform.sizeDelta.y);
+        RectTransform invitationImageRect = invitationImage.rectTransform;
+        invitationImageRect.sizeDelta = new Vector2(invitationText.preferredWidth + 50, invitationImage.rectTransform.sizeDelta.y);
 
         // The active tab is white with black text and the inactive one gray.
         if (isFriendTabActive)

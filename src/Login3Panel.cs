@@ -57,8 +57,8 @@ public class Login3Panel : MonoBehaviour
     /// </summary>
     bool StringIsOK(string userName)
     {
-        string trimed = TrimString(userName);
+        string trimmed = TrimString(userName);
 
-        return trimed != string.Empty;
+        return trimmed != string.Empty;
     }
 }
