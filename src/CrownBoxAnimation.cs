@@ -8,12 +8,12 @@ public class CrownBoxAnimation : MonoBehaviour {
   [SerializeField] private Transform aim;
   [SerializeField] private Transform origin;
 
-  float vecValue1;
+  float shakeUnit;
 
   public void StartAnimation (){
     // Horizontal distance from origin to aim; every shake offset is a multiple of it, so the shake
     // grows with that gap.
-    vecValue1 = aim.position.x - origin.position.x;
+    shakeUnit = aim.position.x - origin.position.x;
     GetComponent<Image>().color = Color.white;
     StartCoroutine(AnimationImpl());
   }
@@ -24,13 +24,13 @@ public class CrownBoxAnimation : MonoBehaviour {
     // Shake points start and end at origin, so the box settles where it began.
     Vector3[] path = new Vector3[9]{
       origin.position,
-      origin.position + 3 * vecValue1 * Vector3.right + 5 * vecValue1 * Vector3.up,
-      origin.position - 2 * vecValue1 * Vector3.right - 6 * vecValue1 * Vector3.up,
-      origin.position + 7 * vecValue1 * Vector3.right - 8 * vecValue1 * Vector3.up,
-      origin.position + 5 * vecValue1 * Vector3.right - 8 * vecValue1 * Vector3.up,
+      origin.position + 3 * shakeUnit * Vector3.right + 5 * shakeUnit * Vector3.up,
+      origin.position - 2 * shakeUnit * Vector3.right - 6 * shakeUnit * Vector3.up,
+      origin.position + 7 * shakeUnit * Vector3.right - 8 * shakeUnit * Vector3.up,
+      origin.position + 5 * shakeUnit * Vector3.right - 8 * shakeUnit * Vector3.up,
       origin.position,
-      origin.position - 5 * vecValue1 * Vector3.right - 7 * vecValue1 * Vector3.up,
-      origin.position + 2 * vecValue1 * Vector3.right + 8 * vecValue1 * Vector3.up,
+      origin.position - 5 * shakeUnit * Vector3.right - 7 * shakeUnit * Vector3.up,
+      origin.position + 2 * shakeUnit * Vector3.right + 8 * shakeUnit * Vector3.up,
       origin.position
     };
     // All nine points are run in 2/15 s, which makes this a fast jitter.

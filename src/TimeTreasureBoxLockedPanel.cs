@@ -110,29 +110,29 @@ public class TimeTreasureBoxLockedPanel : MonoBehaviour
     void UpdatePanel(TimeTreasureBox box)
     {
         TimeSpan totalTime = box.GetTotalTime();
-        string text = string.Empty;
+        string totalTimeString = string.Empty;
         if (totalTime.Hours > 0)
         {
-            text += totalTime.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
+            totalTimeString += totalTime.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
             if (totalTime.Minutes > 0)
             {
-                text += (totalTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE);
+                totalTimeString += (totalTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE);
             }
         }
         else if (totalTime.Minutes > 0)
         {
-            text += totalTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
+            totalTimeString += totalTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
             if (totalTime.Seconds > 0)
             {                    
-                text += (totalTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND);
+                totalTimeString += (totalTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND);
             }
         }
         else
         {
-            text += totalTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
+            totalTimeString += totalTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
 
         }
-        totalTimeText.text = text;
+        totalTimeText.text = totalTimeString;
 
         if(TreasureBoxManager.Instance().IsUnlocking())
         {

@@ -22,45 +22,45 @@ public class TimeTreasureBoxUnlockingPanel : MonoBehaviour
 
     public void SetInfo(TimeSpan leftTime, int coin)
     {
-        string text = I2.Loc.ScriptLocalization.TRANS3_LEFT_TIME;
+        string leftTimeString = I2.Loc.ScriptLocalization.TRANS3_LEFT_TIME;
         // Labels over 8 characters break the two time units across lines; the label itself is not
         // shown.
-        bool multiLine = text.Length > 8;
+        bool multiLine = leftTimeString.Length > 8;
         if (multiLine)
         {
-            text = string.Empty;
+            leftTimeString = string.Empty;
         }
-        text = string.Empty;
+        leftTimeString = string.Empty;
 
         if(leftTime.Hours > 0)
         {
-            text += leftTime.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
+            leftTimeString += leftTime.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
             if(leftTime.Minutes > 0)
             {
                 if (multiLine)
                 {
-                    text += "\n";
+                    leftTimeString += "\n";
                 }
-                text += leftTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
+                leftTimeString += leftTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
             }
         }
         else if(leftTime.Minutes > 0)
         {
-            text += leftTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
+            leftTimeString += leftTime.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
             if(leftTime.Seconds > 0)
             {
                 if (multiLine)
                 {
-                    text += "\n";
+                    leftTimeString += "\n";
                 }
-                text += leftTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
+                leftTimeString += leftTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
             }
         }
         else
         {
-            text += leftTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
+            leftTimeString += leftTime.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
         }
-        leftTimeText.text = text;
+        leftTimeText.text = leftTimeString;
         // "N0" adds group separators, e.g. 1200 becomes "1,200" under an English culture.
         coinText.text = coin.ToString("N0");
     }

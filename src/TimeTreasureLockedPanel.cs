@@ -25,30 +25,30 @@ public class TimeTreasureLockedPanel : MonoBehaviour
     {
         timeTreasureBox = _timeTreasureBox;
         TimeSpan unlockSpan = TreasureBoxManager.Instance().UnlockSpan(timeTreasureBox.boxIndex);
-        string text = I2.Loc.ScriptLocalization.TRANS3_UNLOCK;
+        string unlockText = I2.Loc.ScriptLocalization.TRANS3_UNLOCK;
         // Same two-unit format as the slot panels, after the unlock label.
         if (unlockSpan.Hours > 0)
         {
-            text += unlockSpan.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
+            unlockText += unlockSpan.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
 
             if(unlockSpan.Minutes > 0)
             {
-                text += unlockSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
+                unlockText += unlockSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
             }
         }
         else if(unlockSpan.Minutes > 0)
         {
-            text += unlockSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
+            unlockText += unlockSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
 
             if(unlockSpan.Seconds > 0)
             {
-                text += unlockSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
+                unlockText += unlockSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
             }
         }
         else
         {
-            text += unlockSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
+            unlockText += unlockSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
         }
-        leftTimeText.text = text;
+        leftTimeText.text = unlockText;
     }
 }

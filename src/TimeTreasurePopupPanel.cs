@@ -55,10 +55,9 @@ public class TimeTreasurePopupPanel : MonoBehaviour
 
     public void Hide()
     {
-        float targetTime = hideTime;
-        iTween.ScaleTo(mainPanel, iTween.Hash("x", initialScale.x, "y", initialScale.y, "time", targetTime));
+        iTween.ScaleTo(mainPanel, iTween.Hash("x", initialScale.x, "y", initialScale.y, "time", hideTime));
         // Deactivates only when the fade-out ends so the shrink is visible.
-        iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", targetTime, "onupdate", "SetAlpha", "oncomplete", "OnCompleteHide", "oncompletetarget", gameObject));
+        iTween.ValueTo(gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", hideTime, "onupdate", "SetAlpha", "oncomplete", "OnCompleteHide", "oncompletetarget", gameObject));
     }
 
     void SetAlpha(float alpha)
@@ -70,33 +69,33 @@ public class TimeTreasurePopupPanel : MonoBehaviour
             float t = (xScale - initialScale.x) / (finalScale - initialScale.x);
             mainPanel.transform.position = Vector3.Lerp(origin.transform.position, target.transform.position, t);
             {
-                Color c = bg.color;
+                Color bgColor = bg.color;
                 // The backdrop peaks at 100/255, about 39% opacity, while other elements reach
                 // full alpha.
-                c.a = (alpha * 100.0f) / 255.0f;
-                bg.color = c;
+                bgColor.a = (alpha * 100.0f) / 255.0f;
+                bg.color = bgColor;
 
                 treasureStarsPanel.SetAlpha(alpha);
 
-                foreach (Text t2 in allTexts)
+                foreach (Text text in allTexts)
                 {
-                    Color c2 = t2.color;
-                    c2.a = alpha;
-                    t2.color = c2;
+                    Color textColor = text.color;
+                    textColor.a = alpha;
+                    text.color = textColor;
                 }
 
-                foreach (Image i in allImages)
+                foreach (Image image in allImages)
                 {
-                    Color c3 = i.color;
-                    c3.a = alpha;
-                    i.color = c3;
+                    Color imageColor = image.color;
+                    imageColor.a = alpha;
+                    image.color = imageColor;
                 }
 
-                foreach (RawImage i in allRawImages)
+                foreach (RawImage rawImage in allRawImages)
                 {
-                    Color c3 = i.color;
-                    c3.a = alpha;
-                    i.color = c3;
+                    Color rawImageColor = rawImage.color;
+                    rawImageColor.a = alpha;
+                    rawImage.color = rawImageColor;
                 }
             }
         }

@@ -81,32 +81,32 @@ public class TimeTreasureSelfUnlockingPanel : MonoBehaviour
             skipText.text = I2.Loc.ScriptLocalization.TRANS3_OPEN_SOON;
         }
         
-        string text = I2.Loc.ScriptLocalization.TRANS3_UNLOCK;
+        string leftTimeString = I2.Loc.ScriptLocalization.TRANS3_UNLOCK;
         // The same two-unit format; below one minute only seconds show, e.g. 0:00:45 gives "45" +
         // second text.
         if (leftSpan.Hours > 0)
         {
-            text += leftSpan.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
+            leftTimeString += leftSpan.Hours.ToString() + I2.Loc.ScriptLocalization.TRANS3_HOUR;
 
             if (leftSpan.Minutes > 0)
             {
-                text += leftSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
+                leftTimeString += leftSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
             }
         }
         else if (leftSpan.Minutes > 0)
         {
-            text += leftSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
+            leftTimeString += leftSpan.Minutes.ToString() + I2.Loc.ScriptLocalization.TRANS3_MINUTE;
 
             if (leftSpan.Seconds > 0)
             {
-                text += leftSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
+                leftTimeString += leftSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
             }
         }
         else
         {
-            text += leftSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
+            leftTimeString += leftSpan.Seconds.ToString() + I2.Loc.ScriptLocalization.TRANS3_SECOND;
         }
-        leftTimeText.text = text;
+        leftTimeText.text = leftTimeString;
 
         // At zero or below, the popup switches to the open content without closing.
         if(leftSpan.TotalSeconds <= 0.0d)

@@ -9,25 +9,24 @@ public class TimeUtility : MonoBehaviour {
 	/// </summary>
 	public static string TimeToString(System.TimeSpan time)
 	{
-		var span = time;
-		string str =string.Empty;
-		if(span.Hours > 0)
+		string timeText =string.Empty;
+		if(time.Hours > 0)
 		{
-			str += span.Hours.ToString() + ScriptLocalization.TRANS3_HOUR;
-			if(span.Minutes > 0)
+			timeText += time.Hours.ToString() + ScriptLocalization.TRANS3_HOUR;
+			if(time.Minutes > 0)
 			{
-				str += span.Minutes.ToString() + ScriptLocalization.TRANS3_MINUTE;
+				timeText += time.Minutes.ToString() + ScriptLocalization.TRANS3_MINUTE;
 			}
-		}else if(span.Minutes > 0)
+		}else if(time.Minutes > 0)
 		{
-			str += span.Minutes.ToString() + ScriptLocalization.TRANS3_MINUTE;
-			if(span.Seconds > 0)
+			timeText += time.Minutes.ToString() + ScriptLocalization.TRANS3_MINUTE;
+			if(time.Seconds > 0)
 			{
-				str += span.Seconds.ToString() + ScriptLocalization.TRANS3_SECOND;
+				timeText += time.Seconds.ToString() + ScriptLocalization.TRANS3_SECOND;
 			}
 		}else{
-			str+=span.Seconds.ToString() + ScriptLocalization.TRANS3_SECOND;
+			timeText+=time.Seconds.ToString() + ScriptLocalization.TRANS3_SECOND;
 		}
-		return str;
+		return timeText;
 	}
 }

@@ -65,10 +65,9 @@ public class TreasureStarsPanel : MonoBehaviour
             targetPanel = null;
         }
 
-        var panel = TargetPrefab(treasureType);
         // The copy is parented to this transform and activated explicitly, so the template can
         // stay inactive in the scene.
-        targetPanel = Instantiate(panel, transform);
+        targetPanel = Instantiate(TargetPrefab(treasureType), transform);
         targetPanel.gameObject.SetActive(true);
 
         if (treasureType == TreasureType.Type.Crystal)
