@@ -137,10 +137,9 @@ public class CrownTreasureBox : MonoBehaviour {
         }
 
         // 24 * 60 minutes is a fixed 24 hours after the claim before the last, not the next midnight.
-        var oldTime = OldOpendTime.AddMinutes(24 * 60);
+        var nextOpenTime = OldOpendTime.AddMinutes(24 * 60);
 
-        TimeSpan ts = oldTime - DateTime.Now;
-        return ConvertString(ts);
+        return ConvertString(nextOpenTime - DateTime.Now);
     }
 
     public TimeSpan NextGetTimeSpan() {
@@ -148,17 +147,15 @@ public class CrownTreasureBox : MonoBehaviour {
             return TimeSpan.Zero;
         }
 
-        var oldTime = OldOpendTime.AddMinutes(24 * 60);
+        var nextOpenTime = OldOpendTime.AddMinutes(24 * 60);
 
-        TimeSpan ts = oldTime - DateTime.Now;
-        return ts;
+        return nextOpenTime - DateTime.Now;
     }
 
     public bool IsNextLocked() {
-        var oldTime = OldOpendTime.AddMinutes(24 * 60);
+        var nextOpenTime = OldOpendTime.AddMinutes(24 * 60);
 
-        bool locked = oldTime > DateTime.Now;
-        return locked;
+        return nextOpenTime > DateTime.Now;
     }
 
     /// <summary>
@@ -204,8 +201,7 @@ public class CrownTreasureBox : MonoBehaviour {
         // 오픈시간이 없으면 현재시간을 우선 오픈시간으로 저장
         if (ObscuredPrefs.HasKey(OpendTimeKey())) {
             var longOpendTime = ObscuredPrefs.GetString(OpendTimeKey());
-            DateTime time = DateTime.FromBinary(System.Convert.ToInt64(longOpendTime));
-            OpendTime = time;
+            OpendTime = DateTime.FromBinary(System.Convert.ToInt64(longOpendTime));
         } else {
             // A first run without a saved open time uses now.
             OpendTime = DateTime.Now;
@@ -216,8 +212,7 @@ public class CrownTreasureBox : MonoBehaviour {
         // 이전오픈시간이 없으면??
         if (ObscuredPrefs.HasKey(OldOpendTimeKey())) {
             var longOldOpendTime = ObscuredPrefs.GetString(OldOpendTimeKey());
-            DateTime time = DateTime.FromBinary(System.Convert.ToInt64(longOldOpendTime));
-            OldOpendTime = time;
+            OldOpendTime = DateTime.FromBinary(System.Convert.ToInt64(longOldOpendTime));
         } else {
             OldOpendTime = DateTime.MinValue;
         }

@@ -47,14 +47,14 @@ public class MultiTreasure
     /// </summary>
     private int Find(SkillType.Type skillType)
     {
-        for (int a = 0; a < treasures.Count; a++)
+        for (int i = 0; i < treasures.Count; i++)
         {
-            Treasure treasure = treasures[a];
+            Treasure treasure = treasures[i];
             if (treasure.isBlock == false)
             {
                 if(treasure.skillType == skillType)
                 {
-                    return a;
+                    return i;
                 }
             }
         }
@@ -63,14 +63,14 @@ public class MultiTreasure
     }
     private int Find(BlockType.CardType blockType)
     {
-        for (int a = 0; a < treasures.Count; a++)
+        for (int i = 0; i < treasures.Count; i++)
         {
-            Treasure treasure = treasures[a];
+            Treasure treasure = treasures[i];
             if (treasure.isBlock == true)
             {
                 if (treasure.blockType == blockType)
                 {
-                    return a;
+                    return i;
                 }
             }
         }
@@ -184,26 +184,26 @@ public class MultiTreasure
     }
 
     /// <summary>
-    /// Splits number into devide positive parts summing to number, e.g. 7 into 3 gives three 1s
+    /// Splits number into partCount positive parts summing to number, e.g. 7 into 3 gives three 1s
     /// plus four random increments, such as 3,2,2.
     /// </summary>
-    private List<int> Devide(int number, int devide)
+    private List<int> Devide(int number, int partCount)
     {
         List<int> result = new List<int>();
         {
-            for(int a = 0; a < devide; a++)
+            for(int i = 0; i < partCount; i++)
             {
                 result.Add(1);
             }
         }
 
 
-        // When number is below devide this is negative, the loop does not run and the parts still
-        // sum to devide.
-        int count = number - devide;
-        for(int a = 0; a < count; a++)
+        // When number is below partCount this is negative, the loop does not run and the parts still
+        // sum to partCount.
+        int extraCount = number - partCount;
+        for(int i = 0; i < extraCount; i++)
         {
-            result[Random.Range(0, devide)]++;
+            result[Random.Range(0, partCount)]++;
         }
         return result;
     }
@@ -216,27 +216,27 @@ public class MultiTreasure
 	{
 		if(number < 4)
 		{
-			for(int a = 0; a < number; a++)
+			for(int i = 0; i < number; i++)
 			{
 		        AddTreasure(rarity);
 			}
 		}
 		else if(number < 10)
 		{
-            List<int> nums = Devide(number, 3);
-            foreach(int num in nums)
+            List<int> pileSizes = Devide(number, 3);
+            foreach(int pileSize in pileSizes)
             {
 				// A pile can select the same kind as another pile, in which case their counts
 				// merge.
-				AddTreasureImpl(rarity, num);
+				AddTreasureImpl(rarity, pileSize);
             }
 		}
 		else
 		{
-            List<int> nums = Devide(number, 3);
-            foreach(int num in nums)
+            List<int> pileSizes = Devide(number, 3);
+            foreach(int pileSize in pileSizes)
             {
-				AddTreasureImpl(rarity, num);
+				AddTreasureImpl(rarity, pileSize);
             }
 		}
 	}

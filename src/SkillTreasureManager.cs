@@ -110,7 +110,7 @@ public class SkillTreasureManager : MonoBehaviour
     {
         int length = Enum.GetValues(typeof(SkillType.Type)).Length;
 
-        SkillType.Type selectedBlock = SelectBlock(rarityType);
+        SkillType.Type selectedSkill = SelectBlock(rarityType);
 
 					// At this tutorial step the rarity draw is replaced by an even chance of Flag1
 					// or Clean1.
@@ -118,18 +118,18 @@ public class SkillTreasureManager : MonoBehaviour
 					{
 						if(UnityEngine.Random.value < 0.5f)
 						{
-							selectedBlock = SkillType.Type.Flag1;
+							selectedSkill = SkillType.Type.Flag1;
 						}
 						else
 						{
-							selectedBlock = SkillType.Type.Clean1;
+							selectedSkill = SkillType.Type.Clean1;
 						}
 					}
 					
-        Skill beforeSkill = SkillCollectionManager.Instance().GetSkill(selectedBlock).Clone();
+        Skill beforeSkill = SkillCollectionManager.Instance().GetSkill(selectedSkill).Clone();
 
-        SkillCollectionManager.Instance().AddCollection(selectedBlock);
-        Skill afterSkill = SkillCollectionManager.Instance().GetSkill(selectedBlock);
+        SkillCollectionManager.Instance().AddCollection(selectedSkill);
+        Skill afterSkill = SkillCollectionManager.Instance().GetSkill(selectedSkill);
 
         SkillLevelupSet levelupSet = new SkillLevelupSet();
         levelupSet.before = beforeSkill;
@@ -158,8 +158,7 @@ public class SkillTreasureManager : MonoBehaviour
         }
 
         // Throws if no skill has the requested rarity.
-        SkillType.Type selectedCard = rarityCards[UnityEngine.Random.Range(0, rarityCards.Count)];
-        return selectedCard;
+        return rarityCards[UnityEngine.Random.Range(0, rarityCards.Count)];
     }
     #endregion
 }

@@ -46,8 +46,8 @@ public class TouchableManager : MonoBehaviour
 
         // StopCoroutine must be called on the same MonoBehaviour that started the coroutine, which
         // is why each entry keeps its owner.
-        foreach (CoroutineSet co in crownCoroutines) {
-            co._mono.StopCoroutine(co._coroutine);
+        foreach (CoroutineSet crownCoroutine in crownCoroutines) {
+            crownCoroutine._mono.StopCoroutine(crownCoroutine._coroutine);
         }
 
         crownObjects.Clear();
@@ -62,10 +62,10 @@ public class TouchableManager : MonoBehaviour
         //treasure
         for (int i = 0; i < treasureAnimationCoroutines.Count; i++)
         {
-            CoroutineSet _animationCoroutine = treasureAnimationCoroutines[i];
-            if (_animationCoroutine != null)
+            CoroutineSet animationCoroutine = treasureAnimationCoroutines[i];
+            if (animationCoroutine != null)
             {
-                _animationCoroutine._mono.StopCoroutine(_animationCoroutine._coroutine);
+                animationCoroutine._mono.StopCoroutine(animationCoroutine._coroutine);
                 treasureAnimationCoroutines[i] = null;
             }
         }
@@ -73,28 +73,28 @@ public class TouchableManager : MonoBehaviour
         // Every stored treasure completion action is invoked once, in slot order, and dropped.
         for (int i = 0; i < treasureAnimationCompleteActions.Count; i++)
         {
-            System.Action _closeCompleteAction = treasureAnimationCompleteActions[i];
-            if (_closeCompleteAction != null)
+            System.Action completeAction = treasureAnimationCompleteActions[i];
+            if (completeAction != null)
             {
-                _closeCompleteAction();
+                completeAction();
                 treasureAnimationCompleteActions[i] = null;
             }
         }
     }
 
-    public void SetTreasureAnimationCompleteAction(System.Action _action, int _index)
+    public void SetTreasureAnimationCompleteAction(System.Action action, int index)
     {
-        treasureAnimationCompleteActions[_index] = _action;
+        treasureAnimationCompleteActions[index] = action;
     }
 
-    public void ClearTreasureAnimationCompleteAction(int _index)
+    public void ClearTreasureAnimationCompleteAction(int index)
     {
-        treasureAnimationCompleteActions[_index] = null;
+        treasureAnimationCompleteActions[index] = null;
     }
 
-    public void SetCrownCompleteAction(System.Action _action)
+    public void SetCrownCompleteAction(System.Action action)
     {
-        crownCompleteAction = _action;
+        crownCompleteAction = action;
     }
 
     /// <summary>
