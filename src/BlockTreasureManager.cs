@@ -104,41 +104,41 @@ public class BlockTreasureManager : MonoBehaviour {
     public BlockLevelupSet Get(BlockType.RarityType rarityType)
     {
         // This random pick is discarded when either branch below overrides it.
-        BlockType.CardType element = SelectBlock(rarityType);
+        BlockType.CardType selectedCard = SelectBlock(rarityType);
         if (TutorialManager.Instance().tutorialState == TutorialManager.TutorialState.BlockTreasureState2)
         {
             Debug.Log("BlockTreasurePanel.Get : Tutorial");
             // In the second treasure step of the tutorial, the reward is forced to a Rare the
             // player does not own yet.
-            element = SelectBlock(BlockType.RarityType.Rare, true);
+            selectedCard = SelectBlock(BlockType.RarityType.Rare, true);
         }
         else if (rarityType == BlockType.RarityType.Normal)
         {
             Debug.Log("BlockTreasurePanel.Get : Normal");
-            List<BlockCardTypeInfo> list = 
+            List<BlockCardTypeInfo> normalCards = 
                 BlockCollectionManager.Instance().GetCollection(BlockType.RarityType.Normal);
 
             // If every owned Normal is at level 1 or lower, the pick is redrawn from the
             // collection's Normals. A higher-level Normal keeps the rarity-wide random pick. An
             // empty list fails here.
-            bool level1Exist = true;
-            foreach (BlockCardTypeInfo info in list)
+            bool allLevel1OrLower = true;
+            foreach (BlockCardTypeInfo info in normalCards)
             {
                 if (info.Level() > 1)
                 {
-                    level1Exist = false;
+                    allLevel1OrLower = false;
                     break;
                 }
             }
 
-            if (level1Exist)
+            if (allLevel1OrLower)
             {
-                element = list[Random.Range(0, list.Count)].cardType;
+                selectedCard = normalCards[Random.Range(0, normalCards.Count)].cardType;
             }
         }
-        BlockCardTypeInfo before = BlockCollectionManager.Instance().GetBlock(element).Clone();
+        BlockCardTypeInfo before = BlockCollectionManager.Instance().GetBlock(selectedCard).Clone();
         BlockCollectionManager.Instance().AddCollection(before);
-        BlockCardTypeInfo after = BlockCollectionManager.Instance().GetBlock(element).Clone();
+        BlockCardTypeInfo after = BlockCollectionManager.Instance().GetBlock(selectedCard).Clone();
         BlockLevelupSet set = new BlockLevelupSet();
         set.before = before;
         set.after = after;
@@ -151,42 +151,42 @@ public class BlockTreasureManager : MonoBehaviour {
         // This assumes CardType values run contiguously from 0, since indexes are cast straight
         // back to the enum.
         int blockLength = System.Enum.GetValues(typeof(BlockType.CardType)).Length;
-        int normalLength = 0;
-        int rareLength = 0;
-        int superRareLength = 0;
+        int normalWeight = 0;
+        int rareWeight = 0;
+        int superRareWeight = 0;
 
         // それぞれ何個レアリティがあるかを計算
         for (int i = 0; i < blockLength; i++)
         {
-            BlockType.CardType element = (BlockType.CardType)i;
-            BlockType.RarityType type = BlockType.BlockRarity(element);
+            BlockType.CardType cardType = (BlockType.CardType)i;
+            BlockType.RarityType rarity = BlockType.BlockRarity(cardType);
 
-            if (type == BlockType.RarityType.Normal)
+            if (rarity == BlockType.RarityType.Normal)
             {
-                normalLength += NormalRate;
+                normalWeight += NormalRate;
             }
-            else if (type == BlockType.RarityType.Rare)
+            else if (rarity == BlockType.RarityType.Rare)
             {
-                rareLength += RareRate;
+                rareWeight += RareRate;
             }
-            else if (type == BlockType.RarityType.SuperRare)
+            else if (rarity == BlockType.RarityType.SuperRare)
             {
-                superRareLength += SuperRare;
+                superRareWeight += SuperRare;
             }
         }
 
         // For example, 4 Normal, 3 Rare and 2 SuperRare cards give 12 + 6 + 2 = 20, so the chances
         // are 60%, 30% and 10%.
-        int totalRate = normalLength + rareLength + superRareLength;
+        int totalWeight = normalWeight + rareWeight + superRareWeight;
 
         // 選択
-        float select = Random.value;
+        float roll = Random.value;
 
-        if (select < (float)normalLength / (float)totalRate)
+        if (roll < (float)normalWeight / totalWeight)
         {
             return SelectBlock(BlockType.RarityType.Normal);
         }
-        else if (select < (float)(normalLength + rareLength) / (float)totalRate)
+        else if (roll < (float)(normalWeight + rareWeight) / totalWeight)
         {
             return SelectBlock(BlockType.RarityType.Rare);
         }
@@ -198,32 +198,31 @@ public class BlockTreasureManager : MonoBehaviour {
 
     public BlockType.CardType SelectBlock(BlockType.RarityType rarityType, bool isOnlyNewCard = false)
     {
-        List<BlockType.CardType> elements = new List<BlockType.CardType>();
+        List<BlockType.CardType> candidates = new List<BlockType.CardType>();
 
         int blockLength = System.Enum.GetValues(typeof(BlockType.CardType)).Length;
 
         for (int i = 0; i < blockLength; i++)
         {
-            BlockType.CardType element = (BlockType.CardType)i;
-            BlockType.RarityType type = BlockType.BlockRarity(element);
+            BlockType.CardType cardType = (BlockType.CardType)i;
+            BlockType.RarityType rarity = BlockType.BlockRarity(cardType);
 
-            if (type == rarityType)
+            if (rarity == rarityType)
             {
                 if (isOnlyNewCard)
                 {
                     // Cards with any experience are skipped. If none remain, the indexing below
                     // fails.
-                    if (BlockCollectionManager.Instance().GetBlock(element).cardExp > 0)
+                    if (BlockCollectionManager.Instance().GetBlock(cardType).cardExp > 0)
                     {
                         continue;
                     }
                 }
 
-                elements.Add(element);
+                candidates.Add(cardType);
             }
         }
 
-        BlockType.CardType selectedElement = elements[Random.Range(0, elements.Count)];
-        return selectedElement;
+        return candidates[Random.Range(0, candidates.Count)];
     }
 }

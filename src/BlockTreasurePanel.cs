@@ -246,25 +246,25 @@ public class BlockTreasurePanel : MonoBehaviour
 			color.a = alpha * 100.0f / 255.0f;
 			bg.color = color;
 		}
-		foreach (var t in allTexts)
+		foreach (var text in allTexts)
 		{
-			var color = t.color;
+			var color = text.color;
 			color.a = alpha;
-			t.color = color;
+			text.color = color;
 		}
 
-		foreach (var t in allRawImages)
+		foreach (var rawImage in allRawImages)
 		{
-			var color = t.color;
+			var color = rawImage.color;
 			color.a = alpha;
-			t.color = color;
+			rawImage.color = color;
 		}
 
-		foreach (var t in allImages)
+		foreach (var image in allImages)
 		{
-			var color = t.color;
+			var color = image.color;
 			color.a = alpha;
-			t.color = color;
+			image.color = color;
 		}
 		mainBlock.SetAlpha(alpha);
 		preBlock.SetAlpha(alpha);

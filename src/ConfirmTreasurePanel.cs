@@ -145,29 +145,29 @@ public class ConfirmTreasurePanel : MonoBehaviour
         float ratio = (nowScale - initialScale) / (finalScale - initialScale);
         mainPanel.transform.position = Vector3.Lerp(mainOrigin.transform.position, mainTarget.transform.position, ratio);
 
-        Color tmpColor = bg.color;
+        Color bgColor = bg.color;
         // The backdrop tops out at 100/255 alpha, about 39% opacity, while texts and images reach
         // full opacity.
-        tmpColor.a = alpha * 100f / 255f;
-        bg.color = tmpColor;
+        bgColor.a = alpha * 100f / 255f;
+        bg.color = bgColor;
 
-        foreach (Text t in allTexts)
+        foreach (Text text in allTexts)
         {
-            Color tmpColor2 = t.color;
-            tmpColor2.a = alpha;
-            t.color = tmpColor2;
+            Color textColor = text.color;
+            textColor.a = alpha;
+            text.color = textColor;
         }
-        foreach (RawImage r in allRawImages)
+        foreach (RawImage rawImage in allRawImages)
         {
-            Color color = r.color;
+            Color color = rawImage.color;
             color.a = alpha;
-            r.color = color;
+            rawImage.color = color;
         }
-        foreach (Image i in allImages)
+        foreach (Image image in allImages)
         {
-            Color color = i.color;
+            Color color = image.color;
             color.a = alpha;
-            i.color = color;
+            image.color = color;
         }
         treasureStarsPanel.SetAlpha(alpha);
     }

@@ -90,8 +90,7 @@ public class SkillTreasurePanel : MonoBehaviour
 		ZenneNixSoundManager.Instance().StopMusic();
 		StartCoroutine(PlayTreasureMusic(set.after.type));
 
-		var skill = set.after;
-		var type = skill.type;
+		var type = set.after.type;
 	
 		// A new skill has level 0 before, so the header shows level 1 instead of 0.
 		this.skillTreasureHeaderPanel.SetHeaderInfo(set.before.Level()!=0? set.before.Level(): 1 , type);
@@ -261,21 +260,21 @@ public class SkillTreasurePanel : MonoBehaviour
 		}
 
 		foreach(var text in this.allTexts) {
-			var color2 = text.color;
-			color2.a = alpha;
-			text.color = color2;
+			var textColor = text.color;
+			textColor.a = alpha;
+			text.color = textColor;
 		}
 		
-		foreach(var rImage in this.allRawImages) {
-			var color2 = rImage.color;
-			color2.a = alpha;
-			rImage.color = color2;
+		foreach(var rawImage in this.allRawImages) {
+			var rawImageColor = rawImage.color;
+			rawImageColor.a = alpha;
+			rawImage.color = rawImageColor;
 		}
 
 		foreach(var image in this.allImages) {
-			var color2 = image.color;
-			color2.a = alpha;
-			image.color = color2;
+			var imageColor = image.color;
+			imageColor.a = alpha;
+			image.color = imageColor;
 		}
 
 		this.skillShape.SetAlpha(alpha);

@@ -48,12 +48,10 @@ public class TreasureBoxManager : MonoBehaviour
 		}
 		if (CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey(unlockStartTimeKey))
 		{
-            string test = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(unlockStartTimeKey);
+            string savedStartTime = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetString(unlockStartTimeKey);
             // The start time is stored as the ToBinary value, which keeps the DateTimeKind, so
             // after reload it still compares correctly against DateTime.Now.
-            System.DateTime date = System.DateTime.FromBinary(System.Convert.ToInt64(test));
-
-            unlockStartTime = date;
+            unlockStartTime = System.DateTime.FromBinary(System.Convert.ToInt64(savedStartTime));
         }
 	}
 	private void Update()
@@ -124,9 +122,7 @@ public class TreasureBoxManager : MonoBehaviour
             System.DateTime now = System.DateTime.Now;
             System.DateTime unlockDateTime = this.unlockStartTime + box.GetTotalTime();
 
-            System.TimeSpan span = unlockDateTime - now;
-
-            return span;
+            return unlockDateTime - now;
 		} else {
 			if (box.currentState == TimeTreasureState.Type.Locked) {
 				return box.GetTotalTime();
@@ -257,21 +253,19 @@ public class TreasureBoxManager : MonoBehaviour
     }
 
     private void GetMultiShopTreasure(TreasureType.Type treasureType) {
-        MultiTreasure multi = TreasureUtility.GetMultiTreasure(treasureType);
+        MultiTreasure multiTreasure = TreasureUtility.GetMultiTreasure(treasureType);
         List<BlockTreasureManager.BlockLevelupSet> blocks = new List<BlockTreasureManager.BlockLevelupSet>();
         List<SkillTreasureManager.SkillLevelupSet> skills = new List<SkillTreasureManager.SkillLevelupSet>();
 
-        foreach (MultiTreasure.Treasure treasure in multi.treasures)
+        foreach (MultiTreasure.Treasure treasure in multiTreasure.treasures)
         {
             if (treasure.isBlock)
             {
-                BlockTreasureManager.BlockLevelupSet block = BlockTreasureManager.Instance().Get(treasure.blockType, treasure.cardNumber);
-                blocks.Add(block);
+                blocks.Add(BlockTreasureManager.Instance().Get(treasure.blockType, treasure.cardNumber));
             }
             else
             {
-                SkillTreasureManager.SkillLevelupSet skill = SkillTreasureManager.Instance().Get(treasure.skillType, treasure.cardNumber);
-                skills.Add(skill);
+                skills.Add(SkillTreasureManager.Instance().Get(treasure.skillType, treasure.cardNumber));
             }
         }
 
@@ -325,20 +319,18 @@ public class TreasureBoxManager : MonoBehaviour
     /// </summary>
     private void GetMultiTreasure(TreasureType.Type treasureType, TimeTreasureBox box)
     {
-        MultiTreasure multi = TreasureUtility.GetMultiTreasure(treasureType);
+        MultiTreasure multiTreasure = TreasureUtility.GetMultiTreasure(treasureType);
         List<BlockTreasureManager.BlockLevelupSet> blocks = new List<BlockTreasureManager.BlockLevelupSet>();
         List<SkillTreasureManager.SkillLevelupSet> skills = new List<SkillTreasureManager.SkillLevelupSet>();
 
-        foreach (MultiTreasure.Treasure treasure in multi.treasures)
+        foreach (MultiTreasure.Treasure treasure in multiTreasure.treasures)
         {
             if (treasure.isBlock)
             {
-                BlockTreasureManager.BlockLevelupSet block = BlockTreasureManager.Instance().Get(treasure.blockType, treasure.cardNumber);
-                blocks.Add(block);
+                blocks.Add(BlockTreasureManager.Instance().Get(treasure.blockType, treasure.cardNumber));
             }
             else {
-                SkillTreasureManager.SkillLevelupSet skill = SkillTreasureManager.Instance().Get(treasure.skillType, treasure.cardNumber);
-                skills.Add(skill);
+                skills.Add(SkillTreasureManager.Instance().Get(treasure.skillType, treasure.cardNumber));
             }
         }
 
@@ -358,9 +350,9 @@ public class TreasureBoxManager : MonoBehaviour
     {
         List<BlockCardTypeInfo> normalBlockTypes = BlockCollectionManager.Instance().GetCollection(BlockType.RarityType.Normal);
         bool isAllLevel1 = true;
-        foreach (var type in normalBlockTypes)
+        foreach (var blockInfo in normalBlockTypes)
         {
-            if (type.Level() > 1) {
+            if (blockInfo.Level() > 1) {
                 isAllLevel1 = false;
                 break;
             }
