@@ -120,9 +120,9 @@ public class CoinTreasurePanel : MonoBehaviour
     {
         float currentScale = mainPanel.transform.localScale.x;
         // Position follows the scale fraction, from 0 at scale 0.05 up to 1 at full scale.
-        float devideRate = (currentScale - initialScale) / (finalScale - initialScale);
+        float moveRate = (currentScale - initialScale) / (finalScale - initialScale);
 
-        mainPanel.transform.position = Vector3.Lerp(mainOrigin.transform.position,mainTarget.transform.position,devideRate);
+        mainPanel.transform.position = Vector3.Lerp(mainOrigin.transform.position,mainTarget.transform.position,moveRate);
 
         {
             Color bgColor = bg.color;

@@ -8,7 +8,7 @@ public class TouchableManager : MonoBehaviour
     private System.Action crownCompleteAction;
     private bool isTouchable = true;
 
-    private List<GameObject> gameObjects = new List<GameObject>();
+    private List<GameObject> lockingObjects = new List<GameObject>();
     private List<GameObject> crownObjects = new List<GameObject>();
     private List<CoroutineSet> crownCoroutines = new List<CoroutineSet>();
 
@@ -114,7 +114,7 @@ public class TouchableManager : MonoBehaviour
     /// </summary>
     public bool IsTouchable()
     {
-        if (gameObjects.Count > 0)
+        if (lockingObjects.Count > 0)
         {
             return false;
         }
@@ -131,12 +131,12 @@ public class TouchableManager : MonoBehaviour
     {
         if (isTouchable)
         {
-            gameObjects.Remove(go);
+            lockingObjects.Remove(go);
         }
         else {
-            if (!gameObjects.Contains(go))
+            if (!lockingObjects.Contains(go))
             {
-                gameObjects.Add(go);
+                lockingObjects.Add(go);
             }
         }
     }
