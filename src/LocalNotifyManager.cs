@@ -68,10 +68,10 @@ public class LocalNotifyManager : MonoBehaviour {
 
 		//1.定期的に来る宝箱
 		//次の宝箱まで
-		CrownTreasureBox box1 = CrownTreasureManager.Instance ().GetTreasureBox (true);
+		CrownTreasureBox flagBox = CrownTreasureManager.Instance ().GetTreasureBox (true);
 		// Only a box in the Locked state gets a reminder, fired after NextGetTimeSpan from now.
-		if (box1.currentState == CrownTreasureState.Type.Locked) {
-			TimeSpan spaceTime = box1.NextGetTimeSpan ();
+		if (flagBox.currentState == CrownTreasureState.Type.Locked) {
+			TimeSpan spaceTime = flagBox.NextGetTimeSpan ();
 			Debug.Log ("#notification : FlagTreasure");
 			NotificationManager.Send (spaceTime,
 			                          "Enblox",
@@ -83,9 +83,9 @@ public class LocalNotifyManager : MonoBehaviour {
 		
 
 		// The false argument selects the second crown box, reported with the score message.
-		CrownTreasureBox box2 = CrownTreasureManager.Instance ().GetTreasureBox (false);
-		if (box2.currentState == CrownTreasureState.Type.Locked) {
-			TimeSpan spaceTime = box2.NextGetTimeSpan ();
+		CrownTreasureBox scoreBox = CrownTreasureManager.Instance ().GetTreasureBox (false);
+		if (scoreBox.currentState == CrownTreasureState.Type.Locked) {
+			TimeSpan spaceTime = scoreBox.NextGetTimeSpan ();
 			Debug.Log ("#notification : ScoreTreasure");
 			NotificationManager.Send (spaceTime,
 			                          "Enblox",

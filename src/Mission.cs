@@ -28,10 +28,10 @@ public class Mission
     public ObscuredInt missionCurrent = 0;
     public MissionReward missionReward;
 
-    public Mission(MissionType.Type type, int value, int rewardGold)
+    public Mission(MissionType.Type type, int target, int rewardGold)
     {
         missionType = type;
-        missionTarget = value;
+        missionTarget = target;
         missionReward = new MissionReward();
         missionReward.rewardType = MissionReward.RewardType.Gold;
         missionReward.rewardGold = rewardGold;

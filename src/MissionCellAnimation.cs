@@ -60,14 +60,14 @@ public class MissionCellAnimation : MonoBehaviour {
 		float animationTime = 0.5f;
 		
 		Vector3 pos = transform.position;
-		float x = pos.x;
+		float originalX = pos.x;
 		// The row is first moved 1.2 screen widths right so it starts off screen, then tweened
 		// back to its original x.
 		pos.x += Screen.width * 1.2f;
 		transform.position = pos;
 		
 		iTween.MoveTo(mainPanel.gameObject, iTween.Hash(
-			"x", x, 
+			"x", originalX, 
 			"time", animationTime,
 			"oncomplete", "OnCompleteHide",
 			"oncompletetarget", gameObject,
@@ -81,10 +81,10 @@ public class MissionCellAnimation : MonoBehaviour {
 		float animationTime = 0.5f;
 
 		Vector3 pos = transform.position;
-		float x = pos.x - Screen.width * 1.2f;
+		float offScreenX = pos.x - Screen.width * 1.2f;
 		
 		iTween.MoveTo(mainPanel.gameObject, iTween.Hash(
-			"x", x, 
+			"x", offScreenX, 
 			"time", animationTime,
 			"oncomplete", "OnCompleteShow",
 			"oncompletetarget", gameObject,

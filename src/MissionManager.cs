@@ -242,8 +242,8 @@ public class MissionManager : MonoBehaviour {
 
 
 		if (index == 1){
-			float MyRandomValue = UnityEngine.Random.value;
-			if (MyRandomValue < 0.5f){
+			float randomValue = UnityEngine.Random.value;
+			if (randomValue < 0.5f){
 				newType = MissionType.Type.TotalCell;
 			}else{
 				newType = MissionType.Type.TotalFlag;
@@ -266,7 +266,6 @@ public class MissionManager : MonoBehaviour {
 
         int newCompleteIndex = CompleteIndex(newType);
         newCompleteIndex ++;
-		Mission newMission = Mission.GetMission (newType,newCompleteIndex);
-		return newMission;
+		return Mission.GetMission (newType,newCompleteIndex);
     }
 }

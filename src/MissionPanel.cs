@@ -77,9 +77,9 @@ public class MissionPanel : MonoBehaviour {
 		}
 		missionCellList.Clear();
 
-		var currentMission = MissionManager.Instance().GetCurrentMission();
+		var currentMissions = MissionManager.Instance().GetCurrentMission();
 		
-		for(int i = 0;i < currentMission.Count;i++)
+		for(int i = 0;i < currentMissions.Count;i++)
 		{
 			// At most five rows are built, one per template; missions beyond the fifth are
 			// skipped.
@@ -87,7 +87,7 @@ public class MissionPanel : MonoBehaviour {
 			{
 				continue;
 			}
-			var mission = currentMission[i];
+			var mission = currentMissions[i];
 			Debug.Log("mission[" + i + "] : " + mission.missionType + "," + mission.isDailyMission);
 			var cell = Instantiate(cellTemplates[i], cellTemplates[i].transform.parent);
 			cell.index = i;

@@ -14,7 +14,7 @@ public class MissionProgressPanel : MonoBehaviour {
 			current = target;
 		}
 		progressText.text = current.ToString("N0") + "/" + target.ToString("N0");
-		progressImage.fillAmount = (float)current / (float)target;
+		progressImage.fillAmount = current / target;
 	}
 
 	public void SetProgress(int current, int target)
@@ -24,7 +24,7 @@ public class MissionProgressPanel : MonoBehaviour {
 			current = target;
 		}
 		progressText.text = current.ToString("N0") + "/" + target.ToString("N0");
-		progressImage.fillAmount = (float)current / (float)target;
+		progressImage.fillAmount = (float)current / target;
 	}
 
 	public void SetRateProgress(int current, int target)
@@ -38,7 +38,7 @@ public class MissionProgressPanel : MonoBehaviour {
 		}
 		else if(target - 100 < current)
 		{
-			progress = ((float)(current - (target - 100)) / 100f);
+			progress = (current - (target - 100)) / 100f;
 		}
 		progressText.text = current.ToString("N0") + "/" + target.ToString("N0");
 		progressImage.fillAmount = progress;
