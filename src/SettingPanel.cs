@@ -80,9 +80,9 @@ public class SettingPanel : MonoBehaviour
 
     public void Hide()
     {
-        float showTime = 0.2f;
-        iTween.ScaleTo(mainPanel, iTween.Hash("x", this.initialScale.x, "y", this.initialScale.y, "time", showTime));
-        iTween.ValueTo(this.gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", showTime, "onupdate", "SetAlpha", "oncomplete", "OnCompleteHide", "oncompletetarget", this.gameObject));
+        float hideTime = 0.2f;
+        iTween.ScaleTo(mainPanel, iTween.Hash("x", this.initialScale.x, "y", this.initialScale.y, "time", hideTime));
+        iTween.ValueTo(this.gameObject, iTween.Hash("from", 1.0f, "to", 0.0f, "time", hideTime, "onupdate", "SetAlpha", "oncomplete", "OnCompleteHide", "oncompletetarget", this.gameObject));
     }
 
     public void SoundOn(bool isOn)
@@ -104,27 +104,27 @@ public class SettingPanel : MonoBehaviour
         float scale = this.mainPanel.transform.localScale.x;
 
         // This maps the current scale onto progress from 0 to 1 between origin and target, e.g. a
-        // scale of 0.525 gives r = 0.5, the midpoint.
-        float r = (scale - this.initialScale.x) / (this.finalScale - this.initialScale.x);
-        this.mainPanel.transform.position = Vector3.Lerp(this.origin.transform.position, this.target.transform.position, r);
+        // scale of 0.525 gives progress = 0.5, the midpoint.
+        float progress = (scale - this.initialScale.x) / (this.finalScale - this.initialScale.x);
+        this.mainPanel.transform.position = Vector3.Lerp(this.origin.transform.position, this.target.transform.position, progress);
 
-        Color c1 = this.bg.color;
+        Color bgColor = this.bg.color;
         // The background fades to at most 100/255 opacity, while the texts and images fade to full
         // opacity.
-        c1.a = alpha * 100.0f / 255.0f;
-        this.bg.color = c1;
+        bgColor.a = alpha * 100.0f / 255.0f;
+        this.bg.color = bgColor;
 
         foreach (Text text in this.allTexts)
         {
-            Color c = text.color;
-            c.a = alpha;
-            text.color = c;
+            Color color = text.color;
+            color.a = alpha;
+            text.color = color;
         }
         foreach (Image image in this.allImages)
         {
-            Color c = image.color;
-            c.a = alpha;
-            image.color = c;
+            Color color = image.color;
+            color.a = alpha;
+            image.color = color;
         }
     }
 
@@ -170,26 +170,26 @@ public class SettingPanel : MonoBehaviour
 
     private string TrimString(string original)
     {
-        string ret = original;
-        ret = ret.TrimStart();
-        ret = ret.TrimEnd();
-        return ret;
+        string result = original;
+        result = result.TrimStart();
+        result = result.TrimEnd();
+        return result;
     }
 
     private bool StringIsOK(string userName)
     {
-        string trimed = TrimString(userName);
-        return trimed != string.Empty;
+        string trimmed = TrimString(userName);
+        return trimmed != string.Empty;
     }
 
     public void Refresh()
     {
         profileInputField.text = UserInfoManager.Instance().GetUserName();
 
-        Texture2D profilePicture = UserInfoManager.Instance().profileBigImageTexture;
+        Texture2D profileTexture = UserInfoManager.Instance().profileBigImageTexture;
 
         // The sprite is rebuilt from the profile texture on every refresh.
-        this.profilePicture.sprite = Sprite.Create(profilePicture, new Rect(0, 0, profilePicture.width, profilePicture.height), Vector2.zero);
+        this.profilePicture.sprite = Sprite.Create(profileTexture, new Rect(0, 0, profileTexture.width, profileTexture.height), Vector2.zero);
 
         if (FB.IsLoggedIn)
         {

@@ -69,16 +69,16 @@ public class SimpleMessagePanel : MonoBehaviour
         bgColor.a = alpha * 100f/255f;
         bg.color = bgColor;
 
-        foreach (Text someText in allTexts) {
-            Color someColor = someText.color;
-            someColor.a = alpha;
-            someText.color = someColor;
+        foreach (Text text in allTexts) {
+            Color color = text.color;
+            color.a = alpha;
+            text.color = color;
         }
         // This panel has no RawImage list; only texts and images fade.
-        foreach (Image someImage in allImages) {
-            Color someColor = someImage.color;
-            someColor.a = alpha;
-            someImage.color = someColor;
+        foreach (Image image in allImages) {
+            Color color = image.color;
+            color.a = alpha;
+            image.color = color;
         }
     }
 
