@@ -39,7 +39,7 @@ public class ReleaseManager : MonoBehaviour {
 			Debug.logger.logEnabled = true;
 
 			// The debug panel is placed inside the shop content so it shows on the shop screen.
-			DebugLevelPanel debugLevelPanel = Object.Instantiate (debugLevelPanelPrefab, shopContent) as DebugLevelPanel;
+			DebugLevelPanel debugLevelPanel = Object.Instantiate (debugLevelPanelPrefab, shopContent);
 		}
 	}
 }

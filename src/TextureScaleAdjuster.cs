@@ -52,7 +52,7 @@ public class TextureScaleAdjuster : MonoBehaviour
 	private static Texture2D CloneAndResize(Texture2D texture,int size)
 	{
 		// Resizes a copy so bigImage stays untouched for the next attempt.
-		Texture2D resizedTexture = (Texture2D) GameObject.Instantiate(texture);
+		Texture2D resizedTexture = GameObject.Instantiate(texture);
 		TextureScale.Bilinear(resizedTexture,size,size);
 		return resizedTexture;
 	}

@@ -97,10 +97,10 @@ public class UserInfoManager : MonoBehaviour
     private string CreateFriendUserId()
     {
         string id = string.Empty;
-        string str = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
+        string alphabet = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
         for (int i = 0; i < 8; i++)
         {
-            id += str[UnityEngine.Random.Range(0, str.Length)];
+            id += alphabet[UnityEngine.Random.Range(0, alphabet.Length)];
         }
         return id;
     }

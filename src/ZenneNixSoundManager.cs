@@ -117,14 +117,14 @@ public class ZenneNixSoundManager : MonoBehaviour
     /// Reuses the first idle AudioSource, else adds one while fewer than 16 exist; with 16 all busy
     /// the clip is silently dropped.
     /// </summary>
-    private void PlayMusic(AudioClip pAudioClip, bool loop = true, float musicVolume = 0.6f)
+    private void PlayMusic(AudioClip clip, bool loop = true, float musicVolume = 0.6f)
     {
         if (!SoundSettingManager.Instance().IsSoundOn())
         {
             return;
         }
 
-        if (pAudioClip == null)
+        if (clip == null)
         {
             return;
         }
@@ -133,24 +133,24 @@ public class ZenneNixSoundManager : MonoBehaviour
         {
             bool found = false;
 
-            AudioSource[] pArrays = pAudioListener.gameObject.GetComponents<AudioSource>();
+            AudioSource[] sources = pAudioListener.gameObject.GetComponents<AudioSource>();
 
-            if (pArrays.Length > 0)
+            if (sources.Length > 0)
             {
-                for (int i = 0; i < pArrays.Length; i++)
+                for (int i = 0; i < sources.Length; i++)
                 {
-                    if (!pArrays[i].isPlaying)
+                    if (!sources[i].isPlaying)
                     {
-                        pArrays[i].volume = musicVolume;
-                        pArrays[i].loop = loop;
-                        pArrays[i].clip = pAudioClip;
+                        sources[i].volume = musicVolume;
+                        sources[i].loop = loop;
+                        sources[i].clip = clip;
                         // ignoreListenerVolume marks a source as music, so SetSoundVolume (the
                         // global listener volume) leaves it alone and SetMusicVolume and
                         // IsMusicPlaying find it by this flag.
-                        pArrays[i].ignoreListenerVolume = true;
-                        pArrays[i].playOnAwake = false;
-                        pArrays[i].Play();
-                        preAudioSource = pArrays[i];
+                        sources[i].ignoreListenerVolume = true;
+                        sources[i].playOnAwake = false;
+                        sources[i].Play();
+                        preAudioSource = sources[i];
                         found = true;
                         break;
                     }
@@ -159,12 +159,12 @@ public class ZenneNixSoundManager : MonoBehaviour
 
             //如果数量不够，则添加对应的Source
 
-            if (!found && pArrays.Length < 16)
+            if (!found && sources.Length < 16)
             {
                 AudioSource source = pAudioListener.gameObject.AddComponent<AudioSource>();
                 source.volume = musicVolume;
                 source.loop = loop;
-                source.clip = pAudioClip;
+                source.clip = clip;
                 source.ignoreListenerVolume = true;
                 source.playOnAwake = false;
                 source.Play();
@@ -184,15 +184,15 @@ public class ZenneNixSoundManager : MonoBehaviour
         {
             bool found = false;
 
-            AudioSource[] pArrays = pAudioListener.gameObject.GetComponents<AudioSource>();
+            AudioSource[] sources = pAudioListener.gameObject.GetComponents<AudioSource>();
 
-            if (pArrays.Length > 0)
+            if (sources.Length > 0)
             {
-                for (int i = 0; i < pArrays.Length; i++)
+                for (int i = 0; i < sources.Length; i++)
                 {
-                    if (pArrays[i].isPlaying)
+                    if (sources[i].isPlaying)
                     {
-                        pArrays[i].Stop();
+                        sources[i].Stop();
                     }
                 }
             }
@@ -202,9 +202,9 @@ public class ZenneNixSoundManager : MonoBehaviour
     /// <summary>
     /// Same pooling as PlayMusic; returns early for a null clip or when effects are off.
     /// </summary>
-    private void PlaySoundOneShot(AudioClip pAudioClip)
+    private void PlaySoundOneShot(AudioClip clip)
     {
-        if (pAudioClip == null)
+        if (clip == null)
         {
             return;
         }
@@ -218,19 +218,19 @@ public class ZenneNixSoundManager : MonoBehaviour
         {
             bool found = false;
 
-            AudioSource[] pArrays = pAudioListener.gameObject.GetComponents<AudioSource>();
+            AudioSource[] sources = pAudioListener.gameObject.GetComponents<AudioSource>();
 
-            if (pArrays.Length > 0)
+            if (sources.Length > 0)
             {
-                for (int i = 0; i < pArrays.Length; i++)
+                for (int i = 0; i < sources.Length; i++)
                 {
-                    if (!pArrays[i].isPlaying)
+                    if (!sources[i].isPlaying)
                     {
-                        pArrays[i].volume = m_SoundVolume;
+                        sources[i].volume = m_SoundVolume;
                         // PlayOneShot does not set clip or loop, so a reused former music source
                         // keeps its old clip; it no longer counts as music.
-                        pArrays[i].ignoreListenerVolume = false;
-                        pArrays[i].PlayOneShot(pAudioClip);
+                        sources[i].ignoreListenerVolume = false;
+                        sources[i].PlayOneShot(clip);
                         found = true;
                         break;
                     }
@@ -238,12 +238,12 @@ public class ZenneNixSoundManager : MonoBehaviour
             }
 
             //如果数量不够，则添加对应的Source
-            if (!found && pArrays.Length < 16)
+            if (!found && sources.Length < 16)
             {
                 AudioSource source = pAudioListener.gameObject.AddComponent<AudioSource>();
                 source.playOnAwake = false;
                 source.volume = m_SoundVolume;
-                source.PlayOneShot(pAudioClip);
+                source.PlayOneShot(clip);
             }
         }
     }
@@ -258,15 +258,15 @@ public class ZenneNixSoundManager : MonoBehaviour
 
         if (listener != null)
         {
-            AudioSource[] pArrays = listener.gameObject.GetComponents<AudioSource>();
+            AudioSource[] sources = listener.gameObject.GetComponents<AudioSource>();
 
-            if (pArrays.Length > 0)
+            if (sources.Length > 0)
             {
-                for (int i = 0; i < pArrays.Length; i++)
+                for (int i = 0; i < sources.Length; i++)
                 {
-                    if (pArrays[i].ignoreListenerVolume)
+                    if (sources[i].ignoreListenerVolume)
                     {
-                        pArrays[i].volume = volume;
+                        sources[i].volume = volume;
                     }
                 }
             }
@@ -282,15 +282,15 @@ public class ZenneNixSoundManager : MonoBehaviour
 
         if (listener != null)
         {
-            AudioSource[] pArrays = listener.gameObject.GetComponents<AudioSource>();
+            AudioSource[] sources = listener.gameObject.GetComponents<AudioSource>();
 
-            if (pArrays.Length > 0)
+            if (sources.Length > 0)
             {
-                for (int i = 0; i < pArrays.Length; i++)
+                for (int i = 0; i < sources.Length; i++)
                 {
-                    if (pArrays[i].ignoreListenerVolume)
+                    if (sources[i].ignoreListenerVolume)
                     {
-                        if (pArrays[i].isPlaying)
+                        if (sources[i].isPlaying)
                         {
                             return true;
                         }
@@ -313,18 +313,18 @@ public class ZenneNixSoundManager : MonoBehaviour
         StopMusic();
         // Throws if m_TopMusicList is empty; the modulo then divides by zero. Example: 3 tracks
         // cycle 0,1,2,0.
-        AudioClip tempMusic = m_TopMusicList[index];
+        AudioClip music = m_TopMusicList[index];
         index = (index + 1) % m_TopMusicList.Count;
-        PlayMusic(tempMusic);
+        PlayMusic(music);
     }
 
     public void PlayBattleMusic()
     {
         StopMusic();
         Debug.Log("PlayBattleMusic");
-        AudioClip tempMusic = m_BattleMusicList[battleIndex];
+        AudioClip music = m_BattleMusicList[battleIndex];
         battleIndex = (battleIndex + 1) % m_BattleMusicList.Count;
-        PlayMusic(tempMusic);
+        PlayMusic(music);
     }
 
     public void PlayBossMusic()
