@@ -128,7 +128,7 @@ public class MultiTreasure
             {
                 skillRarity = SkillType.RarityType.Rare;
             }
-            SkillType.Type selectSkill = SkillTreasureManager.Instance().SelectBlock(skillRarity);
+            SkillType.Type selectSkill = SkillTreasureManager.Instance().SelectSkill(skillRarity);
             AddTreasureSkill(selectSkill, number);
         }
 		else
@@ -163,7 +163,7 @@ public class MultiTreasure
             {
                 skillRarity = SkillType.RarityType.Rare;
             }
-            SkillType.Type selectSkill = SkillTreasureManager.Instance().SelectBlock(skillRarity);
+            SkillType.Type selectSkill = SkillTreasureManager.Instance().SelectSkill(skillRarity);
             AddTreasureSkill(selectSkill, 1);
         }
         else

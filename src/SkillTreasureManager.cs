@@ -110,7 +110,7 @@ public class SkillTreasureManager : MonoBehaviour
     {
         int length = Enum.GetValues(typeof(SkillType.Type)).Length;
 
-        SkillType.Type selectedSkill = SelectBlock(rarityType);
+        SkillType.Type selectedSkill = SelectSkill(rarityType);
 
 					// At this tutorial step the rarity draw is replaced by an even chance of Flag1
 					// or Clean1.
@@ -138,7 +138,7 @@ public class SkillTreasureManager : MonoBehaviour
         return levelupSet;
     }
 
-    public SkillType.Type SelectBlock(SkillType.RarityType rarityType)
+    public SkillType.Type SelectSkill(SkillType.RarityType rarityType)
     {
         List<SkillType.Type> rarityCards = new List<SkillType.Type>();
 
