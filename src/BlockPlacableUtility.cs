@@ -38,30 +38,29 @@ public class BlockPlacableUtility : MonoBehaviour
 		if (aroundCheckResult == AroundCheckResult.All4AroundEmptyCellBut8AroundNotEmptyCell)
 		{
 			BoardInfo boardInfo = BoardUtility.CreateBoardInfo(cell, elements, direction, isBlack, cellInfoes, false);
-			int num = SurroundLogic.SurroundCellNumber(boardInfo, isBlack);
-			return num > 0;
+			return SurroundLogic.SurroundCellNumber(boardInfo, isBlack) > 0;
 		}
 		// A group resting on enemy cells is allowed only while the cells the enemy then encloses
 		// are fewer than the piece's own cells.
 		if (aroundCheckResult == AroundCheckResult.ExistAroundEnemyCell)
 		{
-			int num2 = BoardUtility.CalcSurroundedCellNumber(cell, elements, direction, isBlack, cellInfoes);
-			return elements.Count > num2;
+			int enemySurroundedCount = BoardUtility.CalcSurroundedCellNumber(cell, elements, direction, isBlack, cellInfoes);
+			return elements.Count > enemySurroundedCount;
 		}
 		return true;
 	}
 
 	public static List<IntVector2> GetCalcPosition(CellInfo cell, List<Block.BlockElement> elements, Block.Direction direction)
 	{
-		List<IntVector2> list = new List<IntVector2>();
+		List<IntVector2> positions = new List<IntVector2>();
 		foreach (Block.BlockElement element in elements)
 		{
-			IntVector2 intVector = BoardUtility.CalcPosition(cell.x, cell.y, element, direction);
-			int item = intVector.x;
-			int item2 = intVector.y;
-			list.Add(new IntVector2(item, item2));
+			IntVector2 position = BoardUtility.CalcPosition(cell.x, cell.y, element, direction);
+			int x = position.x;
+			int y = position.y;
+			positions.Add(new IntVector2(x, y));
 		}
-		return list;
+		return positions;
 	}
 
 	/// <summary>
@@ -73,75 +72,75 @@ public class BlockPlacableUtility : MonoBehaviour
 		List<IntVector2> calcPosition = GetCalcPosition(cell, elements, direction);
 		for (int i = 0; i < calcPosition.Count; i++)
 		{
-			IntVector2 intVector = calcPosition[i];
-			if (!BoardUtility.IsOnBoard(intVector.x, intVector.y))
+			IntVector2 position = calcPosition[i];
+			if (!BoardUtility.IsOnBoard(position.x, position.y))
 			{
 				return AroundCheckResult.OutOfBoardCell;
 			}
-			CellInfo cell2 = BoardUtility.GetCell(intVector.x, intVector.y, cellInfoes);
-			if (cell2.isBan)
+			CellInfo positionCell = BoardUtility.GetCell(position.x, position.y, cellInfoes);
+			if (positionCell.isBan)
 			{
 				return AroundCheckResult.ExistFlag;
 			}
 		}
-		// state is the opponent's colour; a group counts as touching the enemy only when every
+		// enemyState is the opponent's colour; a group counts as touching the enemy only when every
 		// edge neighbour of every cell in it holds that colour.
-		Cell.State state = (!isBlack) ? Cell.State.Black : Cell.State.White;
-		bool flag = true;
-		bool flag2 = true;
+		Cell.State enemyState = (!isBlack) ? Cell.State.Black : Cell.State.White;
+		bool isAll8AroundEmpty = true;
+		bool isAll4AroundEmpty = true;
 		for (int j = 0; j < elementGroup.indexesList.Count; j++)
 		{
-			List<int> list = elementGroup.indexesList[j];
-			bool flag3 = true;
-			for (int k = 0; k < list.Count; k++)
+			List<int> groupIndexes = elementGroup.indexesList[j];
+			bool isAllAroundEnemy = true;
+			for (int k = 0; k < groupIndexes.Count; k++)
 			{
-				IntVector2 intVector2 = calcPosition[list[k]];
-				for (int l = -1; l <= 1; l++)
+				IntVector2 position = calcPosition[groupIndexes[k]];
+				for (int dx = -1; dx <= 1; dx++)
 				{
-					for (int m = -1; m <= 1; m++)
+					for (int dy = -1; dy <= 1; dy++)
 					{
-						IntVector2 intVector3 = new IntVector2(intVector2.x + l, intVector2.y + m);
-						if (!BoardUtility.IsOnBoard(intVector3.x, intVector3.y))
+						IntVector2 neighbour = new IntVector2(position.x + dx, position.y + dy);
+						if (!BoardUtility.IsOnBoard(neighbour.x, neighbour.y))
 						{
 							continue;
 						}
 						// Cells of the piece itself are skipped, so its own shape never blocks the
 						// emptiness tests.
-						if (calcPosition.Contains(intVector3))
+						if (calcPosition.Contains(neighbour))
 						{
 							continue;
 						}
-						CellInfo cell3 = BoardUtility.GetCell(intVector3.x, intVector3.y, cellInfoes);
-						if (cell3.state != Cell.State.Empty || cell3.isBan)
+						CellInfo neighbourCell = BoardUtility.GetCell(neighbour.x, neighbour.y, cellInfoes);
+						if (neighbourCell.state != Cell.State.Empty || neighbourCell.isBan)
 						{
-							flag = false;
+							isAll8AroundEmpty = false;
 						}
-						// Offsets with |l|+|m| below 2 are the centre and four edge neighbours;
+						// Offsets with |dx|+|dy| below 2 are the centre and four edge neighbours;
 						// the centre is always skipped above as a piece cell.
-						if (Mathf.Abs(l) + Mathf.Abs(m) < 2)
+						if (Mathf.Abs(dx) + Mathf.Abs(dy) < 2)
 						{
-							if (cell3.state != Cell.State.Empty || cell3.isBan)
+							if (neighbourCell.state != Cell.State.Empty || neighbourCell.isBan)
 							{
-								flag2 = false;
+								isAll4AroundEmpty = false;
 							}
-							if (cell3.state != state)
+							if (neighbourCell.state != enemyState)
 							{
-								flag3 = false;
+								isAllAroundEnemy = false;
 							}
 						}
 					}
 				}
 			}
-			if (flag3)
+			if (isAllAroundEnemy)
 			{
 				return AroundCheckResult.ExistAroundEnemyCell;
 			}
 		}
-		if (flag)
+		if (isAll8AroundEmpty)
 		{
 			return AroundCheckResult.All8AroundEmptyCell;
 		}
-		if (flag2)
+		if (isAll4AroundEmpty)
 		{
 			return AroundCheckResult.All4AroundEmptyCellBut8AroundNotEmptyCell;
 		}

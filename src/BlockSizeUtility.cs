@@ -7,9 +7,9 @@ public class BlockSizeUtility : MonoBehaviour
 
 	private const float coef2 = 0.9f;
 
-	public static float ScalingSize(BlockType.ShapeType _type, int _banType)
+	public static float ScalingSize(BlockType.ShapeType shapeType, int banType)
 	{
-		BlockShapeTypeInfo info = new BlockShapeTypeInfo(_type, _banType);
+		BlockShapeTypeInfo info = new BlockShapeTypeInfo(shapeType, banType);
 		return ScalingSize(info);
 	}
 
@@ -24,13 +24,13 @@ public class BlockSizeUtility : MonoBehaviour
 	/// </summary>
 	public static float ScalingSize(BlockShapeTypeInfo info)
 	{
-		int num = 3;
-		int num2 = MaxBlockSize(info);
-		if (num2 <= num)
+		int maxUnscaledSize = 3;
+		int maxSize = MaxBlockSize(info);
+		if (maxSize <= maxUnscaledSize)
 		{
 			return coef;
 		}
-		return (float)num / (float)num2 * coef2;
+		return (float)maxUnscaledSize / maxSize * coef2;
 	}
 
 	/// <summary>
@@ -39,31 +39,31 @@ public class BlockSizeUtility : MonoBehaviour
 	/// </summary>
 	public static int MaxBlockSize(BlockShapeTypeInfo info)
 	{
-		List<Block.BlockElement> list = BlockType.BlockElements(info.blockType, info.banType);
-		int num = -100;
-		int num2 = -100;
-		int num3 = 100;
-		int num4 = 100;
-		foreach (Block.BlockElement item in list)
+		List<Block.BlockElement> elements = BlockType.BlockElements(info.blockType, info.banType);
+		int maxX = -100;
+		int maxY = -100;
+		int minX = 100;
+		int minY = 100;
+		foreach (Block.BlockElement element in elements)
 		{
-			if (item.x < num3)
+			if (element.x < minX)
 			{
-				num3 = item.x;
+				minX = element.x;
 			}
-			if (item.x > num)
+			if (element.x > maxX)
 			{
-				num = item.x;
+				maxX = element.x;
 			}
-			if (item.y < num4)
+			if (element.y < minY)
 			{
-				num4 = item.y;
+				minY = element.y;
 			}
-			if (item.y > num2)
+			if (element.y > maxY)
 			{
-				num2 = item.y;
+				maxY = element.y;
 			}
 		}
-		return Mathf.Max(num - num3 + 1, num2 - num4 + 1);
+		return Mathf.Max(maxX - minX + 1, maxY - minY + 1);
 	}
 
 	/// <summary>
@@ -72,32 +72,30 @@ public class BlockSizeUtility : MonoBehaviour
 	/// </summary>
 	public static IntVector2 BlockSize(List<Block.BlockElement> elements, Block.Direction direction)
 	{
-		int num = -100;
-		int num2 = -100;
-		int num3 = 100;
-		int num4 = 100;
+		int maxX = -100;
+		int maxY = -100;
+		int minX = 100;
+		int minY = 100;
 		foreach (Block.BlockElement element in elements)
 		{
-			IntVector2 intVector = BoardUtility.CalcPosition(element, direction);
-			if (intVector.x < num3)
+			IntVector2 position = BoardUtility.CalcPosition(element, direction);
+			if (position.x < minX)
 			{
-				num3 = intVector.x;
+				minX = position.x;
 			}
-			if (intVector.x > num)
+			if (position.x > maxX)
 			{
-				num = intVector.x;
+				maxX = position.x;
 			}
-			if (intVector.y < num4)
+			if (position.y < minY)
 			{
-				num4 = intVector.y;
+				minY = position.y;
 			}
-			if (intVector.y > num2)
+			if (position.y > maxY)
 			{
-				num2 = intVector.y;
+				maxY = position.y;
 			}
 		}
-		int num5 = num - num3 + 1;
-		int num6 = num2 - num4 + 1;
-		return new IntVector2(num5, num6);
+		return new IntVector2(maxX - minX + 1, maxY - minY + 1);
 	}
 }

@@ -45,43 +45,43 @@ public class BoardUtility
 	/// </summary>
 	public static List<PlaceInfo> PlacableCells(bool isBlack, List<Block.BlockElement> elements, BlockElementGroup elementGroup, List<CellInfo> cellInfoes, int boxIndex)
 	{
-		List<PlaceInfo> list = new List<PlaceInfo>();
-		CellBound cellBound = CellBound.Create(cellInfoes);
+		List<PlaceInfo> placeInfoes = new List<PlaceInfo>();
+		CellBound occupiedBound = CellBound.Create(cellInfoes);
 		for (int i = 0; i < 4; i++)
 		{
 			IntVector2 blockSize = BlockSizeUtility.BlockSize(elements, (Block.Direction)i);
-			CellBound cellBound2 = CellBound.AddBlockSize(blockSize, cellBound);
+			CellBound reachBound = CellBound.AddBlockSize(blockSize, occupiedBound);
 			foreach (CellInfo cellInfo in cellInfoes)
 			{
-				bool flag = false;
-				if (cellInfo.x < cellBound2.minX)
+				bool isOutOfReach = false;
+				if (cellInfo.x < reachBound.minX)
 				{
-					flag = true;
+					isOutOfReach = true;
 				}
-				if (cellInfo.y < cellBound2.minY)
+				if (cellInfo.y < reachBound.minY)
 				{
-					flag = true;
+					isOutOfReach = true;
 				}
-				if (cellInfo.x > cellBound2.maxX)
+				if (cellInfo.x > reachBound.maxX)
 				{
-					flag = true;
+					isOutOfReach = true;
 				}
-				if (cellInfo.y > cellBound2.maxY)
+				if (cellInfo.y > reachBound.maxY)
 				{
-					flag = true;
+					isOutOfReach = true;
 				}
 				// A copy is passed so the anchor cell in cellInfoes is not shared with the
 				// placement check.
 				CellInfo cell = new CellInfo(cellInfo.x, cellInfo.y, cellInfo.state);
-				if (!flag && BlockPlacableUtility.IsPlacable(cell, elements, elementGroup, (Block.Direction)i, isBlack, cellInfoes))
+				if (!isOutOfReach && BlockPlacableUtility.IsPlacable(cell, elements, elementGroup, (Block.Direction)i, isBlack, cellInfoes))
 				{
 					PlaceInfo placeInfo = new PlaceInfo(cellInfo, (Block.Direction)i);
 					placeInfo.boxIndex = boxIndex;
-					list.Add(placeInfo);
+					placeInfoes.Add(placeInfo);
 				}
 			}
 		}
-		return list;
+		return placeInfoes;
 	}
 
 	/// <summary>
@@ -89,12 +89,12 @@ public class BoardUtility
 	/// </summary>
 	public static CellInfo GetCell(int x, int y, List<CellInfo> cellInfoes)
 	{
-		return cellInfoes[(x - 1) * 16 + (y - 1)];
+		return cellInfoes[(x - 1) * Cell.CellColumnNumber + (y - 1)];
 	}
 
 	public static Cell GetCell(int x, int y, List<Cell> cells)
 	{
-		return cells[(x - 1) * 16 + (y - 1)];
+		return cells[(x - 1) * Cell.CellColumnNumber + (y - 1)];
 	}
 
 	/// <summary>
@@ -102,11 +102,11 @@ public class BoardUtility
 	/// </summary>
 	public static bool IsOnBoard(int x, int y)
 	{
-		if (x <= 0 || x > 16)
+		if (x <= 0 || x > Cell.CellColumnNumber)
 		{
 			return false;
 		}
-		if (y <= 0 || y > 16)
+		if (y <= 0 || y > Cell.CellColumnNumber)
 		{
 			return false;
 		}
@@ -117,9 +117,9 @@ public class BoardUtility
 	{
 		SkillInfo skillInfo = new SkillInfo();
 		skillInfo.type = skillType;
-		List<IntVector2> list = new List<IntVector2>();
-		list.Add(target.ToIntVector2());
-		skillInfo.points = list;
+		List<IntVector2> points = new List<IntVector2>();
+		points.Add(target.ToIntVector2());
+		skillInfo.points = points;
 		return CreateBoardInfo(skillInfo, isBlack, cellInfoes, surround);
 	}
 
@@ -129,65 +129,65 @@ public class BoardUtility
 	public static BoardInfo CreateBoardInfo(SkillInfo skillInfo, bool isBlack, List<CellInfo> cellInfoes, bool surround, bool surrounded = false)
 	{
 		BoardInfo boardInfo = new BoardInfo(cellInfoes);
-		IntVector2 intVector = skillInfo.points[0];
-		CellInfo cell = GetCell(intVector.x, intVector.y, cellInfoes);
-		List<CellInfo> cellInfoes2 = DragDropSkillUtility.GetCellInfoes(skillInfo.type, cell, cellInfoes);
+		IntVector2 anchor = skillInfo.points[0];
+		CellInfo cell = GetCell(anchor.x, anchor.y, cellInfoes);
+		List<CellInfo> targetCells = DragDropSkillUtility.GetCellInfoes(skillInfo.type, cell, cellInfoes);
 		SkillType.Group group = SkillType.SkillGroup(skillInfo.type);
-		foreach (CellInfo item in cellInfoes2)
+		foreach (CellInfo target in targetCells)
 		{
-			CellInfo cell2 = boardInfo.GetCell(item.x, item.y);
+			CellInfo oldCell = boardInfo.GetCell(target.x, target.y);
 			if (group == SkillType.Group.Fire)
 			{
-				boardInfo.SetCell(item.x, item.y, cell2.state, false);
+				boardInfo.SetCell(target.x, target.y, oldCell.state, false);
 			}
 			else if (group == SkillType.Group.Flag)
 			{
-				boardInfo.SetCell(item.x, item.y, cell2.state, true);
+				boardInfo.SetCell(target.x, target.y, oldCell.state, true);
 			}
 			else if (group == SkillType.Group.Paint)
 			{
 				// Paint keeps each cell's flag but gives it the caster's colour.
-				boardInfo.SetCell(item.x, item.y, (!isBlack) ? Cell.State.White : Cell.State.Black, cell2.isBan);
+				boardInfo.SetCell(target.x, target.y, (!isBlack) ? Cell.State.White : Cell.State.Black, oldCell.isBan);
 			}
 			else if (group == SkillType.Group.Clean)
 			{
-				boardInfo.SetCell(item.x, item.y, Cell.State.Empty, item.isBan);
+				boardInfo.SetCell(target.x, target.y, Cell.State.Empty, target.isBan);
 			}
 		}
 		// Enclosures by the caster are filled first, so the later opponent pass sees the board
 		// after that capture.
 		if (surround)
 		{
-			List<List<CellInfo>> list = SurroundLogic.CalcSurround(boardInfo.cells, isBlack);
-			foreach (List<CellInfo> item2 in list)
+			List<List<CellInfo>> enclosures = SurroundLogic.CalcSurround(boardInfo.cells, isBlack);
+			foreach (List<CellInfo> enclosure in enclosures)
 			{
-				foreach (CellInfo item3 in item2)
+				foreach (CellInfo enclosedCell in enclosure)
 				{
 					if (isBlack)
 					{
-						boardInfo.SetCell(item3.x, item3.y, Cell.State.Black);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.Black);
 					}
 					else
 					{
-						boardInfo.SetCell(item3.x, item3.y, Cell.State.White);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.White);
 					}
 				}
 			}
 		}
 		if (surrounded)
 		{
-			List<List<CellInfo>> list2 = SurroundLogic.CalcSurround(boardInfo.cells, !isBlack);
-			foreach (List<CellInfo> item4 in list2)
+			List<List<CellInfo>> opponentEnclosures = SurroundLogic.CalcSurround(boardInfo.cells, !isBlack);
+			foreach (List<CellInfo> opponentEnclosure in opponentEnclosures)
 			{
-				foreach (CellInfo item5 in item4)
+				foreach (CellInfo enclosedCell in opponentEnclosure)
 				{
 					if (isBlack)
 					{
-						boardInfo.SetCell(item5.x, item5.y, Cell.State.White);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.White);
 					}
 					else
 					{
-						boardInfo.SetCell(item5.x, item5.y, Cell.State.Black);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.Black);
 					}
 				}
 			}
@@ -204,49 +204,49 @@ public class BoardUtility
 		BoardInfo boardInfo = new BoardInfo(cellInfoes);
 		foreach (Block.BlockElement element in elements)
 		{
-			IntVector2 intVector = CalcPosition(cell.x, cell.y, element, direction);
-			CellInfo cell2 = boardInfo.GetCell(intVector.x, intVector.y);
+			IntVector2 position = CalcPosition(cell.x, cell.y, element, direction);
+			CellInfo oldCell = boardInfo.GetCell(position.x, position.y);
 			if (isBlack)
 			{
-				boardInfo.SetCell(intVector.x, intVector.y, Cell.State.Black, (!element.isBan) ? cell2.isBan : true);
+				boardInfo.SetCell(position.x, position.y, Cell.State.Black, (!element.isBan) ? oldCell.isBan : true);
 			}
 			else
 			{
-				boardInfo.SetCell(intVector.x, intVector.y, Cell.State.White, (!element.isBan) ? cell2.isBan : true);
+				boardInfo.SetCell(position.x, position.y, Cell.State.White, (!element.isBan) ? oldCell.isBan : true);
 			}
 		}
 		if (surround)
 		{
-			List<List<CellInfo>> list = SurroundLogic.CalcSurround(boardInfo.cells, isBlack);
-			foreach (List<CellInfo> item in list)
+			List<List<CellInfo>> enclosures = SurroundLogic.CalcSurround(boardInfo.cells, isBlack);
+			foreach (List<CellInfo> enclosure in enclosures)
 			{
-				foreach (CellInfo item2 in item)
+				foreach (CellInfo enclosedCell in enclosure)
 				{
 					if (isBlack)
 					{
-						boardInfo.SetCell(item2.x, item2.y, Cell.State.Black);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.Black);
 					}
 					else
 					{
-						boardInfo.SetCell(item2.x, item2.y, Cell.State.White);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.White);
 					}
 				}
 			}
 		}
 		if (isSurrounded)
 		{
-			List<List<CellInfo>> list2 = SurroundLogic.CalcSurround(boardInfo.cells, !isBlack);
-			foreach (List<CellInfo> item3 in list2)
+			List<List<CellInfo>> opponentEnclosures = SurroundLogic.CalcSurround(boardInfo.cells, !isBlack);
+			foreach (List<CellInfo> opponentEnclosure in opponentEnclosures)
 			{
-				foreach (CellInfo item4 in item3)
+				foreach (CellInfo enclosedCell in opponentEnclosure)
 				{
 					if (isBlack)
 					{
-						boardInfo.SetCell(item4.x, item4.y, Cell.State.White);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.White);
 					}
 					else
 					{
-						boardInfo.SetCell(item4.x, item4.y, Cell.State.Black);
+						boardInfo.SetCell(enclosedCell.x, enclosedCell.y, Cell.State.Black);
 					}
 				}
 			}
@@ -259,8 +259,8 @@ public class BoardUtility
 	/// </summary>
 	public static bool IsSurrounded(bool isBlack, List<CellInfo> cellInfoes)
 	{
-		List<List<CellInfo>> list = SurroundLogic.CalcSurround(cellInfoes, isBlack);
-		foreach (List<CellInfo> item in list)
+		List<List<CellInfo>> enclosures = SurroundLogic.CalcSurround(cellInfoes, isBlack);
+		foreach (List<CellInfo> enclosure in enclosures)
 		{
 			return true;
 		}
@@ -272,14 +272,14 @@ public class BoardUtility
 	/// </summary>
 	public static bool IsSurrounded(CellInfo cell, List<Block.BlockElement> elements, Block.Direction direction, bool isBlack, List<CellInfo> cellInfoes)
 	{
-		List<IntVector2> list = new List<IntVector2>();
+		List<IntVector2> positions = new List<IntVector2>();
 		foreach (Block.BlockElement element in elements)
 		{
-			IntVector2 intVector = CalcPosition(cell.x, cell.y, element, direction);
-			int num = intVector.x;
-			int num2 = intVector.y;
-			list.Add(new IntVector2(num, num2));
-			if (!IsOnBoard(num, num2))
+			IntVector2 position = CalcPosition(cell.x, cell.y, element, direction);
+			int x = position.x;
+			int y = position.y;
+			positions.Add(new IntVector2(x, y));
+			if (!IsOnBoard(x, y))
 			{
 				return false;
 			}
@@ -295,21 +295,20 @@ public class BoardUtility
 	/// </summary>
 	public static int CalcSurroundedCellNumber(CellInfo cell, List<Block.BlockElement> elements, Block.Direction direction, bool isBlack, List<CellInfo> cellInfoes)
 	{
-		List<IntVector2> list = new List<IntVector2>();
+		List<IntVector2> positions = new List<IntVector2>();
 		foreach (Block.BlockElement element in elements)
 		{
-			IntVector2 intVector = CalcPosition(cell.x, cell.y, element, direction);
-			int num = intVector.x;
-			int num2 = intVector.y;
-			list.Add(new IntVector2(num, num2));
-			if (!IsOnBoard(num, num2))
+			IntVector2 position = CalcPosition(cell.x, cell.y, element, direction);
+			int x = position.x;
+			int y = position.y;
+			positions.Add(new IntVector2(x, y));
+			if (!IsOnBoard(x, y))
 			{
 				return 0;
 			}
 		}
 		BoardInfo boardInfo = CreateBoardInfo(cell, elements, direction, isBlack, cellInfoes, true);
-		int result = SurroundLogic.SurroundCellNumber(boardInfo, !isBlack);
-		return result;
+		return SurroundLogic.SurroundCellNumber(boardInfo, !isBlack);
 	}
 
 	/// <summary>
@@ -318,54 +317,54 @@ public class BoardUtility
 	/// </summary>
 	public static IntVector2 CalcPosition(int baseX, int baseY, Block.BlockElement element, Block.Direction direction)
 	{
-		int num = baseX;
-		int num2 = baseY;
+		int x = baseX;
+		int y = baseY;
 		switch (direction)
 		{
 		case Block.Direction.Agree0:
-			num += element.x;
-			num2 += element.y;
+			x += element.x;
+			y += element.y;
 			break;
 		case Block.Direction.Agree90:
-			num += element.y;
-			num2 -= element.x;
+			x += element.y;
+			y -= element.x;
 			break;
 		case Block.Direction.Agree180:
-			num -= element.x;
-			num2 -= element.y;
+			x -= element.x;
+			y -= element.y;
 			break;
 		default:
-			num -= element.y;
-			num2 += element.x;
+			x -= element.y;
+			y += element.x;
 			break;
 		}
-		return new IntVector2(num, num2);
+		return new IntVector2(x, y);
 	}
 
 	public static IntVector2 CalcPosition(Block.BlockElement element, Block.Direction direction)
 	{
-		int num = 0;
-		int num2 = 0;
+		int x = 0;
+		int y = 0;
 		switch (direction)
 		{
 		case Block.Direction.Agree0:
-			num += element.x;
-			num2 += element.y;
+			x += element.x;
+			y += element.y;
 			break;
 		case Block.Direction.Agree90:
-			num += element.y;
-			num2 -= element.x;
+			x += element.y;
+			y -= element.x;
 			break;
 		case Block.Direction.Agree180:
-			num -= element.x;
-			num2 -= element.y;
+			x -= element.x;
+			y -= element.y;
 			break;
 		default:
-			num -= element.y;
-			num2 += element.x;
+			x -= element.y;
+			y += element.x;
 			break;
 		}
-		return new IntVector2(num, num2);
+		return new IntVector2(x, y);
 	}
 
 	/// <summary>
@@ -375,21 +374,21 @@ public class BoardUtility
 	{
 		for (int i = 0; i < 2; i++)
 		{
-			int num = ((i != 0) ? (-1) : 1);
+			int dx = ((i != 0) ? (-1) : 1);
 			for (int j = 0; j < 2; j++)
 			{
-				int num2 = ((j != 0) ? (-1) : 1);
-				int num3 = x + num;
-				int num4 = y + num2;
-				if (num3 < 1 || num3 > 16)
+				int dy = ((j != 0) ? (-1) : 1);
+				int cornerX = x + dx;
+				int cornerY = y + dy;
+				if (cornerX < 1 || cornerX > Cell.CellColumnNumber)
 				{
 					continue;
 				}
-				if (num4 < 1 || num4 > 16)
+				if (cornerY < 1 || cornerY > Cell.CellColumnNumber)
 				{
 					continue;
 				}
-				CellInfo cell = GetCell(num3, num4, cellInfoes);
+				CellInfo cell = GetCell(cornerX, cornerY, cellInfoes);
 				if (cell.state == Cell.State.Black || cell.state == Cell.State.White)
 				{
 					return true;
@@ -404,17 +403,17 @@ public class BoardUtility
 		for (int i = 0; i < 4; i++)
 		{
 			// i of 0..3 gives offsets (0,-1), (-1,0), (0,1), (1,0): the four edge neighbours.
-			int num = x + ((i % 2 != 1) ? 0 : (i - 2));
-			int num2 = y + ((i % 2 != 0) ? 0 : (i - 1));
-			if (num < 1 || num > 16)
+			int neighbourX = x + ((i % 2 != 1) ? 0 : (i - 2));
+			int neighbourY = y + ((i % 2 != 0) ? 0 : (i - 1));
+			if (neighbourX < 1 || neighbourX > Cell.CellColumnNumber)
 			{
 				continue;
 			}
-			if (num2 < 1 || num2 > 16)
+			if (neighbourY < 1 || neighbourY > Cell.CellColumnNumber)
 			{
 				continue;
 			}
-			CellInfo cell = GetCell(num, num2, cellInfoes);
+			CellInfo cell = GetCell(neighbourX, neighbourY, cellInfoes);
 			if (cell.state == Cell.State.Black || cell.state == Cell.State.White)
 			{
 				return true;
@@ -431,17 +430,17 @@ public class BoardUtility
 	{
 		for (int i = 0; i < 4; i++)
 		{
-			int num = x + ((i % 2 != 1) ? 0 : (i - 2));
-			int num2 = y + ((i % 2 != 0) ? 0 : (i - 1));
-			if (num < 1 || num > 16)
+			int neighbourX = x + ((i % 2 != 1) ? 0 : (i - 2));
+			int neighbourY = y + ((i % 2 != 0) ? 0 : (i - 1));
+			if (neighbourX < 1 || neighbourX > Cell.CellColumnNumber)
 			{
 				continue;
 			}
-			if (num2 < 1 || num2 > 16)
+			if (neighbourY < 1 || neighbourY > Cell.CellColumnNumber)
 			{
 				continue;
 			}
-			CellInfo cell = GetCell(num, num2, cellInfoes);
+			CellInfo cell = GetCell(neighbourX, neighbourY, cellInfoes);
 			if (cell.state == Cell.State.Black || cell.state == Cell.State.White)
 			{
 				return true;
