@@ -19,152 +19,152 @@ public class BlockElementGroup
         // Takefu3 splits as cell 0 alone, then cells 1 and 2 together.
         if (type == BlockType.ShapeType.Takefu3)
         {
-            List<int> indexes = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes);
-            List<int> indexes2 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1,
                 2
             };
-            eGroup.indexesList.Add(indexes2);
+            eGroup.indexesList.Add(secondGroup);
             return eGroup;
         }
         // Tobi2, Keima2 and Kosumi2 each give two one-cell groups, {0} and {1}.
         if (type == BlockType.ShapeType.Tobi2)
         {
-            List<int> indexes3 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes3);
-            List<int> indexes4 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1
             };
-            eGroup.indexesList.Add(indexes4);
+            eGroup.indexesList.Add(secondGroup);
             return eGroup;
         }
         // Tobi4 splits as {0} and {1, 2, 3}, so a four-cell piece gives only two groups.
         if (type == BlockType.ShapeType.Tobi4)
         {
-            List<int> indexes5 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes5);
-            List<int> indexes6 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1,
                 2,
                 3
             };
-            eGroup.indexesList.Add(indexes6);
+            eGroup.indexesList.Add(secondGroup);
             return eGroup;
         }
         if (type == BlockType.ShapeType.Keima2)
         {
-            List<int> indexes7 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes7);
-            List<int> indexes8 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1
             };
-            eGroup.indexesList.Add(indexes8);
+            eGroup.indexesList.Add(secondGroup);
             return eGroup;
         }
         if (type == BlockType.ShapeType.Kosumi2)
         {
-            List<int> indexes9 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes9);
-            List<int> indexes10 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1
             };
-            eGroup.indexesList.Add(indexes10);
+            eGroup.indexesList.Add(secondGroup);
             return eGroup;
         }
         // Triangle3, Ku3 and Kosumi3 put each of their three cells in its own group.
         if (type == BlockType.ShapeType.Triangle3)
         {
-            List<int> indexes11 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes11);
-            List<int> indexes12 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1
             };
-            eGroup.indexesList.Add(indexes12);
-            List<int> indexes13 = new List<int>
+            eGroup.indexesList.Add(secondGroup);
+            List<int> thirdGroup = new List<int>
             {
                 2
             };
-            eGroup.indexesList.Add(indexes13);
+            eGroup.indexesList.Add(thirdGroup);
             return eGroup;
         }
         if (type == BlockType.ShapeType.Ku3)
         {
-            List<int> indexes14 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes14);
-            List<int> indexes15 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1
             };
-            eGroup.indexesList.Add(indexes15);
-            List<int> indexes16 = new List<int>
+            eGroup.indexesList.Add(secondGroup);
+            List<int> thirdGroup = new List<int>
             {
                 2
             };
-            eGroup.indexesList.Add(indexes16);
+            eGroup.indexesList.Add(thirdGroup);
             return eGroup;
         }
         if (type == BlockType.ShapeType.Kosumi3)
         {
-            List<int> indexes17 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0
             };
-            eGroup.indexesList.Add(indexes17);
-            List<int> indexes18 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 1
             };
-            eGroup.indexesList.Add(indexes18);
-            List<int> indexes19 = new List<int>
+            eGroup.indexesList.Add(secondGroup);
+            List<int> thirdGroup = new List<int>
             {
                 2
             };
-            eGroup.indexesList.Add(indexes19);
+            eGroup.indexesList.Add(thirdGroup);
             return eGroup;
         }
         // Hasami4 pairs its cells as {0, 1} and {2, 3}. Takefu4 uses the same split further down.
         if (type == BlockType.ShapeType.Hasami4)
         {
-            List<int> indexes20 = new List<int>
+            List<int> firstGroup = new List<int>
             {
                 0,
                 1
             };
-            eGroup.indexesList.Add(indexes20);
-            List<int> indexes21 = new List<int>
+            eGroup.indexesList.Add(firstGroup);
+            List<int> secondGroup = new List<int>
             {
                 2,
                 3
             };
-            eGroup.indexesList.Add(indexes21);
+            eGroup.indexesList.Add(secondGroup);
             return eGroup;
         }
         // In this branch and the ones after it, indexesList is an alias of eGroup.indexesList, so
@@ -192,24 +192,24 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Kosumi5)
         {
-            List<List<int>> indexesList2 = eGroup.indexesList;
-            indexesList2.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList2.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList2.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList2.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
-            indexesList2.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4
             });
@@ -217,20 +217,20 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Keima4)
         {
-            List<List<int>> indexesList3 = eGroup.indexesList;
-            indexesList3.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList3.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList3.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList3.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
@@ -238,24 +238,24 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Keima5)
         {
-            List<List<int>> indexesList4 = eGroup.indexesList;
-            indexesList4.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList4.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList4.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList4.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
-            indexesList4.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4
             });
@@ -263,16 +263,16 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Tobix3)
         {
-            List<List<int>> indexesList5 = eGroup.indexesList;
-            indexesList5.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList5.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList5.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
@@ -280,20 +280,20 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Tobix4)
         {
-            List<List<int>> indexesList6 = eGroup.indexesList;
-            indexesList6.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList6.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList6.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList6.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
@@ -301,13 +301,13 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Takefu4)
         {
-            List<List<int>> indexesList7 = eGroup.indexesList;
-            indexesList7.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0,
                 1
             });
-            indexesList7.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3
@@ -317,13 +317,13 @@ public class BlockElementGroup
         // Takefu5 splits unevenly: {0, 1} and then {2, 3, 4}.
         if (type == BlockType.ShapeType.Takefu5)
         {
-            List<List<int>> indexesList8 = eGroup.indexesList;
-            indexesList8.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0,
                 1
             });
-            indexesList8.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -334,14 +334,14 @@ public class BlockElementGroup
         // Takefu6 splits into two halves of three cells, {0, 1, 2} and {3, 4, 5}.
         if (type == BlockType.ShapeType.Takefu6)
         {
-            List<List<int>> indexesList9 = eGroup.indexesList;
-            indexesList9.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0,
                 1,
                 2
             });
-            indexesList9.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3,
                 4,
@@ -351,20 +351,20 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Mountain4)
         {
-            List<List<int>> indexesList10 = eGroup.indexesList;
-            indexesList10.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList10.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList10.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList10.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
@@ -372,24 +372,24 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Mountain5)
         {
-            List<List<int>> indexesList11 = eGroup.indexesList;
-            indexesList11.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList11.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList11.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList11.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
-            indexesList11.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4
             });
@@ -397,28 +397,28 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Keima6)
         {
-            List<List<int>> indexesList12 = eGroup.indexesList;
-            indexesList12.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList12.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList12.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList12.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
-            indexesList12.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4
             });
-            indexesList12.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 5
             });
@@ -426,32 +426,32 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Keima7)
         {
-            List<List<int>> indexesList13 = eGroup.indexesList;
-            indexesList13.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList13.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList13.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList13.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
-            indexesList13.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4
             });
-            indexesList13.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 5
             });
-            indexesList13.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 6
             });
@@ -459,24 +459,24 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.Tobix5)
         {
-            List<List<int>> indexesList14 = eGroup.indexesList;
-            indexesList14.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList14.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList14.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList14.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
-            indexesList14.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4
             });
@@ -485,28 +485,28 @@ public class BlockElementGroup
         // Tobix6 gives six one-cell groups, {0} to {5}.
         if (type == BlockType.ShapeType.Tobix6)
         {
-            List<List<int>> indexesList15 = eGroup.indexesList;
-            indexesList15.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList15.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1
             });
-            indexesList15.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2
             });
-            indexesList15.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 3
             });
-            indexesList15.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4
             });
-            indexesList15.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 5
             });
@@ -515,18 +515,18 @@ public class BlockElementGroup
         // Takefux6 gives three pairs: {0, 1}, {2, 3} and {4, 5}.
         if (type == BlockType.ShapeType.Takefux6)
         {
-            List<List<int>> indexesList16 = eGroup.indexesList;
-            indexesList16.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0,
                 1
             });
-            indexesList16.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3
             });
-            indexesList16.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 4,
                 5
@@ -538,17 +538,17 @@ public class BlockElementGroup
         // 3, 5, 6}, and J11 ends with {2, 3, 5, 6, 7, 8}.
         if (type == BlockType.ShapeType.J7)
         {
-            List<List<int>> indexesList17 = eGroup.indexesList;
-            indexesList17.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList17.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList17.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3
@@ -557,17 +557,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.J8)
         {
-            List<List<int>> indexesList18 = eGroup.indexesList;
-            indexesList18.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList18.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList18.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -577,17 +577,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.J9)
         {
-            List<List<int>> indexesList19 = eGroup.indexesList;
-            indexesList19.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList19.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList19.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -598,17 +598,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.J10)
         {
-            List<List<int>> indexesList20 = eGroup.indexesList;
-            indexesList20.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList20.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList20.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -620,17 +620,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.J11)
         {
-            List<List<int>> indexesList21 = eGroup.indexesList;
-            indexesList21.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList21.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList21.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -644,17 +644,17 @@ public class BlockElementGroup
         // ReverseJ7 to ReverseJ11 split their cells the same way as J7 to J11.
         if (type == BlockType.ShapeType.ReverseJ7)
         {
-            List<List<int>> indexesList22 = eGroup.indexesList;
-            indexesList22.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList22.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList22.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3
@@ -663,17 +663,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.ReverseJ8)
         {
-            List<List<int>> indexesList23 = eGroup.indexesList;
-            indexesList23.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList23.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList23.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -683,17 +683,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.ReverseJ9)
         {
-            List<List<int>> indexesList24 = eGroup.indexesList;
-            indexesList24.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList24.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList24.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -704,17 +704,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.ReverseJ10)
         {
-            List<List<int>> indexesList25 = eGroup.indexesList;
-            indexesList25.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList25.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList25.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -726,17 +726,17 @@ public class BlockElementGroup
         }
         if (type == BlockType.ShapeType.ReverseJ11)
         {
-            List<List<int>> indexesList26 = eGroup.indexesList;
-            indexesList26.Add(new List<int>
+            List<List<int>> indexesList = eGroup.indexesList;
+            indexesList.Add(new List<int>
             {
                 0
             });
-            indexesList26.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 1,
                 4
             });
-            indexesList26.Add(new List<int>
+            indexesList.Add(new List<int>
             {
                 2,
                 3,
@@ -750,13 +750,13 @@ public class BlockElementGroup
         // This is the fallback for every other shape. It builds one group of indexes 0 to Count -
         // 1 taken from the element list for this shape and banType. Here banType affects only the
         // cell count, and an empty element list gives one empty group.
-        List<Block.BlockElement> source = BlockType.BlockElements(type, banType);
-        List<int> list = new List<int>();
-        for (int i = 0; i < source.Count; i++)
+        List<Block.BlockElement> elements = BlockType.BlockElements(type, banType);
+        List<int> allIndexes = new List<int>();
+        for (int i = 0; i < elements.Count; i++)
         {
-            list.Add(i);
+            allIndexes.Add(i);
         }
-        eGroup.indexesList.Add(list);
+        eGroup.indexesList.Add(allIndexes);
         return eGroup;
     }
 
@@ -786,11 +786,11 @@ public class BlockGroup : MonoBehaviour
     {
         if (this.isOnAutoRotate)
         {
-            foreach (GameObject item in this.bans)
+            foreach (GameObject ban in this.bans)
             {
-                if (item != null)
+                if (ban != null)
                 {
-                    item.transform.rotation = Quaternion.identity;
+                    ban.transform.rotation = Quaternion.identity;
                 }
             }
         }
@@ -811,11 +811,11 @@ public class BlockGroup : MonoBehaviour
     /// </summary>
     public void Rotate()
     {
-        foreach (GameObject item in this.bans)
+        foreach (GameObject ban in this.bans)
         {
-            if (item != null)
+            if (ban != null)
             {
-                item.transform.rotation = Quaternion.identity;
+                ban.transform.rotation = Quaternion.identity;
             }
         }
     }
@@ -826,29 +826,29 @@ public class BlockGroup : MonoBehaviour
     /// </summary>
     public void SetAlphaColor(bool isBlack)
     {
-        foreach (RawImage item in this.images)
+        foreach (RawImage image in this.images)
         {
-            Color black = ColorUtility.PlayerColor(isBlack);
-            black.a = 0.703125f;
-            item.color = black;
+            Color color = ColorUtility.PlayerColor(isBlack);
+            color.a = 0.703125f;
+            image.color = color;
         }
     }
 
     public void SetColor(bool isBlack)
     {
-        foreach (RawImage item in this.images)
+        foreach (RawImage image in this.images)
         {
             // This replaces the whole colour, including alpha, so it undoes any earlier SetAlpha
             // or SetAlphaColor.
-            item.color = ColorUtility.PlayerColor(isBlack);
+            image.color = ColorUtility.PlayerColor(isBlack);
         }
     }
 
     public void SetColor(Color color)
     {
-        foreach (RawImage item in this.images)
+        foreach (RawImage image in this.images)
         {
-            item.color = color;
+            image.color = color;
         }
     }
 
@@ -858,11 +858,11 @@ public class BlockGroup : MonoBehaviour
     /// </summary>
     public void SetAlpha(float alpha)
     {
-        foreach (RawImage item in this.images)
+        foreach (RawImage image in this.images)
         {
-            Color color = item.color;
+            Color color = image.color;
             color.a = alpha;
-            item.color = color;
+            image.color = color;
         }
     }
 
@@ -871,9 +871,9 @@ public class BlockGroup : MonoBehaviour
     /// </summary>
     public void SetNoColor()
     {
-        foreach (RawImage item in this.images)
+        foreach (RawImage image in this.images)
         {
-            item.color = ColorUtility.GrayColor();
+            image.color = ColorUtility.GrayColor();
         }
     }
 
@@ -882,10 +882,10 @@ public class BlockGroup : MonoBehaviour
     /// </summary>
     public void SetDragType(DragAndDropItem.DragType dragType)
     {
-        DragAndDropItem component = base.GetComponent<DragAndDropItem>();
-        if (component)
+        DragAndDropItem dragAndDropItem = base.GetComponent<DragAndDropItem>();
+        if (dragAndDropItem)
         {
-            component.dragType = dragType;
+            dragAndDropItem.dragType = dragType;
         }
     }
 
@@ -895,12 +895,12 @@ public class BlockGroup : MonoBehaviour
     /// </summary>
     public List<GameObject> GetBlockList()
     {
-        List<GameObject> list = new List<GameObject>();
-        foreach (RawImage item in this.images)
+        List<GameObject> blockList = new List<GameObject>();
+        foreach (RawImage image in this.images)
         {
-            list.Add(item.gameObject);
+            blockList.Add(image.gameObject);
         }
-        return list;
+        return blockList;
     }
 
     /// <summary>
