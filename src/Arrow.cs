@@ -14,7 +14,7 @@ public class Arrow : MonoBehaviour
     [SerializeField]
     private RectTransform rect2;
 
-    private List<GameObject> components = new List<GameObject>();
+    private List<GameObject> segments = new List<GameObject>();
 
     /// <summary>
     /// Twice the distance from the tip to the first segment; callers pull the arrow end back by
@@ -29,22 +29,22 @@ public class Arrow : MonoBehaviour
     {
         // Entries are inserted at index 0, so the list runs from the furthest copy down to the
         // tip, which is revealed last.
-        components.Clear();
-        components.Insert(0, baseArrow.gameObject);
-        components.Insert(0, rect1.gameObject);
-        components.Insert(0, rect2.gameObject);
+        segments.Clear();
+        segments.Insert(0, baseArrow.gameObject);
+        segments.Insert(0, rect1.gameObject);
+        segments.Insert(0, rect2.gameObject);
 
         var diff = rect2.transform.position - rect1.transform.position;
-        var length2 = length / (diff).magnitude;
+        var exactStepCount = length / (diff).magnitude;
         // Number of segment steps that fit in the length, e.g. length 300 with 40-unit spacing
         // gives 7, so 4 copies are added beyond the three built-in pieces.
-        var length3 = (int)length2;
+        var stepCount = (int)exactStepCount;
 
-        for(int i=0; i<length3-3; ++i)
+        for(int i=0; i<stepCount-3; ++i)
         {
-            var tmp = Instantiate(rect2, rect2.transform.parent);
-            tmp.transform.position = rect2.transform.position + ((i + 1) * diff);
-            components.Insert(0, tmp.gameObject);
+            var segment = Instantiate(rect2, rect2.transform.parent);
+            segment.transform.position = rect2.transform.position + ((i + 1) * diff);
+            segments.Insert(0, segment.gameObject);
         }
 
         Animation();
@@ -52,7 +52,7 @@ public class Arrow : MonoBehaviour
 
     public void Animation()
     {
-        int count = components.Count;
+        int count = segments.Count;
         float interval = 0.12f;
         float time = interval * (count + 2);
         // (1/count)*count is 1, so the value always sweeps 0 to 3; values above 1 keep every
@@ -66,11 +66,11 @@ public class Arrow : MonoBehaviour
     {
         // Segments with index below count*value are shown, e.g. 10 segments at value 0.45 show the
         // first 4.
-        var act = (int)(components.Count * value);
-        for (int i=0; i<components.Count; ++i)
+        var shownCount = (int)(segments.Count * value);
+        for (int i=0; i<segments.Count; ++i)
         {
-            var obj = components[i];
-            obj.gameObject.SetActive(i < act);
+            var segment = segments[i];
+            segment.gameObject.SetActive(i < shownCount);
         }
     }
 }

@@ -180,8 +180,8 @@ public class Block : MonoBehaviour
         cardExp = _exp;
 
         var typeInfo = new BlockCardTypeInfo(_type, _exp);
-        var shapeType = typeInfo.ShapeType();
-        SetShapeType(shapeType.blockType, shapeType.banType, _isBlack);
+        var shapeTypeInfo = typeInfo.ShapeType();
+        SetShapeType(shapeTypeInfo.blockType, shapeTypeInfo.banType, _isBlack);
     }
 
     public void SetType(BlockCardTypeInfo typeInfo, bool isBlackColor)
@@ -189,8 +189,8 @@ public class Block : MonoBehaviour
         cardType = typeInfo.cardType;
         cardExp = typeInfo.cardExp;
 
-        var shapeType = typeInfo.ShapeType();
-        SetShapeType(shapeType, isBlackColor);
+        var shapeTypeInfo = typeInfo.ShapeType();
+        SetShapeType(shapeTypeInfo, isBlackColor);
     }
 
     private void SetShapeType(BlockShapeTypeInfo typeInfo, bool isBlackColor)
@@ -295,19 +295,19 @@ public class Block : MonoBehaviour
         {
             return true;
         }
-        var drag = DragAndDropItem.draggedItem.GetComponent<BlockGroup>();
-        if (drag == null)
+        var draggedGroup = DragAndDropItem.draggedItem.GetComponent<BlockGroup>();
+        if (draggedGroup == null)
         {
             return true;
         }
 
-        var eq = drag.parentBlock;
-        if (eq == null)
+        var draggedBlock = draggedGroup.parentBlock;
+        if (draggedBlock == null)
         {
             return true;
         }
 
-        if (eq.gameObject == gameObject)
+        if (draggedBlock.gameObject == gameObject)
         {
             return true;
         }

@@ -91,9 +91,9 @@ public class BlockBox : MonoBehaviour {
     {
         Cell currentCell = BoardManager.Instance().GetCell(x, y);
         var calcPosition = BlockPlacableUtility.GetCalcPosition(currentCell.cellInfo, currentBlock.elements, currentBlock.direction);
-        foreach (var calc in calcPosition)
+        foreach (var position in calcPosition)
         {
-            Cell target = BoardManager.Instance().GetCell(calc.x, calc.y);
+            Cell target = BoardManager.Instance().GetCell(position.x, position.y);
             LightOnTargetCell(true, target);
         }
     }
@@ -120,7 +120,7 @@ public class BlockBox : MonoBehaviour {
         var totalCellInfoList = BoardManager.Instance().PlacableCellList(boxIndex);
         // The list is laid out as 16 entries per x row, with 1-based cells. For example, cell
         // (2,3) maps to index (2-1)*16 + (3-1) = 18.
-        var sameCellInfo = totalCellInfoList[(currentCell.cellInfo.x - 1) * 16 + (currentCell.cellInfo.y - 1)];
+        var sameCellInfo = totalCellInfoList[(currentCell.cellInfo.x - 1) * Cell.CellColumnNumber + (currentCell.cellInfo.y - 1)];
         // Placeability is judged for the anchor cell as a whole. Every covered cell is lit with
         // that same result.
         bool isPlacable = sameCellInfo.isPlacable;
@@ -151,14 +151,14 @@ public class BlockBox : MonoBehaviour {
         }
 
         var calcPosition = BlockPlacableUtility.GetCalcPosition(currentCell.cellInfo, currentBlock.elements, currentBlock.direction);
-        foreach (var calc in calcPosition)
+        foreach (var position in calcPosition)
         {
             // Parts of the shape that hang off the board are skipped and not lit.
-            if (!BoardUtility.IsOnBoard(calc.x, calc.y))
+            if (!BoardUtility.IsOnBoard(position.x, position.y))
             {
                 continue;
             }
-            Cell target = BoardManager.Instance().GetCell(calc.x, calc.y);
+            Cell target = BoardManager.Instance().GetCell(position.x, position.y);
             if (TutorialBattleManager.Instance().IsDragState())
             {
                 if (currentCell.cellInfo.x == dragTargetCell.x && currentCell.cellInfo.y == dragTargetCell.y)

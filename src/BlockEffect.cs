@@ -78,7 +78,7 @@ public class BlockEffect : MonoBehaviour
 			// Each child image gets its own angle in steps of a tenth of a turn, so with ten
 			// children they spread evenly round a full circle; child 10 and up reuse earlier
 			// angles.
-			float angle = (2 * (float)Mathf.PI / 10f) * i;
+			float angle = (2 * Mathf.PI / 10f) * i;
 			float mx = Mathf.Cos(angle) * range;
 			float my = Mathf.Sin(angle) * range;
 			float dTime = delay;

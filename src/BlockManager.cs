@@ -319,11 +319,11 @@ public class BlockManager : MonoBehaviour {
 
     private List<BlockCardTypeInfo> BoxBlocks(bool isBlack)
     {
-        List<BlockCardTypeInfo> list = new List<BlockCardTypeInfo>();
+        List<BlockCardTypeInfo> boxBlocks = new List<BlockCardTypeInfo>();
         for (int i = 0; i < BlockSelectNumber; i++)
         {
             BlockCardTypeInfo info = SelectNextType(isBlack);
-            list.Add(info);
+            boxBlocks.Add(info);
 
             if (isBlack)
             {
@@ -335,7 +335,7 @@ public class BlockManager : MonoBehaviour {
             }
         }
 
-        return list;
+        return boxBlocks;
     }
 
     /// <summary>
@@ -355,7 +355,7 @@ public class BlockManager : MonoBehaviour {
             deck = DeckManager.Instance().GetCurrentDeck();
         }
 
-        List<BlockCardTypeInfo> list = new List<BlockCardTypeInfo>();
+        List<BlockCardTypeInfo> candidates = new List<BlockCardTypeInfo>();
 
         for (int i = 0; i < deck.blocks.Count; i++)
         {
@@ -367,25 +367,25 @@ public class BlockManager : MonoBehaviour {
             {
                 // Exclusion is by card type, so duplicate types in the deck never end up in one
                 // box twice.
-                if (blackBlocks.Exists(w => w.cardType == block.cardType))
+                if (blackBlocks.Exists(boxBlock => boxBlock.cardType == block.cardType))
                 {
                     continue;
                 }
             }
             else
             {
-                if (whiteBlocks.Exists(w => w.cardType == block.cardType))
+                if (whiteBlocks.Exists(boxBlock => boxBlock.cardType == block.cardType))
                 {
                     continue;
                 }
             }
 
-            list.Add(block);
+            candidates.Add(block);
         }
 
 
         // An empty list, where every deck type is already in the box, fails here.
-        BlockCardTypeInfo next = list[UnityEngine.Random.Range(0, list.Count)];
+        BlockCardTypeInfo next = candidates[UnityEngine.Random.Range(0, candidates.Count)];
 
         return next;
     }
