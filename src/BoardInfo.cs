@@ -95,8 +95,7 @@ public class BoardInfo
     {
         // Cells are stored column-major with 1-based coordinates: (x, y) = (2, 3) maps to index 1
         // * 16 + 2 = 18. The list must hold all 256 cells in the order the creator builds them.
-        var cell = cells[(x - 1) * Cell.CellColumnNumber + (y - 1)];
-        return cell;
+        return cells[(x - 1) * Cell.CellColumnNumber + (y - 1)];
     }
 
     public void SetCell(int x, int y, Cell.State state)

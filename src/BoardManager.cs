@@ -118,9 +118,9 @@ public class BoardManager : MonoBehaviour {
         List<CellInfo> list = new List<CellInfo>();
 
         // The order is x-major: the index is (x-1)*16 + (y-1), the same formula GetCell uses.
-        for (int x = 0; x < 16; x++)
+        for (int x = 0; x < Cell.CellColumnNumber; x++)
         {
-            for (int y = 0; y < 16; y++)
+            for (int y = 0; y < Cell.CellColumnNumber; y++)
             {
                 CellInfo info = new CellInfo();
                 info.x = x + 1;
@@ -139,7 +139,7 @@ public class BoardManager : MonoBehaviour {
             {
                 // With i and j in 0..1, this covers coordinates (8,8) to (9,9). Only the mixed
                 // pairs (8,9) and (9,8) become White.
-                CellInfo info = list[(8 + i - 1) * 16 + (8 + j - 1)];
+                CellInfo info = list[(8 + i - 1) * Cell.CellColumnNumber + (8 + j - 1)];
                 if ((i + j) % 2 == 0)
                 {
                     continue;
@@ -157,28 +157,28 @@ public class BoardManager : MonoBehaviour {
     {
         // The cell spacing, taken as the distance between (1,1) and (2,1), scales the break
         // effect.
-        Cell cell = GetCell(1, 1);
-        Cell cell2 = GetCell(2, 1);
+        Cell originCell = GetCell(1, 1);
+        Cell rightCell = GetCell(2, 1);
 
         float cellWidth;
-        cellWidth = cell2.transform.position.x - cell.transform.position.x;
+        cellWidth = rightCell.transform.position.x - originCell.transform.position.x;
         Debug.Log("cell width : " + cellWidth);
         bool isBlockBroken = false;
         foreach (Block.BlockElement element in elements)
         {
             IntVector2 pos = BoardUtility.CalcPosition(x, y, element, direction);
-            Cell c = GetCell(pos.x, pos.y);
+            Cell placedCell = GetCell(pos.x, pos.y);
 
             // もし、既に相手の色の場合はブロックが壊れる
-            if ((c.cellInfo.state == Cell.State.Black && !isBlack) ||
-                (c.cellInfo.state == Cell.State.White && isBlack) == true)
+            if ((placedCell.cellInfo.state == Cell.State.Black && !isBlack) ||
+                (placedCell.cellInfo.state == Cell.State.White && isBlack) == true)
             {
                 isBlockBroken = true;
 
-                BlockEffect.Instance().Create(c.transform, Vector3.zero, (BlockEffect.BlockType)UnityEngine.Random.Range(0, 4), ColorUtility.PlayerColor(isBlack != true), 2.25f, cellWidth * 1.66f, 0);
+                BlockEffect.Instance().Create(placedCell.transform, Vector3.zero, (BlockEffect.BlockType)UnityEngine.Random.Range(0, 4), ColorUtility.PlayerColor(isBlack != true), 2.25f, cellWidth * 1.66f, 0);
             }
 
-            c.SetState(isBlack ? Cell.State.Black : Cell.State.White, element.isBan, false);
+            placedCell.SetState(isBlack ? Cell.State.Black : Cell.State.White, element.isBan, false);
         }
 
         if (isBlockBroken == true)
@@ -238,8 +238,8 @@ public class BoardManager : MonoBehaviour {
             }
         }
 
-        List<List<CellInfo>> count = SurroundLogic.CalcSurround(GetCellInfoes(), !isBlack);
-        foreach (List<CellInfo> infoes in count)
+        List<List<CellInfo>> opponentSurrounds = SurroundLogic.CalcSurround(GetCellInfoes(), !isBlack);
+        foreach (List<CellInfo> infoes in opponentSurrounds)
         {
             foreach (CellInfo info in infoes)
             {
@@ -274,9 +274,9 @@ public class BoardManager : MonoBehaviour {
 
     public bool IsPlacable()
     {
-        foreach (List<CellInfo> cellInfo in cellLists)
+        foreach (List<CellInfo> cellList in cellLists)
         {
-            foreach (CellInfo info in cellInfo)
+            foreach (CellInfo info in cellList)
             {
                 if (info.isPlacable)
                 {
@@ -291,13 +291,13 @@ public class BoardManager : MonoBehaviour {
     public List<CellInfo> GetCellInfoes()
     {
         List<Cell> cells = DDCellManager.Instance().cells;
-        List<CellInfo> list = new List<CellInfo>();
+        List<CellInfo> cellInfoes = new List<CellInfo>();
         foreach (Cell cell in cells)
         {
-            list.Add(cell.cellInfo);
+            cellInfoes.Add(cell.cellInfo);
         }
 
-        return list;
+        return cellInfoes;
     }
 
     /// <summary>
@@ -308,13 +308,13 @@ public class BoardManager : MonoBehaviour {
     public List<Cell> GetCells()
     {
         List<Cell> cells = DDCellManager.Instance().cells;
-        List<Cell> list = new List<Cell>();
+        List<Cell> copiedCells = new List<Cell>();
         foreach (Cell cell in cells)
         {
-            list.Add(cell);
+            copiedCells.Add(cell);
         }
 
-        return list;
+        return copiedCells;
     }
 
     public CellInfo GetCellInfo(int x, int y)
@@ -327,8 +327,7 @@ public class BoardManager : MonoBehaviour {
         List<Cell> cells = DDCellManager.Instance().cells;
         // This is valid only for 1..16 on both axes. Other values index out of range or hit the
         // wrong cell.
-        Cell cell = cells[(x - 1) * 16 + (y - 1)];
-        return cell;
+        return cells[(x - 1) * Cell.CellColumnNumber + (y - 1)];
     }
 
 
@@ -347,10 +346,10 @@ public class BoardManager : MonoBehaviour {
         {
             // During skill use, every cell stays hit-testable even when not placeable, unlike
             // BoardReady.
-            bool isCheck = cellListForSkill[(cell.cellInfo.x - 1) * 16 + (cell.cellInfo.y - 1)].isPlacable;
-            cell.cellInfo.isPlacable = isCheck;
-            Image img = cell.GetComponent<Image>();
-            img.raycastTarget = true;
+            bool isPlacable = cellListForSkill[(cell.cellInfo.x - 1) * Cell.CellColumnNumber + (cell.cellInfo.y - 1)].isPlacable;
+            cell.cellInfo.isPlacable = isPlacable;
+            Image image = cell.GetComponent<Image>();
+            image.raycastTarget = true;
         }
     }
     #endregion
@@ -372,10 +371,10 @@ public class BoardManager : MonoBehaviour {
         foreach (Cell cell in cells)
         {
             // cellLists must already have been filled by SetBlockInfo for this box index.
-            bool isCheck = cellLists[boxIndex][(cell.cellInfo.x - 1) * 16 + (cell.cellInfo.y - 1)].isPlacable;
-            cell.cellInfo.isPlacable = isCheck;
-            Image img = cell.GetComponent<Image>();
-            img.raycastTarget = isCheck;
+            bool isPlacable = cellLists[boxIndex][(cell.cellInfo.x - 1) * Cell.CellColumnNumber + (cell.cellInfo.y - 1)].isPlacable;
+            cell.cellInfo.isPlacable = isPlacable;
+            Image image = cell.GetComponent<Image>();
+            image.raycastTarget = isPlacable;
         }
     }
 
@@ -392,24 +391,24 @@ public class BoardManager : MonoBehaviour {
         foreach (Cell cell in cells)
         {
             cell.cellInfo.isPlacable = false;
-            Image img = cell.GetComponent<Image>();
-            img.raycastTarget = false;
+            Image image = cell.GetComponent<Image>();
+            image.raycastTarget = false;
         }
 
         TutorialBattleManager.BattleTutorialState nowState = TutorialBattleManager.Instance().tutorialState;
         if (nowState == TutorialBattleManager.BattleTutorialState.CanPutState3)
         {
             IntVector2 canPutPos = TutorialBattleManager.canPutState3Pos;
-            Cell cellTemp = BoardUtility.GetCell(canPutPos.x, canPutPos.y, cells);
-            cellTemp.cellInfo.isPlacable = true;
-            cellTemp.GetComponent<Image>().raycastTarget = true;
+            Cell targetCell = BoardUtility.GetCell(canPutPos.x, canPutPos.y, cells);
+            targetCell.cellInfo.isPlacable = true;
+            targetCell.GetComponent<Image>().raycastTarget = true;
         }
         else if (nowState == TutorialBattleManager.BattleTutorialState.SurroundState3)
         {
             IntVector2 surroundPos = TutorialBattleManager.surroundState3Pos;
-            Cell cellTemp = BoardUtility.GetCell(surroundPos.x, surroundPos.y, cells);
-            cellTemp.cellInfo.isPlacable = true;
-            cellTemp.GetComponent<Image>().raycastTarget = true;
+            Cell targetCell = BoardUtility.GetCell(surroundPos.x, surroundPos.y, cells);
+            targetCell.cellInfo.isPlacable = true;
+            targetCell.GetComponent<Image>().raycastTarget = true;
         }
         else if (nowState == TutorialBattleManager.BattleTutorialState.CannotPutState1)
         {
@@ -419,24 +418,24 @@ public class BoardManager : MonoBehaviour {
         else if (nowState == TutorialBattleManager.BattleTutorialState.CannotPutState3)
         {
             IntVector2 cannotPutPos = TutorialBattleManager.cannotPutState3Pos;
-            Cell cellTemp = BoardUtility.GetCell(cannotPutPos.x, cannotPutPos.y, cells);
-            cellTemp.cellInfo.isPlacable = true;
-            cellTemp.GetComponent<Image>().raycastTarget = true;
+            Cell targetCell = BoardUtility.GetCell(cannotPutPos.x, cannotPutPos.y, cells);
+            targetCell.cellInfo.isPlacable = true;
+            targetCell.GetComponent<Image>().raycastTarget = true;
         }
         else if (nowState == TutorialBattleManager.BattleTutorialState.CannotPutState4)
         {
             // State 4 reuses the position from state 1.
             IntVector2 cannotPutPos = TutorialBattleManager.cannotPutState1Pos;
-            Cell cellTemp = BoardUtility.GetCell(cannotPutPos.x, cannotPutPos.y, cells);
-            cellTemp.cellInfo.isPlacable = true;
-            cellTemp.GetComponent<Image>().raycastTarget = true;
+            Cell targetCell = BoardUtility.GetCell(cannotPutPos.x, cannotPutPos.y, cells);
+            targetCell.cellInfo.isPlacable = true;
+            targetCell.GetComponent<Image>().raycastTarget = true;
         }
         else if (nowState == TutorialBattleManager.BattleTutorialState.CannotPutState5)
         {
             IntVector2 cannotPutPos = TutorialBattleManager.cannotPutState5Pos;
-            Cell cellTemp = BoardUtility.GetCell(cannotPutPos.x, cannotPutPos.y, cells);
-            cellTemp.cellInfo.isPlacable = true;
-            cellTemp.GetComponent<Image>().raycastTarget = true;
+            Cell targetCell = BoardUtility.GetCell(cannotPutPos.x, cannotPutPos.y, cells);
+            targetCell.cellInfo.isPlacable = true;
+            targetCell.GetComponent<Image>().raycastTarget = true;
         }
     }
 
@@ -453,8 +452,8 @@ public class BoardManager : MonoBehaviour {
         }
 
         // Clones are taken first, so skill flags never touch the live cell infos.
-        List<CellInfo> list = SkillPlacableUtility.PlacableCells(isBlack, skill.type, Instance().GetCellInfoes());
-        foreach (CellInfo info in list)
+        List<CellInfo> placableInfoes = SkillPlacableUtility.PlacableCells(isBlack, skill.type, Instance().GetCellInfoes());
+        foreach (CellInfo info in placableInfoes)
         {
             CellInfo cellInfo = BoardUtility.GetCell(info.x, info.y, cellListForSkill);
             cellInfo.isPlacable = true;
@@ -470,42 +469,42 @@ public class BoardManager : MonoBehaviour {
         // Only cells inside the board bound, widened by the block size, are tested. Cells outside
         // it are marked unplaceable without a check.
         CellBound bound = CellBound.Create(GetCellInfoes());
-        foreach (BlockSet set in blockSets)
+        foreach (BlockSet blockSet in blockSets)
         {
-            IntVector2 blockSize = BlockSizeUtility.BlockSize(set.element, set.direction);
-            CellBound curBound = CellBound.AddBlockSize(blockSize, bound);
+            IntVector2 blockSize = BlockSizeUtility.BlockSize(blockSet.element, blockSet.direction);
+            CellBound reachBound = CellBound.AddBlockSize(blockSize, bound);
             List<CellInfo> infoes = new List<CellInfo>();
             List<CellInfo> cellInfoes = GetCellInfoes();
 
             foreach(CellInfo info in cellInfoes)
             {
-                bool less = false;
-                if (info.x < curBound.minX)
+                bool isOutOfReach = false;
+                if (info.x < reachBound.minX)
                 {
-                    less = true;
+                    isOutOfReach = true;
                 }
-                if (info.y < curBound.minY)
+                if (info.y < reachBound.minY)
                 {
-                    less = true;
+                    isOutOfReach = true;
                 }
 
-                if (info.x > curBound.maxX)
+                if (info.x > reachBound.maxX)
                 {
-                    less = true;
+                    isOutOfReach = true;
                 }
-                if (info.y > curBound.maxY)
+                if (info.y > reachBound.maxY)
                 {
-                    less = true;
+                    isOutOfReach = true;
                 }
                 
                 CellInfo curInfo = info.Clone();
-                if(less)
+                if(isOutOfReach)
                 {
                     curInfo.isPlacable = false;
                 }
                 else
                 {
-                    curInfo.isPlacable = BlockPlacableUtility.IsPlacable(curInfo, set.element, set.elementGroup, set.direction, isBlack, cellInfoes);
+                    curInfo.isPlacable = BlockPlacableUtility.IsPlacable(curInfo, blockSet.element, blockSet.elementGroup, blockSet.direction, isBlack, cellInfoes);
                 }
 
                 if (curInfo.isPlacable) count++;
@@ -524,32 +523,32 @@ public class BoardManager : MonoBehaviour {
         CellBound bound = CellBound.Create(GetCellInfoes());
 
         IntVector2 blockSize = BlockSizeUtility.BlockSize(blockSet.element, blockSet.direction);
-        CellBound curBound = CellBound.AddBlockSize(blockSize, bound);
+        CellBound reachBound = CellBound.AddBlockSize(blockSize, bound);
 
         foreach (Cell cell in cells)
         {
-            bool less = false;
-            if (cell.cellInfo.x < curBound.minX)
+            bool isOutOfReach = false;
+            if (cell.cellInfo.x < reachBound.minX)
             {
-                less = true;
+                isOutOfReach = true;
             }
-            if (cell.cellInfo.y < curBound.minY)
+            if (cell.cellInfo.y < reachBound.minY)
             {
-                less = true;
+                isOutOfReach = true;
             }
 
-            if (cell.cellInfo.x > curBound.maxX)
+            if (cell.cellInfo.x > reachBound.maxX)
             {
-                less = true;
+                isOutOfReach = true;
             }
-            if (cell.cellInfo.y > curBound.maxY)
+            if (cell.cellInfo.y > reachBound.maxY)
             {
-                less = true;
+                isOutOfReach = true;
             }
 
 
             CellInfo curInfo = new CellInfo(cell.cellInfo.x, cell.cellInfo.y, cell.cellInfo.state);
-            if (less)
+            if (isOutOfReach)
             {
                 curInfo.isPlacable = false;
             }
@@ -575,11 +574,10 @@ public class BoardManager : MonoBehaviour {
 
     private void SetBlockInfo(Cell targetCell, List<Block.BlockElement> elements, BlockElementGroup elementGroup, Block.Direction direction, bool isBlack)
     {
-        Cell cell = targetCell;
-        bool isCheck =
-            BlockPlacableUtility.IsPlacable(new CellInfo(cell.cellInfo.x, cell.cellInfo.y, cell.cellInfo.state), elements, elementGroup, direction, isBlack, GetCellInfoes());
-        cell.cellInfo.isPlacable = isCheck;
-        Image img = cell.GetComponent<Image>();
-        img.raycastTarget = isCheck;
+        bool isPlacable =
+            BlockPlacableUtility.IsPlacable(new CellInfo(targetCell.cellInfo.x, targetCell.cellInfo.y, targetCell.cellInfo.state), elements, elementGroup, direction, isBlack, GetCellInfoes());
+        targetCell.cellInfo.isPlacable = isPlacable;
+        Image image = targetCell.GetComponent<Image>();
+        image.raycastTarget = isPlacable;
     }
 }
