@@ -46,7 +46,7 @@ public class Cell : MonoBehaviour
 	[SerializeField]
 	private GameObject banPrefab;
 	private GameObject ban;
-	private UnityEngine.Coroutine corotuine;
+	private UnityEngine.Coroutine gradationCoroutine;
 
 	/// <summary>
 	/// Resets the ban flags only when a ban mark is visible; a hidden or absent mark leaves the
@@ -59,8 +59,8 @@ public class Cell : MonoBehaviour
 		if (ban != null && ban.activeSelf)
 		{
 			// 非表示のバンはアニメ更新を停止する
-			var a = ban.GetComponent<Animator>();
-			a.enabled = false;
+			var animator = ban.GetComponent<Animator>();
+			animator.enabled = false;
 
 			// バン破棄
 			ban.gameObject.SetActive(false);
@@ -183,17 +183,17 @@ public class Cell : MonoBehaviour
 	/// <summary>
 	/// Any running fade is stopped first, so an older fade never writes over the new colour.
 	/// </summary>
-	public void SetState(Cell.State s, bool isBanCell, bool isGradation = false, Action onCompleteSurround = null)
+	public void SetState(Cell.State state, bool isBanCell, bool isGradation = false, Action onCompleteSurround = null)
 	{
-		cellInfo.state = s;
+		cellInfo.state = state;
 		Image image = GetComponent<Image>();
-		if (corotuine != null)
+		if (gradationCoroutine != null)
 		{
-			StopCoroutine(corotuine);
+			StopCoroutine(gradationCoroutine);
 		}
 		if (isGradation)
 		{
-			corotuine = StartCoroutine(Gradation(image, cellInfo.state, onCompleteSurround));
+			gradationCoroutine = StartCoroutine(Gradation(image, cellInfo.state, onCompleteSurround));
 		}
 		else
 		{
@@ -287,10 +287,10 @@ public class Cell : MonoBehaviour
 		if (on)
 		{
 			highlightImage.texture = grayShadowTexture;
-			var newColor2 = Color.white;
+			var highlightColor = Color.white;
 			// Alpha 150/256 is about 0.59, the same as the normal highlight.
-			newColor2.a = 150f / 256f;
-			highlightImage.color = newColor2;
+			highlightColor.a = 150f / 256f;
+			highlightImage.color = highlightColor;
 		}
 		// Only the forbidden state may switch the overlay off here, so turning it off does not
 		// hide a normal highlight.
@@ -345,9 +345,9 @@ public class Cell : MonoBehaviour
 			{
 				highlightImage.texture = pinkShadowTexture;
 			}
-			var newColor2 = Color.white;
-			newColor2.a = 150f / 256f;
-			highlightImage.color = newColor2;
+			var highlightColor = Color.white;
+			highlightColor.a = 150f / 256f;
+			highlightImage.color = highlightColor;
 		}
 		// Turning it off only hides the overlay when it is in the normal state, mirroring
 		// ForbiddenLight.
@@ -367,15 +367,15 @@ public class Cell : MonoBehaviour
 	{
 	}
 
-	IEnumerator Gradation(Image image, State s, Action onCompleteSurround = null)
+	IEnumerator Gradation(Image image, State state, Action onCompleteSurround = null)
 	{
 		yield return new WaitForSeconds(0.1f);
 		Color color = ColorUtility.EmptyCellColor();
-		if (s == State.Black)
+		if (state == State.Black)
 		{
 			color = ColorUtility.GreenColor();
 		}
-		else if (s == State.White)
+		else if (state == State.White)
 		{
 			color = ColorUtility.PinkColor();
 		}

@@ -29,7 +29,7 @@ public class DDCellCreator : MonoBehaviour
 	public List<Cell> Create()
 	{
 		// 位置決め
-		const int cellCountPerSide = 16;
+		const int cellCountPerSide = Cell.CellColumnNumber;
 		var range = rightupper.position;
 		// dx spreads 16 cells over 15 gaps from the template to the right marker; dy does the same
 		// towards the lower marker, so it is usually negative.

@@ -47,11 +47,11 @@ public class FlagAnimationUtility : MonoBehaviour
                 continue;
             }
 
-            Cell bCell = BoardManager.Instance().GetCell(cellInfo.x, cellInfo.y);
+            Cell boardCell = BoardManager.Instance().GetCell(cellInfo.x, cellInfo.y);
 
-            if (bCell.cellInfo.isBan)
+            if (boardCell.cellInfo.isBan)
             {
-                bCell.BanAnimation();
+                boardCell.BanAnimation();
             }
         }
     }
@@ -61,9 +61,9 @@ public class FlagAnimationUtility : MonoBehaviour
     /// </summary>
     private static void OnPlace(int x, int y, List<Block.BlockElement> elements, Block.Direction direction, bool isBlack)
     {
-        foreach (var blocks in elements)
+        foreach (var element in elements)
         {
-            IntVector2 pos = BoardUtility.CalcPosition(x, y, blocks, direction);
+            IntVector2 pos = BoardUtility.CalcPosition(x, y, element, direction);
 
             if (!BoardUtility.IsOnBoard(pos.x, pos.y))
             {

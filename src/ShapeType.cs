@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class BlockSet
 {
-    public BlockSet(List<Block.BlockElement> e, BlockElementGroup eGroup, Block.Direction dir, int boxIndex)
+    public BlockSet(List<Block.BlockElement> elements, BlockElementGroup elementGroup, Block.Direction direction, int boxIndex)
     {
-        this.element = e;
-        this.elementGroup = eGroup;
-        this.direction = dir;
+        this.element = elements;
+        this.elementGroup = elementGroup;
+        this.direction = direction;
         this.blockBoxIndex = boxIndex;
     }
 

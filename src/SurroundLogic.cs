@@ -91,11 +91,11 @@ public class SurroundLogic : MonoBehaviour
             {
                 // A region touching any board edge is open, so it is not territory; only regions
                 // that touch no edge count.
-                if (cell.x == 1 || cell.x == 16)
+                if (cell.x == 1 || cell.x == Cell.CellColumnNumber)
                 {
                     hasWall = true;
                 }
-                if (cell.y == 1 || cell.y == 16)
+                if (cell.y == 1 || cell.y == Cell.CellColumnNumber)
                 {
                     hasWall = true;
                 }
@@ -234,9 +234,9 @@ public class SurroundLogic : MonoBehaviour
 
     private static bool Found(List<CellInfo> cellGroup, CellInfo cell)
     {
-        foreach (var c in cellGroup)
+        foreach (var groupCell in cellGroup)
         {
-            if (c.x == cell.x && c.y == cell.y)
+            if (groupCell.x == cell.x && groupCell.y == cell.y)
             {
                 return true;
             }
@@ -249,9 +249,9 @@ public class SurroundLogic : MonoBehaviour
         for (var i = 0; i < cellGroups.Count; i++)
         {
             var cellGroup = cellGroups[i];
-            foreach (var c in cellGroup)
+            foreach (var groupCell in cellGroup)
             {
-                if (c.x == cell.x && c.y == cell.y)
+                if (groupCell.x == cell.x && groupCell.y == cell.y)
                 {
                     return i;
                 }
