@@ -115,7 +115,7 @@ public class BoardManager : MonoBehaviour {
 
     public List<CellInfo> InitialCellInfoes()
     {
-        List<CellInfo> list = new List<CellInfo>();
+        List<CellInfo> cellInfoes = new List<CellInfo>();
 
         // The order is x-major: the index is (x-1)*16 + (y-1), the same formula GetCell uses.
         for (int x = 0; x < Cell.CellColumnNumber; x++)
@@ -128,7 +128,7 @@ public class BoardManager : MonoBehaviour {
                 info.state = Cell.State.Empty;
                 info.isBan = false;
                 info.isPlacable = false;
-                list.Add(info);
+                cellInfoes.Add(info);
             }
         }
 
@@ -139,7 +139,7 @@ public class BoardManager : MonoBehaviour {
             {
                 // With i and j in 0..1, this covers coordinates (8,8) to (9,9). Only the mixed
                 // pairs (8,9) and (9,8) become White.
-                CellInfo info = list[(8 + i - 1) * Cell.CellColumnNumber + (8 + j - 1)];
+                CellInfo info = cellInfoes[(8 + i - 1) * Cell.CellColumnNumber + (8 + j - 1)];
                 if ((i + j) % 2 == 0)
                 {
                     continue;
@@ -150,7 +150,7 @@ public class BoardManager : MonoBehaviour {
                 }
             }
         }
-        return list;
+        return cellInfoes;
     }
 
     public void OnPlace(int x, int y, List<Block.BlockElement> elements, Block.Direction direction, bool isBlack, Action onCompleteSurround = null)
