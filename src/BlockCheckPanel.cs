@@ -24,8 +24,8 @@ public class BlockCheckPanel : MonoBehaviour
   IEnumerator SaveImpl(){
     for(int i = 20; i < 21; i++){
       int maxLevel = BlockType.MaxLevel((BlockType.CardType)i);
-      for(int j=1;j <= maxLevel; j++){
-        int exp = BlockCardTypeInfo.LevelExp(j);
+      for(int level=1;level <= maxLevel; level++){
+        int exp = BlockCardTypeInfo.LevelExp(level);
         BlockCardTypeInfo info = new BlockCardTypeInfo((BlockType.CardType)i, exp);
         block.SetType(info, true);
         block.NoDragType();
@@ -42,14 +42,14 @@ public class BlockCheckPanel : MonoBehaviour
         // Waits so the new objects are drawn before the capture, then waits again before they are
         // removed.
         yield return new WaitForSeconds(0.1f);
-        SaveImage(i, j);
+        SaveImage(i, level);
         yield return new WaitForSeconds(0.4f);
         Destroy(root);
       }
     }
   }
-  private void SaveImage(int i, int j){
-    Application.CaptureScreenshot("Assets/Develops/picture" + i + "-" + j + ".png");
+  private void SaveImage(int cardType, int level){
+    Application.CaptureScreenshot("Assets/Develops/picture" + cardType + "-" + level + ".png");
   }
 
 }

@@ -92,12 +92,12 @@ public class BlockDescriptionPanel : MonoBehaviour
         blockProgress.SetLevelUpInfo(info.GetLevelUpInfo());
 
 
-        var r = BlockType.BlockRarity(cardType);
-        if (r == BlockType.RarityType.Normal)
+        var rarity = BlockType.BlockRarity(cardType);
+        if (rarity == BlockType.RarityType.Normal)
         {
             starPanel.ShowStar(1);
         }
-        else if (r == BlockType.RarityType.Rare)
+        else if (rarity == BlockType.RarityType.Rare)
         {
             starPanel.ShowStar(2);
         }
@@ -123,8 +123,8 @@ public class BlockDescriptionPanel : MonoBehaviour
             "oncompletetarget", this.gameObject));
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", (float)0f,
-            "to", (float)1f,
+            "from", 0f,
+            "to", 1f,
             "time", showTime,
             "onupdate", "SetAlpha"));
     }
@@ -187,8 +187,8 @@ public class BlockDescriptionPanel : MonoBehaviour
             "oncompletetarget", this.gameObject));
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", (float)1f,
-            "to", (float)0f,
+            "from", 1f,
+            "to", 0f,
             "time", time,
             "onupdate", "SetAlpha"));
     }

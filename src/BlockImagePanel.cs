@@ -36,7 +36,7 @@ public class BlockImagePanel : MonoBehaviour
             for (int level = 1; level <= maxLevel; level++)
             {
                 int exp = BlockCardTypeInfo.LevelExp(level);
-                var info = new BlockCardTypeInfo((BlockType.CardType)i, exp);
+                var info = new BlockCardTypeInfo(cardType, exp);
                 block.SetType(info, true);
                 block.NoDragType();
 
@@ -44,7 +44,7 @@ public class BlockImagePanel : MonoBehaviour
                 yield return new WaitForSeconds(0.1f);
 
                 var debugInfo = new DebugInfo();
-                debugInfo.name = ((BlockType.CardType)i).ToString();
+                debugInfo.name = cardType.ToString();
                 debugInfo.blockNum = block.elements.Count;
 
                 int flagNum = 0;
@@ -101,17 +101,17 @@ public class BlockImagePanel : MonoBehaviour
 
     /// <summary>
     /// One line per card type: the name, then blockNum, flagNum, surroundLevel per level, each
-    /// followed by a comma. info[0] needs at least one level per type.
+    /// followed by a comma. infoList[0] needs at least one level per type.
     /// </summary>
-    private void Output(List<List<DebugInfo>> infoes)
+    private void Output(List<List<DebugInfo>> infoLists)
     {
         string value = string.Empty;
-        foreach (var info in infoes)
+        foreach (var infoList in infoLists)
         {
-            value += info[0].name;
+            value += infoList[0].name;
             value += ",";
 
-            foreach (var debugInfo in info)
+            foreach (var debugInfo in infoList)
             {
                 value += debugInfo.blockNum;
                 value += ",";
@@ -129,10 +129,10 @@ public class BlockImagePanel : MonoBehaviour
         Debug.Log(value);
     }
 
-    private void SaveImage(int i, int j)
+    private void SaveImage(int cardType, int level)
     {
         // Files are named picture{type}-{level}.png, so a rerun overwrites earlier captures.
-        Application.CaptureScreenshot("Assets/Develops/picture" + i + "-" + j + ".png");
+        Application.CaptureScreenshot("Assets/Develops/picture" + cardType + "-" + level + ".png");
     }
 
     public class DebugInfo

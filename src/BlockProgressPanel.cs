@@ -27,13 +27,13 @@ public class BlockProgressPanel : MonoBehaviour
             
         progressText.text = info.currentExp + " / " + info.levelupExp;
         // A levelupExp of zero would give an infinite or NaN fill amount.
-        progressImage.fillAmount = (float) info.currentExp / (float) info.levelupExp;
+        progressImage.fillAmount = (float) info.currentExp / info.levelupExp;
     }
 
     public void SetLevelUpInfo(int currentExp, int levelupExp)
     {
         progressText.text = currentExp + " / " + levelupExp;
-        progressImage.fillAmount = (float) currentExp / (float) levelupExp;
+        progressImage.fillAmount = (float) currentExp / levelupExp;
     }
 
     public void ShowLevelUpAnimation(BlockTreasureManager.BlockLevelupSet levelupSet)
@@ -67,8 +67,8 @@ public class BlockProgressPanel : MonoBehaviour
         // Level 0 is treated as 1 so that it matches the level-1 numbers set just above.
         if(currentLevel == 0) currentLevel = 1;
         var afterLevel = levelupSet.after.Level();
-        var currectAmount = (float) currentInfo.currentExp / (float) currentInfo.levelupExp;
-        var afterAmount = (float) nextInfo.currentExp / (float) nextInfo.levelupExp;
+        var currentAmount = (float) currentInfo.currentExp / currentInfo.levelupExp;
+        var afterAmount = (float) nextInfo.currentExp / nextInfo.levelupExp;
         // If the card levels up, this first segment fills to the end of the bar. The remainder is
         // played by OnCompletePart.
         if (afterLevel > currentLevel)
@@ -84,7 +84,7 @@ public class BlockProgressPanel : MonoBehaviour
             // iTween calls SetAmount and OnCompletePart by name through SendMessage, so renaming
             // those methods silently breaks the chain.
             iTween.ValueTo(this.gameObject, iTween.Hash(
-                "from", currectAmount,
+                "from", currentAmount,
                 "to", afterAmount,
                 "time", ProgressTime,
                 "onupdate", "SetAmount",
@@ -93,7 +93,7 @@ public class BlockProgressPanel : MonoBehaviour
         else
         {
             iTween.ValueTo(this.gameObject, iTween.Hash(
-                "from", currectAmount,
+                "from", currentAmount,
                 "to", afterAmount,
                 "time", ProgressTime,
                 "onupdate", "SetAmount",
@@ -121,7 +121,7 @@ public class BlockProgressPanel : MonoBehaviour
     {
         var nextInfo = levelupSet.after.GetLevelUpInfo();
         var afterLevel = levelupSet.after.Level();
-        var afterAmount = (float) nextInfo.currentExp / (float) nextInfo.levelupExp;
+        var afterAmount = (float) nextInfo.currentExp / nextInfo.levelupExp;
 
         if (afterLevel > nextLevel)
             afterAmount = 1;

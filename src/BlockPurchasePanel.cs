@@ -98,8 +98,8 @@ public class BlockPurchasePanel : MonoBehaviour
 
 	void UpdatePanel()
 	{
-		var data = ShopSkillBlockManager.Instance().GetItem(treasureIndex);
-		coinText.text = data.Coin().ToString("N0");
+		var shopItem = ShopSkillBlockManager.Instance().GetItem(treasureIndex);
+		coinText.text = shopItem.Coin().ToString("N0");
 	}
 	
 	/// <summary>
@@ -317,25 +317,25 @@ public class BlockPurchasePanel : MonoBehaviour
 			color.a = alpha * 100.0f / 255.0f;
 			bg.color = color;
 		}
-		foreach (var t in allTexts)
+		foreach (var text in allTexts)
 		{
-			var color = t.color;
+			var color = text.color;
 			color.a = alpha;
-			t.color = color;
+			text.color = color;
 		}
 
-		foreach (var t in allRawImages)
+		foreach (var rawImage in allRawImages)
 		{
-			var color = t.color;
+			var color = rawImage.color;
 			color.a = alpha;
-			t.color = color;
+			rawImage.color = color;
 		}
 
-		foreach (var t in allImages)
+		foreach (var image in allImages)
 		{
-			var color = t.color;
+			var color = image.color;
 			color.a = alpha;
-			t.color = color;
+			image.color = color;
 		}
 		mainBlock.SetAlpha(alpha);
 		preBlock.SetAlpha(alpha);
