@@ -153,8 +153,7 @@ public class CardExchange : MonoBehaviour
 
 	public void BattleCollectionAndDeckExchange(int deckIndex, int battleCollectionIndex)
 	{
-		int index = battleCollectionIndex + 8;
-		Exchange(deckIndex, index);
+		Exchange(deckIndex, battleCollectionIndex + 8);
 	}
 
 	private void Exchange(int firstIndex, int secondIndex)

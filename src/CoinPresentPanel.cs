@@ -53,8 +53,8 @@ public class CoinPresentPanel : MonoBehaviour
             "easeType", "easeOutExpo"));
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", (float)0f,
-            "to", (float)1f,
+            "from", 0f,
+            "to", 1f,
             "time", showTime,
             "onupdate", "SetAlpha"));
     }
@@ -101,8 +101,8 @@ public class CoinPresentPanel : MonoBehaviour
             "oncompletetarget", this.gameObject));
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", (float)1f,
-            "to", (float)0f,
+            "from", 1f,
+            "to", 0f,
             "time", time,
             "onupdate", "SetAlpha"));
     }

@@ -90,8 +90,8 @@ public class CoinPurchasePopup : MonoBehaviour
             "oncompletetarget", this.gameObject));
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", (float)0f,
-            "to", (float)1f,
+            "from", 0f,
+            "to", 1f,
             "time", showTime,
             "onupdate", "SetAlpha"));
     }
@@ -151,8 +151,8 @@ public class CoinPurchasePopup : MonoBehaviour
             "oncompletetarget", this.gameObject));
 
         iTween.ValueTo(this.gameObject, iTween.Hash(
-            "from", (float)1f,
-            "to", (float)0f,
+            "from", 1f,
+            "to", 0f,
             "time", time,
             "onupdate", "SetAlpha"));
     }

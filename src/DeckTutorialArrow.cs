@@ -30,15 +30,15 @@ public class DeckTutorialArrow : MonoBehaviour
     public void ArrowStart()
     {
         var targetPos = TargetPosition();
-        var myPos = BasePosition();
+        var basePos = BasePosition();
 
-        Debug.Log("basePos : " + myPos);
+        Debug.Log("basePos : " + basePos);
         Debug.Log("targetPos : " + targetPos);
 
-        var direction = (targetPos - myPos);
+        var direction = (targetPos - basePos);
         // The arrow end is pulled back by Arrow.Diff so the tip stops short of the target object.
         targetPos -= arrowTemplate.Diff() * direction.normalized;
-        direction = (targetPos - myPos);
+        direction = (targetPos - basePos);
 
         // The angle is measured from up and negated for left-pointing directions, because
         // Vector3.Angle has no sign.

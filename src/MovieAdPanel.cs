@@ -39,20 +39,20 @@ public class MovieAdPanel : MonoBehaviour
         bgColor.a = alpha * 100f / 255f;
         bg.color = bgColor;
 
-        foreach (Text someText in allTexts) {
-            Color someColor = someText.color;
-            someColor.a = alpha;
-            someText.color = someColor;
+        foreach (Text text in allTexts) {
+            Color color = text.color;
+            color.a = alpha;
+            text.color = color;
         }
-        foreach (RawImage someRawImage in allRawImages) {
-            Color someColor = someRawImage.color;
-            someColor.a = alpha;
-            someRawImage.color = someColor;
+        foreach (RawImage rawImage in allRawImages) {
+            Color color = rawImage.color;
+            color.a = alpha;
+            rawImage.color = color;
         }
-        foreach (Image someImage in allImages) {
-            Color someColor = someImage.color;
-            someColor.a = alpha;
-            someImage.color = someColor;
+        foreach (Image image in allImages) {
+            Color color = image.color;
+            color.a = alpha;
+            image.color = color;
         }
     }
 
