@@ -133,10 +133,10 @@ public class ShopSkillBlockManager : MonoBehaviour {
 
 		// Picks the one slot out of 0 to 2 that becomes a skill; the slot index also serves as the
 		// rarity for both lists.
-		int blockStarLevel = UnityEngine.Random.Range (0, 3);
+		int skillStarLevel = UnityEngine.Random.Range (0, 3);
 		for (int i = 0; i < 3; i++) {
 			ShopBlockSkill shopBlockSkill = new ShopBlockSkill ();
-			if(i == blockStarLevel)
+			if(i == skillStarLevel)
 			{
 				List<SkillType.Type> allowedSkills = SkillType.GetSkills((SkillType.RarityType)i);
 				// Throws if a rarity has no skills, since Random.Range(0, 0) returns 0.

@@ -73,10 +73,9 @@ public class SkillCollectionManager : MonoBehaviour {
 
 	public Skill GetSkill(SkillType.Type type)
 	{
-		if(skillCollection.Exists(w => w.type == type))
+		if(skillCollection.Exists(entry => entry.type == type))
 		{
-			Skill skill = skillCollection.Find (w => w.type == type);
-			return skill;
+			return skillCollection.Find (entry => entry.type == type);
 		}
 		else
 		{
@@ -87,9 +86,9 @@ public class SkillCollectionManager : MonoBehaviour {
 
 	public void AddCollection(SkillType.Type skillType)
 	{
-		if(skillCollection.Exists(w => w.type == skillType))
+		if(skillCollection.Exists(entry => entry.type == skillType))
 		{
-			Skill skill = skillCollection.Find (w => w.type == skillType);
+			Skill skill = skillCollection.Find (entry => entry.type == skillType);
 			// Each duplicate adds 1 exp; a new skill starts at 1.
 			skill.exp = skill.exp + 1;
 		}
@@ -104,10 +103,10 @@ public class SkillCollectionManager : MonoBehaviour {
 
 	public void SetCollection(Skill skill)
 	{
-		if(skillCollection.Exists(w => w.type == skill.type))
+		if(skillCollection.Exists(entry => entry.type == skill.type))
 		{
-			Skill tempSkill = skillCollection.Find (w => w.type == skill.type);
-			tempSkill.exp = skill.exp;
+			Skill ownedSkill = skillCollection.Find (entry => entry.type == skill.type);
+			ownedSkill.exp = skill.exp;
 		}
 		else
 		{
@@ -122,13 +121,13 @@ public class SkillCollectionManager : MonoBehaviour {
 	/// Swaps the two slots, storing the passed objects themselves; a type not in the list gives
 	/// index -1 and throws.
 	/// </summary>
-	public void ChangeType(Skill firstType, Skill secondType)
+	public void ChangeType(Skill firstSkill, Skill secondSkill)
 	{
-		int firstIndex = skillCollection.FindIndex (t => t.type == firstType.type);
-		int secondIndex = skillCollection.FindIndex (t => t.type == secondType.type);
+		int firstIndex = skillCollection.FindIndex (entry => entry.type == firstSkill.type);
+		int secondIndex = skillCollection.FindIndex (entry => entry.type == secondSkill.type);
 		Debug.Log ("firstIndex : " + firstIndex + ", secondIndex : " + secondIndex);
-		skillCollection [firstIndex] = secondType;
-		skillCollection [secondIndex] = firstType;
+		skillCollection [firstIndex] = secondSkill;
+		skillCollection [secondIndex] = firstSkill;
 		Save ();
 	}
 

@@ -164,7 +164,7 @@ public class SkillCollectionPanel : MonoBehaviour {
         for (int i = startIndex; i < count; i++)
         {
             Skill skill = collections[i];
-            SkillCard card = Instantiate(cardTemplate, cardTemplate.transform.parent) as SkillCard;
+            SkillCard card = Instantiate(cardTemplate, cardTemplate.transform.parent);
             card.SetType(skill.type);
             card.Refresh();
             // Selecting a card clears the selection on every other card, then tells the deck
@@ -195,11 +195,11 @@ public class SkillCollectionPanel : MonoBehaviour {
     {
         // Takes a collection index and maps it to its slot on the page; it assumes that slot
         // exists.
-        cardList[index % 4].Select();
+        cardList[index % showNumber].Select();
     }
 
     public SkillCard GetCard(int index)
     {
-        return cardList[index % 4];
+        return cardList[index % showNumber];
     }
 }

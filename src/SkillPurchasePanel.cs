@@ -64,21 +64,21 @@ public class SkillPurchasePanel : MonoBehaviour
     public void OnBgNoAlpha()
     {
         isBgNoAlpha = true;
-        Color tmpColor = bg.color;
-        tmpColor.a = 100f / 255f;
-        bg.color = tmpColor;
+        Color color = bg.color;
+        color.a = 100f / 255f;
+        bg.color = color;
     }
 
-    void ShowStar(SkillType.Type cardType)
+    void ShowStar(SkillType.Type skillType)
     {
         starPanel.gameObject.SetActive(true);
 
-        SkillType.RarityType type = SkillType.SkillRarity(cardType);
-        if (type == SkillType.RarityType.Normal )
+        SkillType.RarityType rarity = SkillType.SkillRarity(skillType);
+        if (rarity == SkillType.RarityType.Normal )
         {
             starPanel.ShowStar(1);
         }
-        else if (type == SkillType.RarityType.Rare)
+        else if (rarity == SkillType.RarityType.Rare)
         {
             starPanel.ShowStar(2);
         }
@@ -171,16 +171,16 @@ public class SkillPurchasePanel : MonoBehaviour
         StartCoroutine(PlayTreasureMusic(set.after.type));
 
         Skill skill = set.after;
-        SkillType.Type id = skill.type;
+        SkillType.Type skillType = skill.type;
 
         // A skill that was not owned before reports level 0, which the header shows as LV 1.
         int level = (set.before.Level() != 0) ? set.before.Level() : 1;
-        skillTreasureHeaderPanel.SetHeaderInfo(level, id);
+        skillTreasureHeaderPanel.SetHeaderInfo(level, skillType);
         skillTreasureHeaderPanel.Show(true);
 
-        skillShape.SetSkillType(id);
+        skillShape.SetSkillType(skillType);
         skillShape.NoDragType();
-        skillShape.SetNoColor(id);
+        skillShape.SetNoColor(skillType);
 
         Debug.Log("before : " + set.before.exp + ", level" + set.before.Level() + "  after : " + set.after.exp + ", level" + set.after.Level());
 
@@ -295,28 +295,28 @@ public class SkillPurchasePanel : MonoBehaviour
 
         if (!isBgNoAlpha)
         {
-            Color tmpColor = bg.color;
-            tmpColor.a = alpha * 100f / 255f;
-            bg.color = tmpColor;
+            Color color = bg.color;
+            color.a = alpha * 100f / 255f;
+            bg.color = color;
         }
 
-        foreach (Text t in allTexts)
+        foreach (Text text in allTexts)
         {
-            Color tmpColor2 = t.color;
-            tmpColor2.a = alpha;
-            t.color = tmpColor2;
-        }
-        foreach (RawImage i in allRawImages)
-        {
-            Color color = i.color;
+            Color color = text.color;
             color.a = alpha;
-            i.color = color;
+            text.color = color;
         }
-        foreach (Image i in allImages)
+        foreach (RawImage rawImage in allRawImages)
         {
-            Color color = i.color;
+            Color color = rawImage.color;
             color.a = alpha;
-            i.color = color;
+            rawImage.color = color;
+        }
+        foreach (Image image in allImages)
+        {
+            Color color = image.color;
+            color.a = alpha;
+            image.color = color;
         }
 
         skillShape.SetAlpha(alpha);
