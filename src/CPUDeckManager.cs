@@ -237,17 +237,17 @@ public class CPUDeckManager : MonoBehaviour {
     /// </summary>
     public void Initialize(bool isTutorial = false)
     {
-        Deck temp = new Deck();
+        Deck deck = new Deck();
         if (isTutorial)
         {
-            temp = TutorialDeck();
+            deck = TutorialDeck();
         }
         else
         {
-            temp = CPUDeck();
+            deck = CPUDeck();
         }
 
-        currentDeck = temp;
+        currentDeck = deck;
     }
     public Deck GetCPUDeck()
     {

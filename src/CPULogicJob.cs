@@ -158,10 +158,10 @@ public class CPULogicJob
         foreach(SkillUtility.TargetInfo target in targets){
           // Flags count double on both sides, matching how the block scoring treats flags as extra
           // value.
-          int num = target.selfCellIncreaseNum + target.selfFlagIncreaseNum * 2 + target.enemyCellDecreaseNum + target.enemyFlagDecreaseNum * 2;
-          if(maxNum >= num)
+          int score = target.selfCellIncreaseNum + target.selfFlagIncreaseNum * 2 + target.enemyCellDecreaseNum + target.enemyFlagDecreaseNum * 2;
+          if(maxNum >= score)
             continue;
-          maxNum = num;
+          maxNum = score;
           maxNumTarget = target.target;
         }
         // If no target gains anything, a random target is used instead of the first one.
@@ -420,16 +420,16 @@ public class CPULogicJob
       r.surroundEnemyNum = surroundInfo.enemyNumber;
       r.surroundFlagNum = surroundInfo.flagNumber;
       r.selfBlockNum = elements.Count;
-      BoardInfo info2 = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
-      BoardUtility.BoardNumberInfo nume = BoardUtility.GetBoardInfo(info2.cells);
-      r.enemyIncreaseNum = !isBlack ? nume.blackCell - current.blackCell : nume.whiteCell - current.whiteCell;
-      r.selfIncreaseNum = !isBlack ? nume.whiteCell - current.whiteCell : nume.blackCell - current.blackCell;
-      r.enemyFlagIncreaseNum = !isBlack ? nume.blackFlag - current.blackFlag : nume.whiteFlag - current.whiteFlag;
-      r.selfFlagIncreaseNum = !isBlack ? nume.whiteFlag - current.whiteFlag : nume.blackFlag - current.blackFlag;
-      r.enemyNum = !isBlack ? nume.blackCell : nume.whiteCell;
-      r.selfNum = !isBlack ? nume.whiteCell : nume.blackCell;
-      r.enemyFlagNum = !isBlack ? nume.blackFlag : nume.whiteFlag;
-      r.selfFlagNum = !isBlack ? nume.whiteFlag : nume.blackFlag;
+      BoardInfo placedBoard = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
+      BoardUtility.BoardNumberInfo placedCount = BoardUtility.GetBoardInfo(placedBoard.cells);
+      r.enemyIncreaseNum = !isBlack ? placedCount.blackCell - current.blackCell : placedCount.whiteCell - current.whiteCell;
+      r.selfIncreaseNum = !isBlack ? placedCount.whiteCell - current.whiteCell : placedCount.blackCell - current.blackCell;
+      r.enemyFlagIncreaseNum = !isBlack ? placedCount.blackFlag - current.blackFlag : placedCount.whiteFlag - current.whiteFlag;
+      r.selfFlagIncreaseNum = !isBlack ? placedCount.whiteFlag - current.whiteFlag : placedCount.blackFlag - current.blackFlag;
+      r.enemyNum = !isBlack ? placedCount.blackCell : placedCount.whiteCell;
+      r.selfNum = !isBlack ? placedCount.whiteCell : placedCount.blackCell;
+      r.enemyFlagNum = !isBlack ? placedCount.blackFlag : placedCount.whiteFlag;
+      r.selfFlagNum = !isBlack ? placedCount.whiteFlag : placedCount.blackFlag;
       results.Add(r);
     }
     // Sorted descending by score; the comparator subtracts ints, fine for these small board
@@ -469,18 +469,18 @@ public class CPULogicJob
       if(ExistPlaceInfo(targets, shuffled[i]))
         continue;
       PlaceInfo placeInfo = shuffled[i];
-      BoardInfo info2 = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
-      BoardUtility.BoardNumberInfo nume = BoardUtility.GetBoardInfo(info2.cells);
+      BoardInfo placedBoard = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
+      BoardUtility.BoardNumberInfo placedCount = BoardUtility.GetBoardInfo(placedBoard.cells);
       {
         FillInfo f = new FillInfo();
-        f.enemyIncreaseNum = !isBlack ? nume.blackCell - current.blackCell : nume.whiteCell - current.whiteCell;
-        f.selfIncreaseNum = !isBlack ? nume.whiteCell - current.whiteCell : nume.blackCell - current.blackCell;
-        f.enemyFlagIncreaseNum = !isBlack ? nume.blackFlag - current.blackFlag : nume.whiteFlag - current.whiteFlag;
-        f.selfFlagIncreaseNum = !isBlack ? nume.whiteFlag - current.whiteFlag : nume.blackFlag - current.blackFlag;
-        f.enemyNum = !isBlack ? nume.blackCell : nume.whiteCell;
-        f.selfNum = !isBlack ? nume.whiteCell : nume.blackCell;
-        f.enemyFlagNum = !isBlack ? nume.blackFlag : nume.whiteFlag;
-        f.selfFlagNum = !isBlack ? nume.whiteFlag : nume.blackFlag;
+        f.enemyIncreaseNum = !isBlack ? placedCount.blackCell - current.blackCell : placedCount.whiteCell - current.whiteCell;
+        f.selfIncreaseNum = !isBlack ? placedCount.whiteCell - current.whiteCell : placedCount.blackCell - current.blackCell;
+        f.enemyFlagIncreaseNum = !isBlack ? placedCount.blackFlag - current.blackFlag : placedCount.whiteFlag - current.whiteFlag;
+        f.selfFlagIncreaseNum = !isBlack ? placedCount.whiteFlag - current.whiteFlag : placedCount.blackFlag - current.blackFlag;
+        f.enemyNum = !isBlack ? placedCount.blackCell : placedCount.whiteCell;
+        f.selfNum = !isBlack ? placedCount.whiteCell : placedCount.blackCell;
+        f.enemyFlagNum = !isBlack ? placedCount.blackFlag : placedCount.whiteFlag;
+        f.selfFlagNum = !isBlack ? placedCount.whiteFlag : placedCount.blackFlag;
         f.index = i;
         fillInfoes.Add(f);
       }
@@ -507,16 +507,16 @@ public class CPULogicJob
   public static List<PlaceInfo> Shuffle(List<PlaceInfo> aList)
   {
     System.Random provider = new System.Random();
-    PlaceInfo obj;
+    PlaceInfo swap;
 
     int cnt = aList.Count;
     for (int i = 0; i < cnt; i++)
     {
       // Fisher-Yates: picks from i to cnt-1; NextDouble is below 1, so rand never reaches cnt.
       int rand = i + (int)(provider.NextDouble() * (cnt - i));
-      obj = aList[rand];
+      swap = aList[rand];
       aList[rand] = aList[i];
-      aList[i] = obj;
+      aList[i] = swap;
     }
     return aList;
   }

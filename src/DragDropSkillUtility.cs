@@ -73,7 +73,7 @@ public class DragDropSkillUtility : MonoBehaviour
 
                 // The ray stops at the first step off the 1..16 board, so every cell it adds is on
                 // the board.
-                if (x > 16)
+                if (x > Cell.CellColumnNumber)
                 {
                     break;
                 }
@@ -89,7 +89,7 @@ public class DragDropSkillUtility : MonoBehaviour
             }
 
             // The opposite ray starts at i = 1 so the target is not added again.
-            for (int i = 1; i <= 16; i++)
+            for (int i = 1; i <= Cell.CellColumnNumber; i++)
             {
                 int x = target.x - i;
                 int y = target.y + i;
@@ -99,7 +99,7 @@ public class DragDropSkillUtility : MonoBehaviour
                     break;
                 }
 
-                if (y > 16)
+                if (y > Cell.CellColumnNumber)
                 {
                     break;
                 }
@@ -113,17 +113,17 @@ public class DragDropSkillUtility : MonoBehaviour
         {
             // Main diagonal (x+, y+) from the target. Example: a target at (15,15) adds (15,15)
             // and (16,16), then stops at 17.
-            for (int i = 0; i <= 16; i++)
+            for (int i = 0; i <= Cell.CellColumnNumber; i++)
             {
                 int x = target.x + i;
                 int y = target.y + i;
 
-                if (x > 16)
+                if (x > Cell.CellColumnNumber)
                 {
                     break;
                 }
 
-                if (y > 16)
+                if (y > Cell.CellColumnNumber)
                 {
                     break;
                 }
@@ -134,7 +134,7 @@ public class DragDropSkillUtility : MonoBehaviour
             }
 
             // Opposite direction of the main diagonal, starting at i = 1 to skip the target.
-            for (int i = 1; i <= 16; i++)
+            for (int i = 1; i <= Cell.CellColumnNumber; i++)
             {
                 int x = target.x - i;
                 int y = target.y - i;
@@ -158,12 +158,12 @@ public class DragDropSkillUtility : MonoBehaviour
         {
             // Both diagonals as four rays. Only this first ray starts at i = 0, so the target
             // appears once.
-            for (int i = 0; i <= 16; i++)
+            for (int i = 0; i <= Cell.CellColumnNumber; i++)
             {
                 int x = target.x + i;
                 int y = target.y - i;
 
-                if (x > 16)
+                if (x > Cell.CellColumnNumber)
                 {
                     break;
                 }
@@ -178,7 +178,7 @@ public class DragDropSkillUtility : MonoBehaviour
                 cellInfoes.Add(cell);
             }
 
-            for (int i = 1; i <= 16; i++)
+            for (int i = 1; i <= Cell.CellColumnNumber; i++)
             {
                 int x = target.x - i;
                 int y = target.y + i;
@@ -188,7 +188,7 @@ public class DragDropSkillUtility : MonoBehaviour
                     break;
                 }
 
-                if (y > 16)
+                if (y > Cell.CellColumnNumber)
                 {
                     break;
                 }
@@ -198,17 +198,17 @@ public class DragDropSkillUtility : MonoBehaviour
                 cellInfoes.Add(cell);
             }
 
-            for (int i = 1; i <= 16; i++)
+            for (int i = 1; i <= Cell.CellColumnNumber; i++)
             {
                 int x = target.x + i;
                 int y = target.y + i;
 
-                if (x > 16)
+                if (x > Cell.CellColumnNumber)
                 {
                     break;
                 }
 
-                if (y > 16)
+                if (y > Cell.CellColumnNumber)
                 {
                     break;
                 }
@@ -218,7 +218,7 @@ public class DragDropSkillUtility : MonoBehaviour
                 cellInfoes.Add(cell);
             }
 
-            for (int i = 1; i <= 16; i++)
+            for (int i = 1; i <= Cell.CellColumnNumber; i++)
             {
                 int x = target.x - i;
                 int y = target.y - i;
@@ -247,8 +247,8 @@ public class DragDropSkillUtility : MonoBehaviour
             {
                 // Offsets are not clipped to the board here, so cells may lie off the board.
                 // FlagAnimation filters them out with IsOnBoard.
-                CellInfo nCell = BoardUtility.GetCell(target.x + element.x, target.y + element.y, cells);
-                cellInfoes.Add(nCell);
+                CellInfo cell = BoardUtility.GetCell(target.x + element.x, target.y + element.y, cells);
+                cellInfoes.Add(cell);
             }
         }
 

@@ -97,16 +97,16 @@ public class SkillBox : MonoBehaviour
 			List<bool> sameColorCellList = new List<bool>();
 			foreach(var info in cellInfoes)
 			{
-				bool flag = false;
+				bool isSameColor = false;
 				if(player.IsBlack && (info.state == Cell.State.Black))
 				{
-					flag= true;
+					isSameColor= true;
 				}
 				else if(!player.IsBlack && (info.state == Cell.State.White))
 				{
-					flag = true;
+					isSameColor = true;
 				}
-				sameColorCellList.Add(flag);
+				sameColorCellList.Add(isSameColor);
 			}
 			MoveToImpl(BoardManager.Instance().GetCell(target.x, target.y), dummyImage.gameObject, skill.type, moveTime, true, true, sameColorCellList);
 
@@ -136,17 +136,17 @@ public class SkillBox : MonoBehaviour
 				dummyImage.SetColor(player.IsBlack);
 
 				List<bool> sameColorCellList = new List<bool>();
-				bool flag = false;
+				bool isSameColor = false;
 				if (player.IsBlack && (info.state == Cell.State.Black))
 				{
-					flag = true;
+					isSameColor = true;
 				}
 				else if (!player.IsBlack && (info.state == Cell.State.White))
 				{
-					flag = true;
+					isSameColor = true;
 				}
 				// Each copy here carries a list with exactly one flag, for its own cell.
-				sameColorCellList.Add(flag);
+				sameColorCellList.Add(isSameColor);
 
 				// Only the first copy gets isSoundPlay, so the sound plays once however many cells
 				// are hit.
@@ -240,7 +240,7 @@ public class SkillBox : MonoBehaviour
 		// make image
 		var group = skillShape.GetSkillGroup(skill.type);
 
-		currentGroup = (SkillGroup)Instantiate(group, skillShape.transform);
+		currentGroup = Instantiate(group, skillShape.transform);
 		if(SkillShapeType.IsExpandType(skill.type))
 		{
 			currentGroup.SetImage(SkillIcon.Instance().GetTexture(skill.type, player.IsBlack), SkillIcon.Instance().GetTexture(skill.type));
@@ -337,7 +337,7 @@ public class SkillBox : MonoBehaviour
 		// make image
 		var group = skillShape.GetSkillGroup(skillBattleInfo.skill.type);
 
-		currentGroup = (SkillGroup)Instantiate(group, skillShape.transform);
+		currentGroup = Instantiate(group, skillShape.transform);
 		if (SkillShapeType.IsExpandType(skillBattleInfo.skill.type))
 		{
 			currentGroup.SetImage(SkillIcon.Instance().GetTexture(skillBattleInfo.skill.type, player.IsBlack), SkillIcon.Instance().GetTexture(skillBattleInfo.skill.type));
@@ -433,8 +433,8 @@ public class SkillBox : MonoBehaviour
 		CellInfo cellInfo = BoardUtility.GetCell(x, y, cellInfoes);
 		bool isPlacable = cellInfo.isPlacable;
 
-		var s = SkillManager.Instance().GetSkill(player.IsBlack);
-		SkillShapeType.Type skillShapeType = SkillShapeType.GetShapeType(s.type);
+		var skill = SkillManager.Instance().GetSkill(player.IsBlack);
+		SkillShapeType.Type skillShapeType = SkillShapeType.GetShapeType(skill.type);
 		// A Pixel skill also outlines every placeable cell before the touched cell is lit.
 		if (skillShapeType == SkillShapeType.Type.Pixel)
 		{
@@ -462,7 +462,7 @@ public class SkillBox : MonoBehaviour
 
 			BoardManager.Instance().HighLightOff();
 
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				Cell cell = BoardManager.Instance().GetCell(i, y);
 				LightOnTargetCell(isPlacable, cell);
@@ -477,7 +477,7 @@ public class SkillBox : MonoBehaviour
 
 			BoardManager.Instance().HighLightOff();
 
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				Cell cell = BoardManager.Instance().GetCell(x, i);
 				LightOnTargetCell(isPlacable, cell);
@@ -490,7 +490,7 @@ public class SkillBox : MonoBehaviour
 
 			BoardManager.Instance().HighLightOff();
 
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				// The crossing cell is skipped here because the column loop below lights it.
 				if (i == x)
@@ -499,7 +499,7 @@ public class SkillBox : MonoBehaviour
 				LightOnTargetCell(isPlacable, cell);
 			}
 
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				Cell cell = BoardManager.Instance().GetCell(x, i);
 				LightOnTargetCell(isPlacable, cell);
@@ -515,12 +515,12 @@ public class SkillBox : MonoBehaviour
 			// The first ray starts at i = 0 to include the touched cell. The opposite ray starts
 			// at 1 so that cell is not lit twice. For example, from (3,2) the up-right ray lights
 			// (3,2) and (4,1), then stops at py = 0.
-			for (int i = 0; i <= 16; i++)
+			for (int i = 0; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x + i;
 				int py = y - i;
 
-				if (px > 16)
+				if (px > Cell.CellColumnNumber)
 					break;
 				if (py <= 0)
 					break;
@@ -528,14 +528,14 @@ public class SkillBox : MonoBehaviour
 				Cell cell = BoardManager.Instance().GetCell(px, py);
 				LightOnTargetCell(isPlacable, cell);
 			}
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x - i;
 				int py = y + i;
 
 				if (px <= 0)
 					break;
-				if (py > 16)
+				if (py > Cell.CellColumnNumber)
 					break;
 
 				Cell cell = BoardManager.Instance().GetCell(px, py);
@@ -550,20 +550,20 @@ public class SkillBox : MonoBehaviour
 
 			BoardManager.Instance().HighLightOff();
 
-			for (int i = 0; i <= 16; i++)
+			for (int i = 0; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x + i;
 				int py = y + i;
 
-				if (px > 16)
+				if (px > Cell.CellColumnNumber)
 					break;
-				if (py > 16)
+				if (py > Cell.CellColumnNumber)
 					break;
 
 				Cell cell = BoardManager.Instance().GetCell(px, py);
 				LightOnTargetCell(isPlacable, cell);
 			}
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x - i;
 				int py = y - i;
@@ -586,20 +586,20 @@ public class SkillBox : MonoBehaviour
 
 			// Only this first ray includes the touched cell. The other three rays start one step
 			// away from it.
-			for (int i = 0; i <= 16; i++)
+			for (int i = 0; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x + i;
 				int py = y + i;
 
-				if (px > 16)
+				if (px > Cell.CellColumnNumber)
 					break;
-				if (py > 16)
+				if (py > Cell.CellColumnNumber)
 					break;
 
 				Cell cell = BoardManager.Instance().GetCell(px, py);
 				LightOnTargetCell(isPlacable, cell);
 			}
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x - i;
 				int py = y - i;
@@ -613,12 +613,12 @@ public class SkillBox : MonoBehaviour
 				LightOnTargetCell(isPlacable, cell);
 			}
 
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x + i;
 				int py = y - i;
 
-				if (px > 16)
+				if (px > Cell.CellColumnNumber)
 					break;
 				if (py <= 0)
 					break;
@@ -626,14 +626,14 @@ public class SkillBox : MonoBehaviour
 				Cell cell = BoardManager.Instance().GetCell(px, py);
 				LightOnTargetCell(isPlacable, cell);
 			}
-			for (int i = 1; i <= 16; i++)
+			for (int i = 1; i <= Cell.CellColumnNumber; i++)
 			{
 				int px = x - i;
 				int py = y + i;
 
 				if (px <= 0)
 					break;
-				if (py > 16)
+				if (py > Cell.CellColumnNumber)
 					break;
 
 				Cell cell = BoardManager.Instance().GetCell(px, py);
@@ -649,7 +649,7 @@ public class SkillBox : MonoBehaviour
 
 			// Offsets are added to the touched cell. For example, an element (1,-1) at (5,5)
 			// lights (6,4).
-			List<SkillElement> skillElements = SkillShapeType.SkillElements(SkillShapeType.GetShapeType(s.type));
+			List<SkillElement> skillElements = SkillShapeType.SkillElements(SkillShapeType.GetShapeType(skill.type));
 			foreach (var elem in skillElements)
 			{
 				Cell cell = BoardManager.Instance().GetCell(x + elem.x, y + elem.y);

@@ -36,9 +36,9 @@ public class SkillPlacableUtility
 	/// </summary>
 	public static bool IsPlaceWhereYouCannotPlay(bool isBlack,SkillType.Type skillType, CellInfo target, List<CellInfo> cells,int thresholdCellNumber)
 	{
-		BoardInfo defineBoardInfo = BoardUtility.CreateBoardInfo (skillType, target, isBlack, cells,true);
-		int defineSurroundCellNunmber = SurroundLogic.SurroundCellNumber(defineBoardInfo,!isBlack);
-		return defineSurroundCellNunmber >= thresholdCellNumber;
+		BoardInfo afterSkillBoardInfo = BoardUtility.CreateBoardInfo (skillType, target, isBlack, cells,true);
+		int enemySurroundCellNumber = SurroundLogic.SurroundCellNumber(afterSkillBoardInfo,!isBlack);
+		return enemySurroundCellNumber >= thresholdCellNumber;
 	}
 	public static bool IsOutOfBoardSkill(CellInfo cell,SkillType.Type skillType)
 	{
@@ -95,9 +95,8 @@ public class SkillPlacableUtility
 					isOutOfBoard = true;
 					break;
 				}
-				bool isBanCell = target.isBan;
 				// No break here, so a later off-board target still rejects the cell.
-				if(isBanCell)
+				if(target.isBan)
 				{
 					containsBanCell = true;
 				}
@@ -370,7 +369,7 @@ public class SkillPlacableUtility
 				continue;
 			}
 			bool isOutOfBoard = false;
-			bool containsEnemyFlag = false;
+			bool containsOwnFlag = false;
 			int enemyCellCount = 0;
 			bool isMutableFlag = false;
 			foreach(CellInfo target in targets)
@@ -383,7 +382,7 @@ public class SkillPlacableUtility
 				}
 				if(target.state == ownState)
 				{
-					containsEnemyFlag = true;
+					containsOwnFlag = true;
 				}else if(target.state == Cell.State.Empty)
 				{
 					bool isExistOtherWhiteOrBlackOrEmptyFlag = BoardUtility.ExistAroundWhiteOrBlackOrEmptyFlag(target.x,target.y,cells);
@@ -410,7 +409,7 @@ public class SkillPlacableUtility
 				{
 					result.Add(cell);
 				}
-			}else if(containsEnemyFlag)
+			}else if(containsOwnFlag)
 			{
 				//味方のフラグあり
 				result.Add(cell);

@@ -326,7 +326,7 @@ public class SkillUtility
 				continue;
 			}
 			bool isOutOfBoard = false;
-			bool containsEnemyFlag = false;
+			bool containsOwnFlag = false;
 			int enemyCellCount = 0;
 			bool isMutableFlag = false;
 			int enemyFlagDecreaseNum = 0;
@@ -343,7 +343,7 @@ public class SkillUtility
 				}
 				if(target.state == ownState)
 				{
-					containsEnemyFlag = true;
+					containsOwnFlag = true;
 					selfCellIncreaseNum--;
 					if(target.isBan)
 					{
