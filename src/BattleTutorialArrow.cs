@@ -37,12 +37,12 @@ public class BattleTutorialArrow : MonoBehaviour
     public void ArrowStart()
     {
         var targetPos = TargetPosition();
-        var myPos = BasePosition();
-        var direction = (targetPos - myPos);
+        var basePos = BasePosition();
+        var direction = (targetPos - basePos);
         // The target is moved back along the direction by Arrow.Diff before the length and angle
         // are taken, so the tip stops short of the cell.
         targetPos -= arrowTemplate.Diff() * direction.normalized;
-        direction = (targetPos - myPos);
+        direction = (targetPos - basePos);
 
         // Vector3.Angle is unsigned, so the sign is restored from x to tell left-pointing arrows
         // from right-pointing ones.

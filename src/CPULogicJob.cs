@@ -197,7 +197,7 @@ public class CPULogicJob
     if(tutorialState != CPULogic.TutorialState.NoTutorial) return false;
     if(skill.skillCount <= 0) return false;
     // No skill while eight blocks remain.
-    if(leftBlockNumber == 8) return false;
+    if(leftBlockNumber == Player.BlockNumber) return false;
     List<SkillUtility.TargetInfo> targets = SkillUtility.TargetCells(isBlack, skill.skill.type, cells);
     Debug.Log("ShouldUseSkill: " + targets.Count);
     if(targets.Count <= 0) return false;

@@ -81,8 +81,8 @@ public class GameStateCreator : MonoBehaviour
         state.recordTime = record.initialTime;
         state.blackSkillInfo = new SkillBattleInfo(record.blackSkill, record.blackSkillCount);
         state.whiteSkillInfo = new SkillBattleInfo(record.whiteSkill, record.whiteSkillCount);
-        state.leftBlackBlockNumber = 8;
-        state.leftWhiteBlockNumber = 8;
+        state.leftBlackBlockNumber = Player.BlockNumber;
+        state.leftWhiteBlockNumber = Player.BlockNumber;
         return state;
     }
 
@@ -148,10 +148,10 @@ public class GameStateCreator : MonoBehaviour
         // the turn.
         if(state.isUseSkill)
         {
-            GameRecord.RecordSkill rs = (state.isOnBlack == false ? record.whiteRecordSkills[state.whiteSkillIndex] : record.blackRecordSkills[state.blackSkillIndex]);
-            state.recordTime = rs.recordTime;
+            GameRecord.RecordSkill recordSkill = (state.isOnBlack == false ? record.whiteRecordSkills[state.whiteSkillIndex] : record.blackRecordSkills[state.blackSkillIndex]);
+            state.recordTime = recordSkill.recordTime;
 
-            BoardInfo created = BoardUtility.CreateBoardInfo(rs.skillInfo, state.isOnBlack, CellInfo.Clone(preState.cellInfoes), true, true);
+            BoardInfo created = BoardUtility.CreateBoardInfo(recordSkill.skillInfo, state.isOnBlack, CellInfo.Clone(preState.cellInfoes), true, true);
             state.cellInfoes = created.cells;
             state.skillInfo = (state.isOnBlack == false ? record.whiteRecordSkills[state.whiteSkillIndex].skillInfo : record.blackRecordSkills[state.blackSkillIndex].skillInfo);
 
@@ -160,15 +160,15 @@ public class GameStateCreator : MonoBehaviour
         }
         else
         {
-            CellInfo conter = new CellInfo();
-            conter.x = state.recordBlock.x;
-            conter.y = state.recordBlock.y;
-            conter.isBan = false;
+            CellInfo center = new CellInfo();
+            center.x = state.recordBlock.x;
+            center.y = state.recordBlock.y;
+            center.isBan = false;
 
             BlockShapeTypeInfo shape = new BlockCardTypeInfo(state.recordBlock.cardType, state.recordBlock.cardExp).ShapeType();
             List<Block.BlockElement> elements = BlockType.BlockElements(shape.blockType, shape.banType);
 
-            BoardInfo created = BoardUtility.CreateBoardInfo(conter, elements, state.recordBlock.direction, state.isOnBlack, CellInfo.Clone(preState.cellInfoes), true, false);
+            BoardInfo created = BoardUtility.CreateBoardInfo(center, elements, state.recordBlock.direction, state.isOnBlack, CellInfo.Clone(preState.cellInfoes), true, false);
 
             // 囲まれた石
             List<List<CellInfo>> surrounds = SurroundLogic.CalcSurround(created.cells, !state.isOnBlack);
