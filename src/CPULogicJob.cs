@@ -99,11 +99,11 @@ public class CPULogicJob
   private DateTime initThinkTime;
   private CPULogic.TutorialState tutorialState;
   private float limitThinkTime = 5f;
-  public CPULogicJob(bool isBlackC, List<BlockSet> _sets, List<BlockSet> _enemySets, SkillBattleInfo _skill, SkillBattleInfo _enemySkill, List<CellInfo> cellInfoes, CPULevel.Type level, int _leftBlockNumber, CPULogic.TutorialState _tutorialState, DateTime _initThinkTime, float _limitThinkTime, Action<CPULogicJob> callback = null){
+  public CPULogicJob(bool _isBlack, List<BlockSet> _sets, List<BlockSet> _enemySets, SkillBattleInfo _skill, SkillBattleInfo _enemySkill, List<CellInfo> cellInfoes, CPULevel.Type level, int _leftBlockNumber, CPULogic.TutorialState _tutorialState, DateTime _initThinkTime, float _limitThinkTime, Action<CPULogicJob> callback = null){
     IsEnd = false;
     Count = 0;
     CallBack = callback;
-    isBlack = isBlackC;
+    isBlack = _isBlack;
     sets = _sets;
     enemySets = _enemySets;
     skill = _skill;
