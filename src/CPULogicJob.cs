@@ -320,21 +320,21 @@ public class CPULogicJob
   /// and keep the move whose board after that reply is best for us.
   /// </summary>
   private PlaceInfo ThinkCPULevelSecond(bool isBlack, List<BlockSet> sets, List<BlockSet> enemySets, List<CellInfo> cellInfoes, bool isLight){
-    PlaceInfo plans = null;
+    PlaceInfo bestPlan = null;
     // Low start so the first simulated result always wins, even when it is a loss.
     int maxResultIncrease = -1000;
     foreach(BlockSet set in sets){
       List<PlaceInfo> pls = BoardUtility.PlacableCells(isBlack, set.element, set.elementGroup, cellInfoes, set.blockBoxIndex);
       if(pls.Count == 0) continue;
-      if(plans == null){
-        plans = pls[0];
-        plans.boxIndex = set.blockBoxIndex;
+      if(bestPlan == null){
+        bestPlan = pls[0];
+        bestPlan.boxIndex = set.blockBoxIndex;
       }
       // Every time-out returns the best plan so far, which is at least a legal move once any set
       // fits.
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("Initial(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-        return plans;
+        return bestPlan;
       }
 
       // そこに配置することで周りを囲める、もしくは空きマスを減らせるなら
@@ -346,7 +346,7 @@ public class CPULogicJob
       }
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("CalcSurroundInfo(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-        return plans;
+        return bestPlan;
       }
       // 一個おいたときに増えるブロックの数を数える
       List<EvalPlaceInfo> infoes = new List<EvalPlaceInfo>();
@@ -356,7 +356,7 @@ public class CPULogicJob
       }
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("CalcFillInfo(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-        return plans;
+        return bestPlan;
       }
 
       foreach(PlaceInfo pl in candidates){
@@ -373,17 +373,17 @@ public class CPULogicJob
         if(maxResultIncrease < increase){
           maxResultIncrease = increase;
           // A new PlaceInfo is made because pls entries can be changed again later in the loop.
-          plans = new PlaceInfo(pl.cell, pl.direction);
-          plans.boxIndex = set.blockBoxIndex;
+          bestPlan = new PlaceInfo(pl.cell, pl.direction);
+          bestPlan.boxIndex = set.blockBoxIndex;
         }
         if(IsTimeLimit()){
           ClipboardManager.Instance().AddCPUThinkTime("index(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-          return plans;
+          return bestPlan;
         }
       }
     }
     ClipboardManager.Instance().AddCPUThinkTime((DateTime.Now - initThinkTime).TotalSeconds.ToString());
-    return plans;
+    return bestPlan;
   }
   public PlaceInfo ThinkNextPlace(bool isBlack, List<BlockSet> sets, List<BlockSet> enemySets, List<CellInfo> cellInfoes, CPULevel.Type level){
     if(level == CPULevel.Type.Random || level == CPULevel.Type.Player1Delegate)

@@ -126,9 +126,9 @@ public class SkillPlacableUtility
 	{
 		foreach(CellInfo element in elements)
 		{
-			bool isExist4CornerNear = BoardUtility.ExistAroundWhiteOrBlack(element.x,element.y,cells);
+			bool isExistAroundWhiteOrBlack = BoardUtility.ExistAroundWhiteOrBlack(element.x,element.y,cells);
 			
-			if(isExist4CornerNear)
+			if(isExistAroundWhiteOrBlack)
 			{
 				return false;
 			}
