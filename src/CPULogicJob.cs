@@ -99,11 +99,11 @@ public class CPULogicJob
   private DateTime initThinkTime;
   private CPULogic.TutorialState tutorialState;
   private float limitThinkTime = 5f;
-  public CPULogicJob(bool isBlackC, List<BlockSet> _sets, List<BlockSet> _enemySets, SkillBattleInfo _skill, SkillBattleInfo _enemySkill, List<CellInfo> cellInfoes, CPULevel.Type level, int _leftBlockNumber, CPULogic.TutorialState _tutorialState, DateTime _initThinkTime, float _limitThinkTime, Action<CPULogicJob> callback = null){
+  public CPULogicJob(bool _isBlack, List<BlockSet> _sets, List<BlockSet> _enemySets, SkillBattleInfo _skill, SkillBattleInfo _enemySkill, List<CellInfo> cellInfoes, CPULevel.Type level, int _leftBlockNumber, CPULogic.TutorialState _tutorialState, DateTime _initThinkTime, float _limitThinkTime, Action<CPULogicJob> callback = null){
     IsEnd = false;
     Count = 0;
     CallBack = callback;
-    isBlack = isBlackC;
+    isBlack = _isBlack;
     sets = _sets;
     enemySets = _enemySets;
     skill = _skill;
@@ -158,10 +158,10 @@ public class CPULogicJob
         foreach(SkillUtility.TargetInfo target in targets){
           // Flags count double on both sides, matching how the block scoring treats flags as extra
           // value.
-          int num = target.selfCellIncreaseNum + target.selfFlagIncreaseNum * 2 + target.enemyCellDecreaseNum + target.enemyFlagDecreaseNum * 2;
-          if(maxNum >= num)
+          int score = target.selfCellIncreaseNum + target.selfFlagIncreaseNum * 2 + target.enemyCellDecreaseNum + target.enemyFlagDecreaseNum * 2;
+          if(maxNum >= score)
             continue;
-          maxNum = num;
+          maxNum = score;
           maxNumTarget = target.target;
         }
         // If no target gains anything, a random target is used instead of the first one.
@@ -197,7 +197,7 @@ public class CPULogicJob
     if(tutorialState != CPULogic.TutorialState.NoTutorial) return false;
     if(skill.skillCount <= 0) return false;
     // No skill while eight blocks remain.
-    if(leftBlockNumber == 8) return false;
+    if(leftBlockNumber == Player.BlockNumber) return false;
     List<SkillUtility.TargetInfo> targets = SkillUtility.TargetCells(isBlack, skill.skill.type, cells);
     Debug.Log("ShouldUseSkill: " + targets.Count);
     if(targets.Count <= 0) return false;
@@ -320,21 +320,21 @@ public class CPULogicJob
   /// and keep the move whose board after that reply is best for us.
   /// </summary>
   private PlaceInfo ThinkCPULevelSecond(bool isBlack, List<BlockSet> sets, List<BlockSet> enemySets, List<CellInfo> cellInfoes, bool isLight){
-    PlaceInfo plans = null;
+    PlaceInfo bestPlan = null;
     // Low start so the first simulated result always wins, even when it is a loss.
     int maxResultIncrease = -1000;
     foreach(BlockSet set in sets){
       List<PlaceInfo> pls = BoardUtility.PlacableCells(isBlack, set.element, set.elementGroup, cellInfoes, set.blockBoxIndex);
       if(pls.Count == 0) continue;
-      if(plans == null){
-        plans = pls[0];
-        plans.boxIndex = set.blockBoxIndex;
+      if(bestPlan == null){
+        bestPlan = pls[0];
+        bestPlan.boxIndex = set.blockBoxIndex;
       }
       // Every time-out returns the best plan so far, which is at least a legal move once any set
       // fits.
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("Initial(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-        return plans;
+        return bestPlan;
       }
 
       // そこに配置することで周りを囲める、もしくは空きマスを減らせるなら
@@ -346,7 +346,7 @@ public class CPULogicJob
       }
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("CalcSurroundInfo(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-        return plans;
+        return bestPlan;
       }
       // 一個おいたときに増えるブロックの数を数える
       List<EvalPlaceInfo> infoes = new List<EvalPlaceInfo>();
@@ -356,7 +356,7 @@ public class CPULogicJob
       }
       if(IsTimeLimit()){
         ClipboardManager.Instance().AddCPUThinkTime("CalcFillInfo(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-        return plans;
+        return bestPlan;
       }
 
       foreach(PlaceInfo pl in candidates){
@@ -373,17 +373,17 @@ public class CPULogicJob
         if(maxResultIncrease < increase){
           maxResultIncrease = increase;
           // A new PlaceInfo is made because pls entries can be changed again later in the loop.
-          plans = new PlaceInfo(pl.cell, pl.direction);
-          plans.boxIndex = set.blockBoxIndex;
+          bestPlan = new PlaceInfo(pl.cell, pl.direction);
+          bestPlan.boxIndex = set.blockBoxIndex;
         }
         if(IsTimeLimit()){
           ClipboardManager.Instance().AddCPUThinkTime("index(" + set.blockBoxIndex + ") " + (DateTime.Now - initThinkTime).TotalSeconds.ToString());
-          return plans;
+          return bestPlan;
         }
       }
     }
     ClipboardManager.Instance().AddCPUThinkTime((DateTime.Now - initThinkTime).TotalSeconds.ToString());
-    return plans;
+    return bestPlan;
   }
   public PlaceInfo ThinkNextPlace(bool isBlack, List<BlockSet> sets, List<BlockSet> enemySets, List<CellInfo> cellInfoes, CPULevel.Type level){
     if(level == CPULevel.Type.Random || level == CPULevel.Type.Player1Delegate)
@@ -420,16 +420,16 @@ public class CPULogicJob
       r.surroundEnemyNum = surroundInfo.enemyNumber;
       r.surroundFlagNum = surroundInfo.flagNumber;
       r.selfBlockNum = elements.Count;
-      BoardInfo info2 = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
-      BoardUtility.BoardNumberInfo nume = BoardUtility.GetBoardInfo(info2.cells);
-      r.enemyIncreaseNum = !isBlack ? nume.blackCell - current.blackCell : nume.whiteCell - current.whiteCell;
-      r.selfIncreaseNum = !isBlack ? nume.whiteCell - current.whiteCell : nume.blackCell - current.blackCell;
-      r.enemyFlagIncreaseNum = !isBlack ? nume.blackFlag - current.blackFlag : nume.whiteFlag - current.whiteFlag;
-      r.selfFlagIncreaseNum = !isBlack ? nume.whiteFlag - current.whiteFlag : nume.blackFlag - current.blackFlag;
-      r.enemyNum = !isBlack ? nume.blackCell : nume.whiteCell;
-      r.selfNum = !isBlack ? nume.whiteCell : nume.blackCell;
-      r.enemyFlagNum = !isBlack ? nume.blackFlag : nume.whiteFlag;
-      r.selfFlagNum = !isBlack ? nume.whiteFlag : nume.blackFlag;
+      BoardInfo placedBoard = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
+      BoardUtility.BoardNumberInfo placedCount = BoardUtility.GetBoardInfo(placedBoard.cells);
+      r.enemyIncreaseNum = !isBlack ? placedCount.blackCell - current.blackCell : placedCount.whiteCell - current.whiteCell;
+      r.selfIncreaseNum = !isBlack ? placedCount.whiteCell - current.whiteCell : placedCount.blackCell - current.blackCell;
+      r.enemyFlagIncreaseNum = !isBlack ? placedCount.blackFlag - current.blackFlag : placedCount.whiteFlag - current.whiteFlag;
+      r.selfFlagIncreaseNum = !isBlack ? placedCount.whiteFlag - current.whiteFlag : placedCount.blackFlag - current.blackFlag;
+      r.enemyNum = !isBlack ? placedCount.blackCell : placedCount.whiteCell;
+      r.selfNum = !isBlack ? placedCount.whiteCell : placedCount.blackCell;
+      r.enemyFlagNum = !isBlack ? placedCount.blackFlag : placedCount.whiteFlag;
+      r.selfFlagNum = !isBlack ? placedCount.whiteFlag : placedCount.blackFlag;
       results.Add(r);
     }
     // Sorted descending by score; the comparator subtracts ints, fine for these small board
@@ -469,18 +469,18 @@ public class CPULogicJob
       if(ExistPlaceInfo(targets, shuffled[i]))
         continue;
       PlaceInfo placeInfo = shuffled[i];
-      BoardInfo info2 = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
-      BoardUtility.BoardNumberInfo nume = BoardUtility.GetBoardInfo(info2.cells);
+      BoardInfo placedBoard = BoardUtility.CreateBoardInfo(placeInfo.cell, elements, placeInfo.direction, isBlack, cellInfoes, true, true);
+      BoardUtility.BoardNumberInfo placedCount = BoardUtility.GetBoardInfo(placedBoard.cells);
       {
         FillInfo f = new FillInfo();
-        f.enemyIncreaseNum = !isBlack ? nume.blackCell - current.blackCell : nume.whiteCell - current.whiteCell;
-        f.selfIncreaseNum = !isBlack ? nume.whiteCell - current.whiteCell : nume.blackCell - current.blackCell;
-        f.enemyFlagIncreaseNum = !isBlack ? nume.blackFlag - current.blackFlag : nume.whiteFlag - current.whiteFlag;
-        f.selfFlagIncreaseNum = !isBlack ? nume.whiteFlag - current.whiteFlag : nume.blackFlag - current.blackFlag;
-        f.enemyNum = !isBlack ? nume.blackCell : nume.whiteCell;
-        f.selfNum = !isBlack ? nume.whiteCell : nume.blackCell;
-        f.enemyFlagNum = !isBlack ? nume.blackFlag : nume.whiteFlag;
-        f.selfFlagNum = !isBlack ? nume.whiteFlag : nume.blackFlag;
+        f.enemyIncreaseNum = !isBlack ? placedCount.blackCell - current.blackCell : placedCount.whiteCell - current.whiteCell;
+        f.selfIncreaseNum = !isBlack ? placedCount.whiteCell - current.whiteCell : placedCount.blackCell - current.blackCell;
+        f.enemyFlagIncreaseNum = !isBlack ? placedCount.blackFlag - current.blackFlag : placedCount.whiteFlag - current.whiteFlag;
+        f.selfFlagIncreaseNum = !isBlack ? placedCount.whiteFlag - current.whiteFlag : placedCount.blackFlag - current.blackFlag;
+        f.enemyNum = !isBlack ? placedCount.blackCell : placedCount.whiteCell;
+        f.selfNum = !isBlack ? placedCount.whiteCell : placedCount.blackCell;
+        f.enemyFlagNum = !isBlack ? placedCount.blackFlag : placedCount.whiteFlag;
+        f.selfFlagNum = !isBlack ? placedCount.whiteFlag : placedCount.blackFlag;
         f.index = i;
         fillInfoes.Add(f);
       }
@@ -507,16 +507,16 @@ public class CPULogicJob
   public static List<PlaceInfo> Shuffle(List<PlaceInfo> aList)
   {
     System.Random provider = new System.Random();
-    PlaceInfo obj;
+    PlaceInfo swap;
 
     int cnt = aList.Count;
     for (int i = 0; i < cnt; i++)
     {
       // Fisher-Yates: picks from i to cnt-1; NextDouble is below 1, so rand never reaches cnt.
       int rand = i + (int)(provider.NextDouble() * (cnt - i));
-      obj = aList[rand];
+      swap = aList[rand];
       aList[rand] = aList[i];
-      aList[i] = obj;
+      aList[i] = swap;
     }
     return aList;
   }
