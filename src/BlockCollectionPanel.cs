@@ -99,7 +99,7 @@ public class BlockCollectionPanel : MonoBehaviour
 
 				// On a full page, i % 6 maps the absolute index back to a slot.
 				var card = cardList[i % showNumber];
-				if (card.GetType().cardType != type.cardType)
+				if (card.GetCardTypeInfo().cardType != type.cardType)
 				{
 					card.SetType(type);
 				}

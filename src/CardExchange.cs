@@ -61,7 +61,7 @@ public class Card : MonoBehaviour
 		}
 	}
 
-	public BlockCardTypeInfo GetType()
+	public BlockCardTypeInfo GetCardTypeInfo()
 	{
 		return new BlockCardTypeInfo(block.cardType, block.cardExp);
 	}
@@ -163,8 +163,8 @@ public class CardExchange : MonoBehaviour
 
 		// Both types are read before either card is set, otherwise the second card would receive
 		// its own type back.
-		var firstBlockType = firstCard.GetType();
-		var secondBlockType = secondCard.GetType();
+		var firstBlockType = firstCard.GetCardTypeInfo();
+		var secondBlockType = secondCard.GetCardTypeInfo();
 
 		//カード交換
 		firstCard.SetType(secondBlockType);

@@ -20,7 +20,7 @@ public class ShopCard : MonoBehaviour {
 	/// <summary>
 	/// Returns only the card and ban types. The exp passed to SetType is not kept.
 	/// </summary>
-	public BlockCardTypeInfo GetType() {
+	public BlockCardTypeInfo GetCardTypeInfo() {
 		return new BlockCardTypeInfo(block.cardType, block.banType);
 	}
 	public void SetType(BlockCardTypeInfo blockType) {

@@ -24,7 +24,7 @@ public class ShopCardPanel : MonoBehaviour {
 	private void CardButtonClicked(int index) {
 		
 		var card = cardList[index];
-		var type = card.GetType();
+		var type = card.GetCardTypeInfo();
 		
 		CoinManager.Instance().UseCoin(BlockShop.BlockPrice(type));
 		
