@@ -100,7 +100,7 @@ public class SalePanel : MonoBehaviour
 		mainPanel.transform.localScale = Vector3.zero;
 
 		iTween.ScaleTo(mainPanel, iTween.Hash("x", 1, "y", 1, "time", showTime, "easeType", "easeOutExpo"));
-		iTween.ValueTo(gameObject, iTween.Hash("from", (float)0, "to", (float)1, "time", showTime, "onupdate", "SetAlpha"));
+		iTween.ValueTo(gameObject, iTween.Hash("from", 0f, "to", 1f, "time", showTime, "onupdate", "SetAlpha"));
 	}
 
 	private void SetAlpha(float alpha)
