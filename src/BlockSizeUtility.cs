@@ -3,9 +3,9 @@ using UnityEngine;
 
 public class BlockSizeUtility : MonoBehaviour
 {
-	private const float coef = 0.8f;
+	private const float smallBlockScale = 0.8f;
 
-	private const float coef2 = 0.9f;
+	private const float largeBlockScale = 0.9f;
 
 	public static float ScalingSize(BlockType.ShapeType shapeType, int banType)
 	{
@@ -28,9 +28,9 @@ public class BlockSizeUtility : MonoBehaviour
 		int maxSize = MaxBlockSize(info);
 		if (maxSize <= maxUnscaledSize)
 		{
-			return coef;
+			return smallBlockScale;
 		}
-		return (float)maxUnscaledSize / maxSize * coef2;
+		return (float)maxUnscaledSize / maxSize * largeBlockScale;
 	}
 
 	/// <summary>
