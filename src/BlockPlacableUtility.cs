@@ -56,9 +56,7 @@ public class BlockPlacableUtility : MonoBehaviour
 		foreach (Block.BlockElement element in elements)
 		{
 			IntVector2 position = BoardUtility.CalcPosition(cell.x, cell.y, element, direction);
-			int x = position.x;
-			int y = position.y;
-			positions.Add(new IntVector2(x, y));
+			positions.Add(new IntVector2(position.x, position.y));
 		}
 		return positions;
 	}
